@@ -1,0 +1,126 @@
+using System;
+using System.Windows.Data;
+using System.Windows.Markup;
+
+namespace QualaTix.Assist
+{
+  /// <summary>
+  /// 입력받은 텍스트와 전화번호 사이의 데이터 바인딩 컨버터입니다.
+  /// </summary>
+  public sealed class StringToTelStringConverter : MarkupExtension, IValueConverter
+  {
+    /// <summary>
+    /// 컨버터 형식
+    /// </summary>
+    private static StringToTelStringConverter converter;
+
+    /// <summary>
+    /// Model에서 View로 보내질 때 변경되는 전송 값
+    /// </summary>
+    /// <param name="value">전송 정보</param>
+    /// <param name="targetType">대상 형식</param>
+    /// <param name="parameter">매개 변수</param>
+    /// <param name="culture">문화권 구분</param>
+    /// <returns>변경 된 전송 정보</returns>
+    public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+    {
+      string tel = null;
+      if (value != null)
+      {
+        tel = value.ToString();
+      }
+      else
+      {
+        return string.Empty;
+      }
+
+      // Dashes are inserted only for lengths 8 to 12; any other length, including empty, is
+      // returned unchanged.
+      switch (tel.Length)
+      {
+        case 8:
+          // 15881234 becomes 1588-1234.
+          tel = tel.Insert(4, "-");
+          break;
+
+        case 9:
+          // A 9-digit number starting with 02 splits 2-3-4, as 021234567 to 02-123-4567.
+          if (tel.Substring(0, 2) == "02")
+          {
+            tel = tel.Insert(2, "-");
+            tel = tel.Insert(6, "-");
+          }
+          else
+          {
+            tel = tel.Insert(2, "-");
+            // Other 9-digit numbers split 2-4-3; the second index counts the first dash already
+            // inserted.
+            tel = tel.Insert(7, "-");
+          }
+          break;
+
+        case 10:
+          // A 10-digit 02 number splits 2-4-4, as 0212345678 to 02-1234-5678.
+          if (tel.Substring(0, 2) == "02")
+          {
+            tel = tel.Insert(2, "-");
+            tel = tel.Insert(7, "-");
+          }
+          else
+          {
+            // Other 10-digit numbers split 3-3-4, as 0311234567 to 031-123-4567.
+            tel = tel.Insert(3, "-");
+            tel = tel.Insert(7, "-");
+          }
+          break;
+
+        case 11:
+          // 01012345678 becomes 010-1234-5678.
+          tel = tel.Insert(3, "-");
+          tel = tel.Insert(8, "-");
+          break;
+
+        case 12:
+          // 12 digits split 4-4-4, as 050412345678 to 0504-1234-5678.
+          tel = tel.Insert(4, "-");
+          tel = tel.Insert(9, "-");
+          break;
+      }
+
+      return tel;
+    }
+
+    /// <summary>
+    /// View에서 Model로 보내질 때 변경되는 전송 값
+    /// </summary>
+    /// <param name="value">전송 정보</param>
+    /// <param name="targetType">대상 형식</param>
+    /// <param name="parameter">매개 변수</param>
+    /// <param name="culture">문화권 구분</param>
+    /// <returns>변경 된 전송 정보</returns>
+    public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+    {
+      // Removing every dash undoes Convert, so the model keeps digits only.
+      return value == null ? string.Empty : (value.ToString()).Replace("-", string.Empty);
+    }
+
+    #region Methods
+
+    /// <summary>
+    /// 본 컨버터 인스턴스를 가져옵니다.
+    /// XAML에서 본 컨버터 인스턴스를 정적 리소스로 쉽게 참조할 수 있게 합니다.
+    /// </summary>
+    /// <param name="serviceProvider">XAML 마크업 확장 서비스 지원을 정의합니다..</param>
+    /// <returns> 본 컨버터 인스턴스입니다.. </returns>
+    public override object ProvideValue(IServiceProvider serviceProvider)
+    {
+      if (converter == null)
+      {
+        converter = new StringToTelStringConverter();
+      }
+      return converter;
+    }
+
+    #endregion Methods
+  }
+}

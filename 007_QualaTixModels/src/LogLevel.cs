@@ -1,0 +1,14 @@
+namespace QualaTix.Models
+{
+    /// <summary>
+    /// Ordered from least to most severe, so a numeric comparison can act as a threshold.
+    /// </summary>
+    public enum LogLevel
+    {
+        Debug,
+        Info,
+        Warning,
+        Error,
+        Fatal
+    }
+}

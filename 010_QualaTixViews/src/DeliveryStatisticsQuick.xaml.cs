@@ -1,0 +1,26 @@
+using System.Windows;
+using System.Windows.Controls;
+
+
+using QualaTix.Util;
+using QualaTix.ViewModel;
+
+using static QualaTix.Common.ConstantCode;
+using System.Linq.Expressions;
+
+namespace QualaTix.Views
+{
+    /// <summary>
+    /// DeliveryStatisticsQuick.xaml에 대한 상호 작용 논리
+    /// </summary>
+    public partial class DeliveryStatisticsQuick : UserControl
+    {
+        /// <summary>
+        /// Delivery statistics grid with a totals row below it; no code-behind handlers.
+        /// </summary>
+        public DeliveryStatisticsQuick()
+        {
+            InitializeComponent();
+        }        
+    }
+}
