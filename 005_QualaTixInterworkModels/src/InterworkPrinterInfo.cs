@@ -60,7 +60,7 @@ namespace QualaTix.Interwork.Models
 		{
 			get;
 			set;
-		} = PrinterModelType.원격주문;
+		} = PrinterModelType.RemoteOrder;
 
 		/// <summary>
 		/// Defaults to false, so a new instance is off until enabled.

@@ -74,20 +74,20 @@ namespace QualaTix.Interwork.Models
         {
             for (int i = startIndex; i < serialData.Length; i++)
             {
-                if (serialData.Length - i >= 3)
+                if (serialData.Length - i >= 4)
                 {
-                    // The GS V cut command with an A or B mode byte takes three bytes, so the
-                    // receipt ends at i + 3.
+                    // The GS V cut command with an A or B mode byte takes four bytes (its feed
+                    // amount follows), so the receipt ends at i + 4.
                     if (serialData[i] == 29 && serialData[i + 1] == 86)
                     {
                         if (serialData[i + 2] == 65 || serialData[i + 2] == 66)
                         {
-                            return i + 3;
+                            return i + 4;
                         }
                     }
                 }
 
-                if (serialData.Length - i >= 2)
+                if (serialData.Length - i >= 3)
                 {
                     if (serialData[i] == 29 && serialData[i + 1] == 86)
                     {
@@ -98,7 +98,7 @@ namespace QualaTix.Interwork.Models
                     }
                 }
 
-                if (serialData.Length - i >= 1)
+                if (serialData.Length - i >= 2)
                 {
                     if (serialData[i] == 27)
                     {

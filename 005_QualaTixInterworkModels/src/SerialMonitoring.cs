@@ -84,7 +84,7 @@ namespace QualaTix.Interwork.Models
                 if (receiveData.Length > 0)
                 {
                     // 복사할 데이터가 복사될 공간의 최대 크기를 초과하는 경우
-                    if (READ_BUFFER_MAX_SIZE < _copyStartIndex + receiveData.Length - 1)
+                    if (READ_BUFFER_MAX_SIZE < _copyStartIndex + receiveData.Length)
                     {
                         throw new InterworkException(string.Format("복사할 수 있는 최대치의 길이가 초과되었습니다. Port : {0}, Length : {1}", PrinterInfo.VirtualPort, _copyStartIndex + receiveData.Length - 1));
                     }

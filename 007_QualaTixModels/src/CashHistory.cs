@@ -85,20 +85,20 @@ namespace QualaTix.Models
         /// <summary>
         /// 부호 붙은 입출금 금액
         /// </summary>
-        public int SignCashTotalCost { get { return CashTotalCost * (CashGubun == CashGubunType.I ? 1 : -1); } }
+        public int SignCashTotalCost { get { return CashTotalCost * (CashGubun == CashGubunType.D ? 1 : -1); } }
 
         /// <summary>
         /// 입출금에 대한 String
         /// </summary>
         public string CashGubunString
         {
-            get { return CashGubun == CashGubunType.I ? "입금" : "출금"; }
+            get { return CashGubun == CashGubunType.D ? "입금" : "출금"; }
         }
 
         /// <summary>
         /// 부호 붙은 입출금 대한 String
         /// </summary>
         public string CashTotalCostString
-        { get { return $"{(CashGubun == CashGubunType.I ? "+" : "-")}{CashTotalCost:#,###;#,###;0}원"; } }
+        { get { return $"{(CashGubun == CashGubunType.D ? "+" : "-")}{CashTotalCost:#,###;#,###;0}원"; } }
     }
 }

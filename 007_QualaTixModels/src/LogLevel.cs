@@ -5,7 +5,9 @@ namespace QualaTix.Models
     /// </summary>
     public enum LogLevel
     {
+        Trace,
         Debug,
+        Normal,
         Info,
         Warning,
         Error,

@@ -217,6 +217,9 @@ namespace QualaTix.Models
 
     [System.ComponentModel.Description("기타 표준프린트")]
     Other,
+
+    [System.ComponentModel.Description("원격주문")]
+    RemoteOrder,
   }
 
   /// <summary>
