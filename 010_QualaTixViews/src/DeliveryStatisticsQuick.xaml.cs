@@ -2,10 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 
-using QualaTix.Util;
-using QualaTix.ViewModel;
 
-using static QualaTix.Common.ConstantCode;
 using System.Linq.Expressions;
 
 namespace QualaTix.Views

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using System.Reflection;
 using System.Diagnostics;
 using QualaTix.Common;
+using QualaTix.ViewModels;
 using QualaTix.Views.Properties;
 using System.Configuration;
 
@@ -71,6 +72,12 @@ namespace QualaTix.Views
                 Settings.Default.IsUpgrade = true;
                 Settings.Default.Save();
             }
+        }
+
+        private void Window_Closed(object sender, EventArgs e)
+        {
+            // No behaviour library is served, so the window hands its Closed event to the view model here.
+            (DataContext as LoginWindowVM)?.ClosedCommand.Execute(null);
         }
 
         private void WindowMove_MouseMove(object sender, MouseEventArgs e)

@@ -2,11 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 
-using QualaTix.Util;
-using QualaTix.ViewModel;
-using QualaTix.Websocket;
 
-using static QualaTix.Common.ConstantCode;
 
 namespace QualaTix.Views
 {

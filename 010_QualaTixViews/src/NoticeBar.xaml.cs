@@ -6,10 +6,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 
 
-using QualaTix.Util;
-using QualaTix.ViewModel;
 
-using static QualaTix.Common.ConstantCode;
 
 namespace QualaTix.Views
 {

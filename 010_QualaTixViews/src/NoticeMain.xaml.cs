@@ -4,10 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 
-using QualaTix.Util;
-using QualaTix.ViewModel;
 
-using static QualaTix.Common.ConstantCode;
 
 namespace QualaTix.Views
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using QualaTix.ViewModels.Order;
 
 namespace QualaTix.Views
 {

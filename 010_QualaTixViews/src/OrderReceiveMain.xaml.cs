@@ -4,12 +4,9 @@ using System.Windows.Controls;
 using System.Threading.Tasks;
 
 using QualaTix.Common;
-using QualaTix.ViewModels.Order;
-using QualaTix.ViewModels.Table;
 using Microsoft.Win32;
 using System.Windows.Media.Effects;
 using System.Threading;
-using QualaTix.ViewModels.Delivery;
 
 namespace QualaTix.Views
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using QualaTix.Common;
 
 using System.Windows.Controls;
-using QualaTix.ViewModels.Customer;
 
 namespace QualaTix.Views
 {

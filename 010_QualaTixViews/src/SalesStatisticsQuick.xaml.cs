@@ -3,10 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 
-using QualaTix.Util;
-using QualaTix.ViewModel;
 
-using static QualaTix.Common.ConstantCode;
 using System.Linq.Expressions;
 using System.Windows.Controls.Primitives;
 
