@@ -16,6 +16,15 @@ namespace QualaTix.Views
         }
 
         /// <summary>
+        /// The OK button confirms the exit: Result becomes true before the window closes.
+        /// </summary>
+        private void OK_Button_Click(object sender, RoutedEventArgs e)
+        {
+            Result = true;
+            Close();
+        }
+
+        /// <summary>
         /// Closes from the template button; this handler leaves Result untouched.
         /// </summary>
         private void Close_Button_Click(object sender, RoutedEventArgs e)

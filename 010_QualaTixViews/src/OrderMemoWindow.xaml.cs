@@ -1,6 +1,8 @@
+using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using QualaTix.ViewModels;
 
 namespace QualaTix.Views
 {
@@ -36,6 +38,16 @@ namespace QualaTix.Views
         private void Close_Button_Click(object sender, RoutedEventArgs e)
         {
             this.Close();
+        }
+
+        /// <summary>
+        /// The delete button of a memo row hands the view model the Hashtable it expects: the
+        /// command under "Commnad" and the row's MemoData under "Item".
+        /// </summary>
+        private void btnMemoDelete_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as OrderMemoWindowVM)?.ListBoxItemButtonCommand.Execute(
+                new Hashtable { { "Commnad", "Delete" }, { "Item", ((FrameworkElement)sender).DataContext } });
         }
 
         /// <summary> 메모 배경 및 전경 변경 텍스트 박스 침범시
