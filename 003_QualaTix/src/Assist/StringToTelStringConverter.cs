@@ -34,60 +34,7 @@ namespace QualaTix.Assist
         return string.Empty;
       }
 
-      // Dashes are inserted only for lengths 8 to 12; any other length, including empty, is
-      // returned unchanged.
-      switch (tel.Length)
-      {
-        case 8:
-          // 15881234 becomes 1588-1234.
-          tel = tel.Insert(4, "-");
-          break;
-
-        case 9:
-          // A 9-digit number starting with 02 splits 2-3-4, as 021234567 to 02-123-4567.
-          if (tel.Substring(0, 2) == "02")
-          {
-            tel = tel.Insert(2, "-");
-            tel = tel.Insert(6, "-");
-          }
-          else
-          {
-            tel = tel.Insert(2, "-");
-            // Other 9-digit numbers split 2-4-3; the second index counts the first dash already
-            // inserted.
-            tel = tel.Insert(7, "-");
-          }
-          break;
-
-        case 10:
-          // A 10-digit 02 number splits 2-4-4, as 0212345678 to 02-1234-5678.
-          if (tel.Substring(0, 2) == "02")
-          {
-            tel = tel.Insert(2, "-");
-            tel = tel.Insert(7, "-");
-          }
-          else
-          {
-            // Other 10-digit numbers split 3-3-4, as 0311234567 to 031-123-4567.
-            tel = tel.Insert(3, "-");
-            tel = tel.Insert(7, "-");
-          }
-          break;
-
-        case 11:
-          // 01012345678 becomes 010-1234-5678.
-          tel = tel.Insert(3, "-");
-          tel = tel.Insert(8, "-");
-          break;
-
-        case 12:
-          // 12 digits split 4-4-4, as 050412345678 to 0504-1234-5678.
-          tel = tel.Insert(4, "-");
-          tel = tel.Insert(9, "-");
-          break;
-      }
-
-      return tel;
+      return QualaTix.Common.StringConverter.ToTelString(tel);
     }
 
     /// <summary>

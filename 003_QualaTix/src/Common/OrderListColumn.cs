@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using QualaTix.Assist;
+using QualaTix.Models.Assist;
 
 namespace QualaTix.Common
 {

@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using QualaTix.Models;
-using QualaTix.Common.MessageBox;
-using QualaTix.Common.Model;
 
 namespace QualaTix.CustomControl
 {

@@ -9,7 +9,7 @@ namespace QualaTix.Models.Assist
     /// <summary>
     /// 열거형 값을 Description 문구로 변환
     /// </summary>
-    internal class EnumToDescriptionConverter<T> : EnumConverter where T : struct
+    public class EnumToDescriptionConverter<T> : EnumConverter where T : struct
     {
         /// <summary>
         /// Static per closed generic type, so every converter instance for the same T shares one
