@@ -159,7 +159,7 @@ namespace QualaTix.Views
                 foreach (var columnSetting in columnSettingList)
                 {
                     // Each entry is Title:No:Width:IsChecked:IsPin, for example
-                    // "VAT:3:80:True:False", joined by commas.
+                    // "OrderVat:3:80:True:False", joined by commas.
                     stringBuilder.Append(
                         $"{columnSetting.Title}:{columnSetting.No}:{columnSetting.Width}:{columnSetting.IsChecked}:{columnSettingList.IndexOf(columnSetting) < dgOrderListDetail.FrozenColumnCount},");
                 }
@@ -181,7 +181,7 @@ namespace QualaTix.Views
         /// </summary>
         private bool ShouldShowColumn(OrderListColumnSetting columnSetting)
         {
-            if (IsManageVatSeparateDisplay == false && columnSetting.Title == OrderListColumn.VAT) return false;
+            if (IsManageVatSeparateDisplay == false && columnSetting.Title == OrderListColumn.OrderVat) return false;
             // The Modify column is never shown when this control is hosted with Tag
             // "OrderReceiveHistoryMain".
             if (this.Tag?.ToString() == "OrderReceiveHistoryMain" && columnSetting.Title == OrderListColumn.Modify) return false;

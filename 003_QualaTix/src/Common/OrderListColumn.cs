@@ -202,6 +202,66 @@ namespace QualaTix.Common
         /// 건당 관리비
         /// </summary>
         [Description("건당 관리비")]
-        ManageCostPerCost
+        ManageCostPerCost,
+
+        /// <summary>
+        /// 순번 (행 번호)
+        /// </summary>
+        [Description("순번")]
+        순번,
+
+        /// <summary>
+        /// 수정
+        /// </summary>
+        [Description("수정")]
+        Modify,
+
+        /// <summary>
+        /// 구분
+        /// </summary>
+        [Description("구분")]
+        구분,
+
+        /// <summary>
+        /// 공통코드
+        /// </summary>
+        [Description("공통코드")]
+        공통코드,
+
+        /// <summary>
+        /// 직납코드
+        /// </summary>
+        [Description("직납코드")]
+        직납코드,
+
+        /// <summary>
+        /// 퀵
+        /// </summary>
+        [Description("QUICK")]
+        QUICK,
+
+        /// <summary>
+        /// 제품코드
+        /// </summary>
+        [Description("제품코드")]
+        제품코드,
+
+        /// <summary>
+        /// 상태 (퀵 사용 시)
+        /// </summary>
+        [Description("상태")]
+        상태,
+
+        /// <summary>
+        /// 접수 시분초
+        /// </summary>
+        [Description("접수시분초")]
+        접수시분초,
+
+        /// <summary>
+        /// 접수 정렬 순번
+        /// </summary>
+        [Description("접수정렬순번")]
+        접수정렬순번
     }
 }

@@ -50,24 +50,21 @@ namespace QualaTix.Models
                 case OrderState.SelfCancel:
                     Type = OrderReceiveListCommandType.SelfCancel;
                     break;
-                // SelfTakeoutConfirm maps to Wait rather than to a command type of the same name.
-                case OrderState.SelfTakeoutConfirm:
+                case OrderState.Wait:
                     Type = OrderReceiveListCommandType.Wait;
                     break;
-                case OrderState.Accept:
+                case OrderState.Receive:
                     Type = OrderReceiveListCommandType.Receive;
                     break;
-                // A cancelled order and a timed-out accepted order both become Cancel.
-                case OrderState.AcceptCancel:
-                case OrderState.AcceptTimeout:
+                // Cancelling the order and cancelling the call both become Cancel.
+                case OrderState.Cancel:
+                case OrderState.OrderCancel:
                     Type = OrderReceiveListCommandType.Cancel;
                     break;
-                case OrderState.PENDING:
+                case OrderState.ChangeToReceive:
                     Type = OrderReceiveListCommandType.ChangeToReceive;
                     break;
-                // Like SelfTakeoutConfirm, this state maps to a differently named type,
-                // TakeoutCancel.
-                case OrderState.AcceptTakeoutConfirm:
+                case OrderState.TakeoutCancel:
                     Type = OrderReceiveListCommandType.TakeoutCancel;
                     break;
             }
