@@ -10,7 +10,7 @@ using QualaTix.ViewModels.Properties;
 namespace QualaTix.ViewModels
 {
     /// <summary>
-    /// Settings window for up to four printer ports monitored as HHDSerial. It works like the
+    /// Settings window for up to four printer ports monitored as HHD. It works like the
     /// Eltima window, but it does no installation check and it copies the HHD library before
     /// reconnecting.
     /// </summary>
@@ -202,7 +202,7 @@ namespace QualaTix.ViewModels
                 var printerInfos = new List<InterworkPrinterInfo>(4);
                 // Disconnecting first means the new port list is applied to a stopped monitor
                 // rather than to a running session.
-                BrideVexCore.Instance.OrderInterwork.DisconnectSerialMonitoring(InterworkType.HHDSerial);
+                BrideVexCore.Instance.OrderInterwork.DisconnectSerialMonitoring(InterworkType.HHD);
 
                 printerInfos.Add(Settings.Default.HhdPrinterInfo01);
                 printerInfos.Add(Settings.Default.HhdPrinterInfo02);
@@ -212,10 +212,10 @@ namespace QualaTix.ViewModels
                 // The library is copied before the interwork is configured and connected, so those
                 // steps run with it in place.
                 BrideVexCore.Instance.OrderInterwork.CopyHhdLibrary();
-                BrideVexCore.Instance.OrderInterwork.SetSerialMonitoringInterwork(InterworkType.HHDSerial, printerInfos);
-                // HHDSerial connects with null name and code, unlike Eltima, which passes the
+                BrideVexCore.Instance.OrderInterwork.SetSerialMonitoringInterwork(InterworkType.HHD, printerInfos);
+                // HHD connects with null name and code, unlike Eltima, which passes the
                 // shop's name and code.
-                BrideVexCore.Instance.OrderInterwork.ConnectSerialMonitoring(InterworkType.HHDSerial, null, null);
+                BrideVexCore.Instance.OrderInterwork.ConnectSerialMonitoring(InterworkType.HHD, null, null);
             }
             catch (Exception ex)
             {

@@ -94,8 +94,8 @@ namespace QualaTix.ViewModels
                 if (value == true)
                 {
                     this.IsVirtualPortInstall = BrideVexCore.Instance.OrderInterwork.CheckVirtualPortInstalled();
-                    this.IsEltimaInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.EltimaSerialPortMonitoring);
-                    this.IsHhdInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.HhdSerialPortManager);
+                    this.IsEltimaInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.Eltima);
+                    this.IsHhdInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.HHD);
 
                     // 앞에서 Setting 파일을 변경하기 때문에, 비교를 migration전의 값을 저장해서 비교
                     if (this.IsVirtualPortInstall && isOldValue != value)
@@ -117,7 +117,7 @@ namespace QualaTix.ViewModels
                         {
                             // Uses the shop's Eltima name and code. The HHD link below is
                             // connected with no name or code.
-                            BrideVexCore.Instance.OrderInterwork.ConnectSerialMonitoring(InterworkType.EltimaSerialPortMonitoring, BrideVexCore.Instance.ShopInfo.EltimaName, BrideVexCore.Instance.ShopInfo.EltimaCode);
+                            BrideVexCore.Instance.OrderInterwork.ConnectSerialMonitoring(InterworkType.Eltima, BrideVexCore.Instance.ShopInfo.EltimaName, BrideVexCore.Instance.ShopInfo.EltimaCode);
                         }
                         catch (Exception ex)
                         {
@@ -130,7 +130,7 @@ namespace QualaTix.ViewModels
                     {
                         try
                         {
-                            BrideVexCore.Instance.OrderInterwork.ConnectSerialMonitoring(InterworkType.HhdSerialPortManager, null, null);
+                            BrideVexCore.Instance.OrderInterwork.ConnectSerialMonitoring(InterworkType.HHD, null, null);
                         }
                         catch (Exception e)
                         {
@@ -146,8 +146,8 @@ namespace QualaTix.ViewModels
                     // message box.
                     try
                     {
-                        BrideVexCore.Instance.OrderInterwork.DisconnectSerialMonitoring(InterworkType.HhdSerialPortManager);
-                        BrideVexCore.Instance.OrderInterwork.DisconnectSerialMonitoring(InterworkType.EltimaSerialPortMonitoring);
+                        BrideVexCore.Instance.OrderInterwork.DisconnectSerialMonitoring(InterworkType.HHD);
+                        BrideVexCore.Instance.OrderInterwork.DisconnectSerialMonitoring(InterworkType.Eltima);
                         BrideVexCore.Instance.OrderInterwork.DisconnectVirtualPort();
                     }
                     catch (Exception e)
@@ -312,8 +312,8 @@ namespace QualaTix.ViewModels
             this.ExternalOrderDefaultState = BrideVexCore.Instance.ShopInfo.ExternalOrderDefaultState;
             this.BaeminSignKey = BrideVexCore.Instance.ShopInfo.BaeminSignKey;
             this.IsVirtualPortInstall = BrideVexCore.Instance.OrderInterwork.CheckVirtualPortInstalled();
-            this.IsEltimaInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.EltimaSerialPortMonitoring);
-            this.IsHhdInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.HhdSerialPortManager);
+            this.IsEltimaInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.Eltima);
+            this.IsHhdInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.HHD);
 
             // Poll the install state every 3 seconds so the screen notices installs done outside
             // the app. The loop ends only after InstalledCheckFlag turns false, which happens when
@@ -328,8 +328,8 @@ namespace QualaTix.ViewModels
                     if (this.InstalledCheckFlag == false)
                         break;
                     this.IsVirtualPortInstall = BrideVexCore.Instance.OrderInterwork.CheckVirtualPortInstalled();
-                    this.IsEltimaInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.EltimaSerialPortMonitoring);
-                    this.IsHhdInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.HhdSerialPortManager);
+                    this.IsEltimaInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.Eltima);
+                    this.IsHhdInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.HHD);
 
                     System.Threading.Thread.Sleep(3000);
                 }
@@ -378,7 +378,7 @@ namespace QualaTix.ViewModels
                     }
                     finally
                     {
-                        this.IsHhdInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.HhdSerialPortManager);
+                        this.IsHhdInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.HHD);
                     }
                     break;
 
@@ -399,14 +399,14 @@ namespace QualaTix.ViewModels
                     }
                     finally
                     {
-                        this.IsEltimaInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.EltimaSerialPortMonitoring);
+                        this.IsEltimaInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.Eltima);
                     }
                     break;
 
                 case "DeleteEltimaRegistry":
                     // Only removes the program. The install flag is updated on the next poll or
                     // refresh.
-                    BrideVexCore.Instance.OrderInterwork.DeleteProgram(InterworkType.EltimaSerialPortMonitoring);
+                    BrideVexCore.Instance.OrderInterwork.DeleteProgram(InterworkType.Eltima);
                     break;
 
                 case "VirtualPortSettingWindow":
@@ -423,8 +423,8 @@ namespace QualaTix.ViewModels
 
                 case "InterworkReflash":
                     this.IsVirtualPortInstall = BrideVexCore.Instance.OrderInterwork.CheckVirtualPortInstalled();
-                    this.IsEltimaInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.EltimaSerialPortMonitoring);
-                    this.IsHhdInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.HhdSerialPortManager);
+                    this.IsEltimaInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.Eltima);
+                    this.IsHhdInstall = BrideVexCore.Instance.OrderInterwork.CheckSerialMonitoringInstalled(InterworkType.HHD);
                     break;
 
                 // Saving a new key always turns the Baemin link off, both live and in the saved
