@@ -254,6 +254,8 @@ namespace QualaTix.Mqtt {
         /// The timer is disposed first so it can't start a reconnect while disconnecting.
         /// </summary>
         public void Dispose() {
+            // Set before Disconnect, whose ConnectionClosed would otherwise reconnect.
+            _isDispose = true;
             if(_mqttReConnectCheckTimer != null) {
                 _mqttReConnectCheckTimer.Dispose();
                 _mqttReConnectCheckTimer = null;
@@ -270,7 +272,6 @@ namespace QualaTix.Mqtt {
                 }
             }
 
-            _isDispose = true;
             _mqttClient = null;
             OnMqttMessageEvent = null;
             OnMqttLogEvent = null;
