@@ -114,7 +114,7 @@ namespace QualaTix.Core
             // A single row is enough because only the first match is used.
             parameter.Add("perPage", 1);
             parameter.Add("curPage", 1);
-            parameter.Add("searchKey", ConvertEnum(CustomerSearchKeyType.telno).ToLower());
+            parameter.Add("searchKey", ConvertEnum(CustomerSearchKeyType.CustomerTelNo).ToLower());
             parameter.Add("searchValue", telno);
 
             JObject response = Get(ApiAddress + "/pc/customer", parameter);

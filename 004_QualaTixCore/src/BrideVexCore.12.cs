@@ -24,8 +24,6 @@ namespace QualaTix.Core
 {
     public partial class BrideVexCore : NotifyPropertyChanged
     {
-        public ShopInfo ShopInfo { get; set; }
-
         public void Login(string id, string password, string ip, string mac, string hostName, string nowClientVersion, string caosword)
         {
             JObject jObject = new JObject();
@@ -82,7 +80,9 @@ namespace QualaTix.Core
             {
                 using (RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP"))
                 {
-                    string[] subkeys = registryKey.GetSubKeyNames();
+                    // Without the NDP key (no .NET Framework registry, as off Windows) the version
+                    // stays null.
+                    string[] subkeys = registryKey?.GetSubKeyNames() ?? new string[0];
                     if (subkeys.Contains("v4"))
                     {
                         releaseVersion = "4.0";

@@ -52,79 +52,79 @@ namespace QualaTix.Core
 
             switch (alarmSoundType)
             {
-                case AlarmSoundType.dori_dori:
+                case AlarmSoundType.DoriDori:
                     audioFileName = "sound_alarm_dori_dori.wav";
                     break;
 
-                case AlarmSoundType.happy_day:
+                case AlarmSoundType.HappyDay:
                     audioFileName = "sound_alarm_happy_day.wav";
                     break;
 
-                case AlarmSoundType.newtrack:
+                case AlarmSoundType.Newtrack:
                     audioFileName = "sound_alarm_newtrack.wav";
                     break;
 
-                case AlarmSoundType.newtrack_child:
+                case AlarmSoundType.NewtrackChild:
                     audioFileName = "sound_alarm_newtrack_child.wav";
                     break;
 
-                case AlarmSoundType.newtrack_lively:
+                case AlarmSoundType.NewtrackLively:
                     audioFileName = "sound_alarm_newtrack_lively.wav";
                     break;
 
-                case AlarmSoundType.three_beat:
+                case AlarmSoundType.ThreeBeat:
                     audioFileName = "sound_alarm_three_beat.wav";
                     break;
 
-                case AlarmSoundType.whistle:
+                case AlarmSoundType.Whistle:
                     audioFileName = "sound_alarm_whistle.wav";
                     break;
 
-                case AlarmSoundType.bell:
+                case AlarmSoundType.Bell:
                     audioFileName = "sound_alarm_bell.wav";
                     break;
 
-                case AlarmSoundType.circle:
+                case AlarmSoundType.Circle:
                     audioFileName = "sound_alarm_circle.wav";
                     break;
 
-                case AlarmSoundType.high_doorbell:
+                case AlarmSoundType.HighDoorbell:
                     audioFileName = "sound_alarm_high_doorbell.wav";
                     break;
 
-                case AlarmSoundType.low_doorbell:
+                case AlarmSoundType.LowDoorbell:
                     audioFileName = "sound_alarm_low_doorbell.wav";
                     break;
 
-                case AlarmSoundType.marimba:
+                case AlarmSoundType.Marimba:
                     audioFileName = "sound_alarm_marimba.wav";
                     break;
 
             }
 
-            // The basic sound type does not map to one file. It picks a file per event, and an
+            // The Default (narration) sound type does not map to one file. It picks a file per event, and an
             // event not listed here leaves the name empty.
-            if (alarmSoundType == AlarmSoundType.basic)
+            if (alarmSoundType == AlarmSoundType.Default)
             {
                 switch (soundType)
                 {
-                    case SoundType.WaitRegisterOrder:
+                    case SoundType.WaitRegister:
                         audioFileName = "sound_wait_register.wav";
                         break;
 
-                    case SoundType.NewOrderArrived:
+                    case SoundType.OrderReceive:
                         audioFileName = "sound_order_receive.wav";
                         break;
 
-                    case SoundType.ChangeOrder:
+                    case SoundType.OrderEdit:
                         audioFileName = "sound_order_edit.wav";
                         break;
 
-                    case SoundType.CancelOrder:
+                    case SoundType.OrderCancel:
                         audioFileName = "sound_order_cancel.wav";
                         break;
 
-                    case SoundType.CompleteReceive:
+                    case SoundType.DeliveryComplete:
                         audioFileName = "sound_delivery_complete.wav";
                         break;
 
@@ -132,11 +132,11 @@ namespace QualaTix.Core
                         audioFileName = "sound_delay_time_change.wav";
                         break;
 
-                    case SoundType.DeliDelayChange:
+                    case SoundType.DeliveryDelay:
                         audioFileName = "sound_delivery_delay.wav";
                         break;
 
-                    case SoundType.DonePickupCome:
+                    case SoundType.PickupComplete:
                         audioFileName = "sound_pickup_complete.wav";
                         break;
 
@@ -144,7 +144,7 @@ namespace QualaTix.Core
                         audioFileName = "sound_not_enough_cash.wav";
                         break;
 
-                    case SoundType.OutputPickupCome:
+                    case SoundType.FoodOut:
                         audioFileName = "sound_food_out.wav";
                         break;
 
@@ -168,11 +168,11 @@ namespace QualaTix.Core
                         audioFileName = "sound_extra_charge_change.wav";
                         break;
 
-                    case SoundType.CallCompletePopup:
+                    case SoundType.CallComplete:
                         audioFileName = "sound_call_complete.wav";
                         break;
 
-                    case SoundType.ReservePickupRegister:
+                    case SoundType.ReserveRegister:
                         audioFileName = "sound_reserve_register.wav";
                         break;
                     case SoundType.SelfRegister:
@@ -186,7 +186,7 @@ namespace QualaTix.Core
                     case SoundType.NewMessage:
                         audioFileName = "sound_new_message.wav";
                         break;
-                    case SoundType.ChangeTelNumber:
+                    case SoundType.CallChange:
 
                         audioFileName = "sound_call_change.wav";
                         break;
@@ -195,7 +195,7 @@ namespace QualaTix.Core
 
             // The alarm path plays embedded resources through the shared SoundPlayer and returns;
             // the other volume types play loose files from the Sound folder.
-            if (soundVolumeType == SoundVolumeType.alarm)
+            if (soundVolumeType == SoundVolumeType.SelfVolumeNoneTts)
             {
                 if (_soundPlayer == null)
                 {
@@ -272,7 +272,7 @@ namespace QualaTix.Core
                 sound.Open(new Uri(audioFilePath, UriKind.RelativeOrAbsolute));
                 // System mode plays at the fixed 0.99 level, while alarm-volume mode uses the
                 // stored percentage, e.g. 70 gives 0.7.
-                sound.Volume = soundVolumeType == SoundVolumeType.system ? 0.99 : AlarmVolumeValue / 100d;
+                sound.Volume = soundVolumeType == SoundVolumeType.SystemVolume ? 0.99 : AlarmVolumeValue / 100d;
                 sound.Play();
 
                 // MediaPlayer does not report the length until media has loaded, so the file is

@@ -17,8 +17,8 @@ namespace QualaTix.Core
         #region interwork
         OrderInterwork _OrderInterwork;
         /// <summary>
-        /// Lazily creates the interwork instance on first access. Because of this, the null check
-        /// in DisposeInterworkAll is always true and creates an instance if none exists yet.
+        /// Lazily creates the interwork instance on first access. DisposeInterworkAll tests the
+        /// field, so it never creates an instance only to dispose it.
         /// </summary>
         public OrderInterwork OrderInterwork
         {
@@ -64,17 +64,19 @@ namespace QualaTix.Core
         /// </summary>
         public void DisposeInterworkAll()
         {
-            if (OrderInterwork != null)
+            if (_OrderInterwork != null)
             {
-                // The Yogiyo order handler is not unsubscribed here. Dispose is called after the
-                // other handlers are removed.
+                // Dispose is called after every handler is removed, and the instance is dropped so
+                // the next access creates a new one.
                 OrderInterwork.OnConnectionChange -= OrderInterwork_OnConnectionChange;
                 OrderInterwork.OnInterworkOrderReceive -= OrderInterwork_OnInterworkOrderReceive;
                 OrderInterwork.OnInterworkReceiptOrderReceive -= OrderInterwork_OnInterworkReceiptOrderEvent;
                 OrderInterwork.OnInterworkOrderReceiveCallback -= OrderInterwork_OnInterworkOrderReceiveCallback;
                 OrderInterwork.OnInterworkOrderStateChange -= OrderInterwork_OnInterworkOrderStateChange;
                 OrderInterwork.OnInterworkLog -= OrderInterwork_OnInterworkLog;
+                OrderInterwork.OnInterworkYogiyoGetOrder -= OrderInterwork_OnInterworkYogiyoGetOrder;
                 OrderInterwork.Dispose();
+                _OrderInterwork = null;
             }
         }
         #endregion
@@ -135,7 +137,7 @@ namespace QualaTix.Core
                 RequestShowInterworkReceiveStatus sireceivestatus = OnRequestShowInterworkReceiveStatus;
                 if (sireceivestatus != null)
                 {
-                    OnRequestShowInterworkReceiveStatus(this, InterworkReceiveStatus.Received);
+                    OnRequestShowInterworkReceiveStatus(this, InterworkReceiveStatus.Receiving);
                 }
             }));
 
@@ -148,7 +150,7 @@ namespace QualaTix.Core
             RequestShowInterworkReceiveStatus receivestatus = OnRequestShowInterworkReceiveStatus;
             if (receivestatus != null)
             {
-                OnRequestShowInterworkReceiveStatus(sender, InterworkReceiveStatus.Received);
+                OnRequestShowInterworkReceiveStatus(sender, InterworkReceiveStatus.Receiving);
             }
 
             // The sender must derive from InterworkBase. A sender of any other type makes reader
@@ -156,10 +158,10 @@ namespace QualaTix.Core
             var reader = sender as InterworkBase;
             string port = string.Empty, portProcessName = string.Empty;
 
-            // Only serial and serial monitoring sources report the printer port and the last
+            // Only serial monitoring sources (HHD, Eltima) report the printer port and the last
             // opened process name. Other source types log and register with empty strings unless
             // they are a virtual port.
-            if (reader.InterworkType == InterworkType.Serial || reader.InterworkType == InterworkType.SerialMonitoring) { 
+            if (reader is SerialMonitoring) { 
                 var serial = sender as SerialMonitoring;
                 port = serial.PrinterInfo.ConnectPort;
                 portProcessName = serial.LastOpenedProcessName;
@@ -171,38 +173,35 @@ namespace QualaTix.Core
                 VirtualPort virtualPort = sender as VirtualPort;
                 port = virtualPort.PrinterInfo.VirtualPort;
 
-                Task.Factory.StartNew(() =>
+                int count = 0;
+                List<byte> datalist = new List<byte>();
+
+                // Drains the virtual port in 10 ms steps for at most 500 reads, and stops at
+                // the first null or empty read. It runs before RegisterReceiptOrder below, so the
+                // order is registered with the drained bytes.
+                while (count < 500)
                 {
-                    int count = 0;
-                    List<byte> datalist = new List<byte>();
-
-                    // Drains the virtual port in 10 ms steps for at most 500 reads, and stops at
-                    // the first null or empty read. This runs on a background task and is not
-                    // awaited.
-                    while (count < 500)
+                    byte[] nextdata = GetPortData(virtualPort.PrinterInfo.VirtualPort);
+                    if (nextdata == null || nextdata.Length == 0)
                     {
-                        byte[] nextdata = GetPortData(virtualPort.PrinterInfo.VirtualPort);
-                        if (nextdata == null || nextdata.Length == 0)
-                        {
-                            break;
-                        }
-
-                        datalist.AddRange(nextdata);
-                        count++;
-                        System.Threading.Thread.Sleep(10);
+                        break;
                     }
-                    // This assignment updates the captured serialData variable from the background
-                    // task. The RegisterReceiptOrder call below may run before this line, so it
-                    // can still see the bytes passed in with the event.
+
+                    datalist.AddRange(nextdata);
+                    count++;
+                    System.Threading.Thread.Sleep(10);
+                }
+                if (datalist.Count > 0)
+                {
                     serialData = datalist.ToArray();
-                });
+                }
             }
 
             Logger.Info("[{0}]영수증 데이터 수신! Port : {1}, Program : {2}", reader.InterworkType, port, portProcessName);
 
             try
             {
-                bool result = RegisterReceiptOrder(port, reader.InterworkType, portProcessName, orderReceiptPathList, serialData);
+                RegisterReceiptOrder(port, reader.InterworkType, portProcessName, orderReceiptPathList, serialData);
             }
             catch (RestApiException rex)
             {
@@ -213,8 +212,8 @@ namespace QualaTix.Core
                 if (sireceivestatus != null)
                 {
                     // When the order registration service rejects a receipt with the code
-                    // "NON_TARGET", the screen shows NotTarget instead of a failure.
-                    OnRequestShowInterworkReceiveStatus(sender, rex.Code == "NON_TARGET" ? InterworkReceiveStatus.NotTarget : InterworkReceiveStatus.Fail);
+                    // "NON_TARGET", the screen shows NonTarget instead of a rejection.
+                    OnRequestShowInterworkReceiveStatus(sender, rex.Code == "NON_TARGET" ? InterworkReceiveStatus.NonTarget : InterworkReceiveStatus.RejectRegister);
                 }
             }
             catch (Exception ex)
@@ -224,7 +223,7 @@ namespace QualaTix.Core
                 RequestShowInterworkReceiveStatus sireceivestatus = OnRequestShowInterworkReceiveStatus;
                 if (sireceivestatus != null)
                 {
-                    OnRequestShowInterworkReceiveStatus(sender, InterworkReceiveStatus.Fail);
+                    OnRequestShowInterworkReceiveStatus(sender, InterworkReceiveStatus.NetworkError);
                 }
             }
         }
@@ -240,7 +239,7 @@ namespace QualaTix.Core
         private void OrderInterwork_OnInterworkOrderStateChange(object sender, OrderInfo orderInfo, OrderState orderState)
         {
             // A state change for an order that is not in OrderList is ignored silently.
-            var order = OrderList.FirstOrDefault(x => x.OrderUID == orderInfo.OrderUID);
+            var order = OrderList.FirstOrDefault(x => x.OrderIdx == orderInfo.OrderIdx);
             if (order != null)
             {
                 try

@@ -31,7 +31,7 @@ namespace QualaTix.Core
 
             if (string.IsNullOrEmpty(data))
             {
-                RequestShowInterworkReceiveStatus?.Invoke(this, InterworkReceiveStatus.SyntaxError);
+                OnRequestShowInterworkReceiveStatus?.Invoke(this, InterworkReceiveStatus.SyntaxError);
                 Common.Logger.Warning("WM_COPYDATA 수신 데이터가 없습니다.");
                 return;
             }
@@ -62,7 +62,7 @@ namespace QualaTix.Core
                 }
 
                 newExternalOrder.OrderAccessPath = new CommonCode("ANGELSOFT", "매장천사");
-                newExternalOrder.OrderLinkMethod = OrderLinkMethod.OrderFlow;
+                newExternalOrder.OrderLinkMethod = OrderLinkMethod.Pos;
 
                 // The detail address fills both the jibun and road sub-address fields. The road
                 // address itself is set only when target_doro_addr is present.
@@ -87,13 +87,13 @@ namespace QualaTix.Core
 
                 // This is the default route. An app_class value other than the two cases below
                 // keeps it.
-                newExternalOrder.OrderRoute = OrderRoute.SncDeliveryShop;
+                newExternalOrder.OrderRoute = OrderRoute.Shop;
                 if (jToken["app_class"] != null)
                 {
                     switch (jToken["app_class"].ToString())
                     {
                         case "배민":
-                            newExternalOrder.OrderRoute = OrderRoute.BaemminPickup;
+                            newExternalOrder.OrderRoute = OrderRoute.Baemin;
                             break;
                         case "요기요":
                             newExternalOrder.OrderRoute = OrderRoute.Yogiyo;
@@ -108,15 +108,15 @@ namespace QualaTix.Core
                 switch (orderPaymentName)
                 {
                     case "선결제":
-                        newExternalOrder.OrderFoodPaymentType = OrderFoodPaymentType.Done;
+                        newExternalOrder.OrderFoodPaymentType = OrderFoodPaymentType.Advance;
                         break;
 
                     case "현금":
-                        newExternalOrder.OrderFoodPaymentType = OrderFoodPaymentType.ReceiveCash;
+                        newExternalOrder.OrderFoodPaymentType = OrderFoodPaymentType.Cash;
                         break;
 
                     case "카드":
-                        newExternalOrder.OrderFoodPaymentType = OrderFoodPaymentType.ReceiveCreditCard;
+                        newExternalOrder.OrderFoodPaymentType = OrderFoodPaymentType.Card;
                         break;
                 }
 
@@ -157,7 +157,7 @@ namespace QualaTix.Core
                 // The call-manager payload only carries the caller number. It goes straight into
                 // the receive list without server registration.
                 OrderReceiveList.Add(ktCallOrderInfo);
-                RequestRefreshOrderList?.Invoke(this, null);
+                OnRequestRefresh?.Invoke(this, null);
                 return;
             }
         }
@@ -169,12 +169,12 @@ namespace QualaTix.Core
         /// <returns></returns>
         private bool InterworkOrderAction(OrderInfo orderInfo)
         {
-            // The store setting decides the outcome. Disable keeps the order local, marked
-            // checked, in the receive list. Use registers it with the server as Receive, and Ask
+            // The store setting decides the outcome. ShowReceiveMain keeps the order local, marked
+            // checked, in the receive list. Receive registers it with the server as Receive, and Wait
             // registers it as Wait. Any other value returns true without doing anything.
             ExternalOrderDefaultState externalOrderDefaultState = ShopInfo.ExternalOrderDefaultState;
 
-            if (externalOrderDefaultState == ExternalOrderDefaultState.Disable)
+            if (externalOrderDefaultState == ExternalOrderDefaultState.ShowReceiveMain)
             {
                 orderInfo.IsChecked = true;
                 // Dispatcher.Invoke runs the add on the WPF dispatcher thread and blocks until it
@@ -186,16 +186,16 @@ namespace QualaTix.Core
                 return true;
             }
 
-            if (externalOrderDefaultState is ExternalOrderDefaultState.Use or ExternalOrderDefaultState.Ask)
+            if (externalOrderDefaultState is ExternalOrderDefaultState.Receive or ExternalOrderDefaultState.Wait)
             {
-                if (ShopInfo.ExternalOrderDefaultState == ExternalOrderDefaultState.Ask)
+                if (ShopInfo.ExternalOrderDefaultState == ExternalOrderDefaultState.Wait)
                 {
                     /* 외부 오더 수신 시 접수 여부를 물어보는 방식일 경우 */
 
                     /* 외부 오더 수신을 대기 타입으로 변경한다. */
                     orderInfo.OrderState = OrderState.Wait;
                 }
-                else if (ShopInfo.ExternalOrderDefaultState == ExternalOrderDefaultState.Use)
+                else if (ShopInfo.ExternalOrderDefaultState == ExternalOrderDefaultState.Receive)
                 {
                     orderInfo.OrderState = OrderState.Receive;
                 }
@@ -208,17 +208,17 @@ namespace QualaTix.Core
                 catch (RestApiException ex)
                 {
                     Logger.Error("외부 오더 등록 오류 Code : {0}, Message : {1}", ex.Code, ex.Message);
-                    // The NON_TARGET code maps to the outside-store status. Every other API error
+                    // The NON_TARGET code maps to the non-target status. Every other API error
                     // code maps to rejected.
                     if (ex.Code == "NON_TARGET")
                     {
-                        RequestShowInterworkReceiveStatus?.Invoke(this, InterworkReceiveStatus.OutsideStore);
+                        OnRequestShowInterworkReceiveStatus?.Invoke(this, InterworkReceiveStatus.NonTarget);
                     }
                     else
                     {
-                        RequestShowInterworkReceiveStatus?.Invoke(this, InterworkReceiveStatus.RejectRegister);
+                        OnRequestShowInterworkReceiveStatus?.Invoke(this, InterworkReceiveStatus.RejectRegister);
                     }
-                    RequestShowMessage?.Invoke(this,ex.Message, "외부 오더 등록 오류");
+                    OnRequestShowMessage?.Invoke(this,ex.Message, "외부 오더 등록 오류");
                     return false;
                 }
                 catch (Exception ex)
@@ -226,8 +226,8 @@ namespace QualaTix.Core
                     // Non-API failures show the generic system message instead of the exception
                     // text. They still return false.
                     Logger.Error("외부 오더 등록 오류 Message : {0}", ex.ToString());
-                    RequestShowInterworkReceiveStatus?.Invoke(this, InterworkReceiveStatus.RejectRegister);
-                    RequestShowMessage?.Invoke(this, Properties.Resources.SystemErrorMessage, "외부 오더 등록 오류");
+                    OnRequestShowInterworkReceiveStatus?.Invoke(this, InterworkReceiveStatus.RejectRegister);
+                    OnRequestShowMessage?.Invoke(this, Properties.Resources.SystemErrorMessage, "외부 오더 등록 오류");
                     return false;
 
                 }

@@ -101,7 +101,7 @@ namespace QualaTix.Core
 			// returns false silently.
 			if (0 < ShopInfo.UnpayCash)
 			{
-				an?.Invoke(this, null);
+				OnRequestShowUnpayCashMeaage?.Invoke(this, null);
 				return true;
 			}
 			return false;
@@ -188,10 +188,10 @@ namespace QualaTix.Core
 				{
 					try
 					{
-						// SetSystemTime expects UTC, while the parsed value is local. Subtracting
-						// 9 hours assumes a UTC+9 local zone: 12:00 local becomes 03:00 UTC.
+						// SetSystemTime expects UTC, while the parsed value is local, so it is
+						// converted back to UTC in whatever zone this machine is set to.
 						// Milliseconds stay zero.
-						InternetDatetime = InternetDatetime.AddHours(-9);
+						InternetDatetime = InternetDatetime.ToUniversalTime();
 						SYSTEMTIME st = new SYSTEMTIME();
 						st.wYear = (short)InternetDatetime.Year;
 						st.wMonth = (short)InternetDatetime.Month;

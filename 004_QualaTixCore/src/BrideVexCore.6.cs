@@ -41,9 +41,9 @@ namespace QualaTix.Core
             jObject.Add("orderDeliveryTime", orderInfo.OrderDeliveryTime);
             jObject.Add("orderDelayTime", orderInfo.OrderDelayTime);
 
-            // Shop and destination-name fields are sent only for OrderWorkType.ALL; other work
+            // Shop and destination-name fields are sent only for OrderWorkType.Delivery; other work
             // types leave those values as they are.
-            if (orderInfo.OrderWorkType == OrderWorkType.ALL)
+            if (orderInfo.OrderWorkType == OrderWorkType.Delivery)
             {
                 jObject.Add("shopDepartureName", orderInfo.ShopDepartureName);
                 jObject.Add("shopTelNo", orderInfo.ShopTelNo);
@@ -71,9 +71,9 @@ namespace QualaTix.Core
 
             try
             {
-                // Moving to DELIVERY_FINISH or COMPLETE is refused before any request is built
+                // Moving to SelfComplete or Complete is refused before any request is built
                 // whenever CheckExistUnpayCash reports true; other target states skip that check.
-                if ((changeOrderState == OrderState.DELIVERY_FINISH || changeOrderState == OrderState.COMPLETE) && CheckExistUnpayCash()) return false;
+                if ((changeOrderState == OrderState.SelfComplete || changeOrderState == OrderState.Complete) && CheckExistUnpayCash()) return false;
 
                 jObject = new JObject();
 
@@ -83,7 +83,7 @@ namespace QualaTix.Core
                 // Year 1 only occurs for default(DateTime), so an order with no reservation time
                 // sends no orderReserveDatetime field.
                 if (orderInfo.OrderReserveDatetime.Year > 1) jObject.Add("orderReserveDatetime", orderInfo.OrderReserveDatetime.ToString("yyyy-MM-dd HH:mm:ss"));
-                if (changeOrderState == OrderState.CANCEL) jObject.Add("orderCancelReason", orderInfo.OrderCancelReason);
+                if (changeOrderState == OrderState.Cancel) jObject.Add("orderCancelReason", orderInfo.OrderCancelReason);
 
                 Put(string.Format("{0}/pc/order/{1}/orderState", ApiAddress, orderInfo.OrderIdx), jObject);
                 return true;
@@ -91,18 +91,18 @@ namespace QualaTix.Core
             catch (RestApiRefreshException ex1)
             {
                 Logger.Error("오더 상태 변경 오류 Code : {0}, Message : {1}", ex1.Code, ex1.Message);
-                RequestShowMessage?.Invoke(this, ex1.Message, "오더 상태 변경 오류");
-                this.LogoutEvent?.Invoke(this, null);
+                OnRequestShowMessage?.Invoke(this, ex1.Message, "오더 상태 변경 오류");
+                // RequestRestApi has already raised OnAuthenticationExpired for this refused token.
             }
             catch (RestApiException ex2)
             {
                 Logger.Error("오더 상태 변경 오류 Code : {0}, Message : {1}", ex2.Code, ex2.Message);
-                RequestShowMessage?.Invoke(this, ex2.Message, "오더 상태 변경 오류");
+                OnRequestShowMessage?.Invoke(this, ex2.Message, "오더 상태 변경 오류");
             }
             catch (Exception ex3)
             {
                 Logger.Error("오더 상태 변경 오류 Message : {0}", ex3.ToString());
-                RequestShowMessage?.Invoke(this, Resources.SystemErrorMessage, "오더 상태 변경 오류");
+                OnRequestShowMessage?.Invoke(this, Resources.SystemErrorMessage, "오더 상태 변경 오류");
             }
             return false;
         }
@@ -165,11 +165,11 @@ namespace QualaTix.Core
                 extracharge.Add(JTokenConverter<ExtraChargeInfo>.Convert(item));
             }
 
-            // Without the ManageExtraFoodPriceShowYn authority, POINT extras are dropped and only
+            // Without the ManageExtraFoodPriceShowYn authority, ExtraFoodPrice extras are dropped and only
             // the other extra types are exposed.
             if (!ShopInfo.Authorities.ManageExtraFoodPriceShowYn)
             {
-                ExtraCharge = new ObservableCollection<ExtraChargeInfo>(extracharge.Where(x => !(x.ExtraType == ExtraType.POINT)));
+                ExtraCharge = new ObservableCollection<ExtraChargeInfo>(extracharge.Where(x => !(x.ExtraType == ExtraType.ExtraFoodPrice)));
             }
             else
             {

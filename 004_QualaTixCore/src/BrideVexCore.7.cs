@@ -13,9 +13,9 @@ namespace QualaTix.Core
     {
       switch (orderInfo.OrderState)
       {
-        case OrderState.Request:
+        case OrderState.Receive:
         case OrderState.Reserve:
-          // A Request or Reserve order is refused, with null returned, while an unpaid cash charge
+          // A Receive or Reserve order is refused, with null returned, while an unpaid cash charge
           // exists. Callers must treat null as "not registered". Other states skip this check.
           if (this.CheckExistUnpayCash())
             return (OrderInfo) null;
@@ -25,7 +25,7 @@ namespace QualaTix.Core
       // Enum values are sent as their upper-cased names, for example Delivery becomes "DELIVERY".
       // OrderState is the exception and goes through ConvertEnum.
       body.Add("orderWorkType", (JToken) orderInfo.OrderWorkType.ToString().ToUpper());
-      body.Add("orderState", (JToken) this.ConvertEnum<OrderState>(orderInfo.OrderState));
+      body.Add("orderState", (JToken) BrideVexCore.ConvertEnum<OrderState>(orderInfo.OrderState));
       body.Add("orderRoute", (JToken) orderInfo.OrderRoute.ToString().ToUpper());
       // The external index and the delivery memo are left out when empty. The road address pair is
       // sent only when a road address exists.
@@ -132,7 +132,7 @@ namespace QualaTix.Core
       // A VAT line is listed only when the shop does not show VAT separately and the VAT is
       // positive.
       if (!this.ShopInfo.Authorities.ManageVatSeparateDisplayYn && 0 < orderInfo.OrderVat)
-        orderInfo.OrderDeliveryChargeDetail.Add(new OrderDeliveryChargeDetail()
+        orderInfo1.OrderDeliveryChargeDetail.Add(new OrderDeliveryChargeDetail()
         {
           DeliveryFieldName = "부가세",
           DeliveryCharge = orderInfo.OrderVat
@@ -175,7 +175,7 @@ namespace QualaTix.Core
       foreach (JToken token in (IEnumerable<JToken>) response["data"])
       {
         AddressInfo addressInfo = JTokenConverter<AddressInfo>.Convert(token);
-        addressInfo.SearchType = AddressInfoType.Building;
+        addressInfo.SearchType = AddressInfoType.Local;
         observableCollection.Add(addressInfo);
       }
       // Building matches always come first in the list, followed by address matches in page order.
@@ -189,7 +189,7 @@ namespace QualaTix.Core
         foreach (JToken token in (IEnumerable<JToken>) response["data"])
         {
           AddressInfo addressInfo = JTokenConverter<AddressInfo>.Convert(token);
-          addressInfo.SearchType = AddressInfoType.Address;
+          addressInfo.SearchType = AddressInfoType.Kakao;
           observableCollection.Add(addressInfo);
         }
         // The address search asks for at most three pages. It stops early once the response meta

@@ -9,10 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using QualaTix.Common;
-using QualaTix.Core.Hardware;
-using QualaTix.Core.Hardware.Printer;
-using QualaTix.Core.Hardware.Printer.Model;
-using QualaTix.Core.Hardware.Speaker;
 using QualaTix.Models;
 
 namespace QualaTix.Core
@@ -102,9 +98,9 @@ namespace QualaTix.Core
 			}
 			else
 			{
-				// Without the driver file, IwCommunications is still reported as "HHD"; every
+				// Without the driver file, the HHD type is still reported as "HHD"; every
 				// other interwork type is sent under its own converted name.
-				if (interworkType == Interwork.Models.InterworkType.IwCommunications)
+				if (interworkType == Interwork.Models.InterworkType.HHD)
 				{
 					json.Add("accessType", "HHD");
 				}

@@ -8,7 +8,6 @@ using System.Media;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
-using QualaTix.Common.Utility;
 using QualaTix.Interwork;
 using QualaTix.Interwork.Models;
 using QualaTix.Models;
@@ -222,12 +221,12 @@ namespace QualaTix.Core
         public void PrintSerialData(InterworkPrinterInfo printerInfo, byte[] serialData)
         {
             // Builds a temporary PrinterInfo from the interwork output settings, copying only
-            // port, model and baud rate, with receipt type None; any other PrinterInfo members
+            // port, model and baud rate, with receipt type Order; any other PrinterInfo members
             // keep their defaults.
             PrintObject.PrintSerialData(new PrinterInfo
             {
                 Port = printerInfo.OutputPort,
-                ReceipeType = PrintReceiptType.None,
+                ReceipeType = PrintReceiptType.Order,
                 Model = printerInfo.OutPrinterModelType,
                 BaudRate = printerInfo.OutputPortBaudRate,
             }, serialData);
@@ -238,7 +237,7 @@ namespace QualaTix.Core
             PrintObject.PrintSerialData(printerInfo, serialData);
         }
 
-        public delegate void ShopReceiveCallForbidEventHandler(OrderInfo orderInfo);
+        public delegate void ShopReceiveCallForbidEventHandler(object sender, DeliveryCallTrafficData deliveryCallTrafficData);
         private ShopReceiveCallForbidEventHandler _shopReceiveCallForbidHandler;
 
         private RequestShowInterworkReceiveStatus _requestShowInterworkReceiveStatusHandler;
@@ -250,7 +249,6 @@ namespace QualaTix.Core
 
         private EventHandler _thirdEventHandler;
 
-        private OrderInterwork _OrderInterwork;
         private EventHandler _fourthEventHandler;
     }
 }

@@ -75,7 +75,7 @@ namespace QualaTix.Core
             }
 
             // 일반 영수증만 금액 출력
-            if (printReceiptType == PrintReceiptType.General)
+            if (printReceiptType == PrintReceiptType.Order)
             {
                 // Prices get a 원 suffix, use the negative section for discounts and print 0원 for
                 // zero, right-aligned in 12 columns.
@@ -92,7 +92,7 @@ namespace QualaTix.Core
             // Name columns are 26 on the general receipt, leaving room for the 3-digit count and
             // 12-digit price in a 42-column line, and 36 on the kitchen ticket, which prints no
             // price.
-            int tLimit = printReceiptType == PrintReceiptType.General ? 26 : 36;
+            int tLimit = printReceiptType == PrintReceiptType.Order ? 26 : 36;
 
             // 한글은 두 칸, 영문은 한 칸으로 계산
             int index = 0;
@@ -189,7 +189,7 @@ namespace QualaTix.Core
         {
             // This model prints nothing; the same check sits in PrintSerialData for callers that
             // send raw bytes.
-            if (printerInfo.Model == PrinterModelType.ESCPOS_MG_300i)
+            if (printerInfo.Model == PrinterModelType.NotUse)
             {
                 return;
             }
@@ -201,7 +201,7 @@ namespace QualaTix.Core
             PrintReceiptType printReceiptType = printerInfo.ReceipeType;
 
             // Print receipt type is 일반 영수증.
-            if (printReceiptType == PrintReceiptType.General)
+            if (printReceiptType == PrintReceiptType.Order)
             {
                 // InitializePrinter goes only on the first line, so every earlier print mode is
                 // reset before the header.
@@ -298,7 +298,7 @@ namespace QualaTix.Core
 
             // This model gets five blank line pairs before the cut, the others get two, so the
             // last printed line clears the cutter.
-            if (printerInfo.Model == PrinterModelType.ESCPOS_QB80)
+            if (printerInfo.Model == PrinterModelType.EscposQb80)
             {
                 c.Append("\n\r\n\r\n\r\n\r\n\r");
             }
@@ -306,7 +306,7 @@ namespace QualaTix.Core
             {
                 c.Append("\n\r \n\r");
             }
-            c.Append(printerInfo.Model == PrinterModelType.ESCPOS_MG_300u ? CutForEasyCheck : Cut);
+            c.Append(printerInfo.Model == PrinterModelType.EasyCheckPrinter ? CutForEasyCheck : Cut);
 
             // The whole slip is encoded as EUC-KR, so Korean text reaches the printer as two bytes
             // per character, which matches the two-column width used when wrapping.
@@ -322,7 +322,7 @@ namespace QualaTix.Core
                 throw new Exception(String.Format("포트 번호가 없습니다. Model : {0}, Port : {1}, ReceipeType : {2}", printerInfo.Model, printerInfo.Port, printerInfo.ReceipeType));
             }
 
-            if (printerInfo.Model == PrinterModelType.ESCPOS_MG_300i)
+            if (printerInfo.Model == PrinterModelType.NotUse)
             {
                 return;
             }
@@ -334,7 +334,7 @@ namespace QualaTix.Core
             }
 
             // 컷 명령(GS V 1)을 ESC i 로 변경
-            if (printerInfo.Model == PrinterModelType.ESCPOS_MG_300u)
+            if (printerInfo.Model == PrinterModelType.EasyCheckPrinter)
             {
                 Int32 index = 0;
 

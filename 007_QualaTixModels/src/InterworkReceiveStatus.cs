@@ -45,8 +45,20 @@ namespace QualaTix.Models
         /// FW 에서는 서버로 지정된 전달 제한 시간 이후 수신한 오더는 수신군에서 제외시킴
         /// </remarks>
         [Description("통신오류")]
-        NetworkError
+        NetworkError,
 
         #endregion NetworkError
+
+        /// <summary>
+        ///  4 : 서버가 오더 등록을 거부함
+        /// </summary>
+        [Description("등록거부")]
+        RejectRegister,
+
+        /// <summary>
+        ///  5 : 수신 데이터가 없거나 형식이 맞지 않음
+        /// </summary>
+        [Description("형식오류")]
+        SyntaxError
     }
 }

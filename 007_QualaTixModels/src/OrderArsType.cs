@@ -220,6 +220,9 @@ namespace QualaTix.Models
 
     [System.ComponentModel.Description("원격주문")]
     RemoteOrder,
+
+    [System.ComponentModel.Description("QB-80")]
+    EscposQb80,
   }
 
   /// <summary>
