@@ -188,6 +188,15 @@ namespace QualaTix.ViewModels
         }
 
         /// <summary>
+        /// 클립보드에 문자열 복사 (WPF Clipboard.SetText, STA 스레드에서 호출)
+        /// </summary>
+        /// <param name="text">복사할 문자열</param>
+        protected virtual void SetClipboardText(string text)
+        {
+            System.Windows.Clipboard.SetText(text);
+        }
+
+        /// <summary>
         /// 윈도우 종료
         /// </summary>
         public void WindowClose()

@@ -343,7 +343,7 @@ namespace QualaTix.ViewModels
 			// appearance. A type seen on both sides gets a separate entry in each list.
 			foreach (var cashHistory in CashHistoryData.CashHistory)
 			{
-				if (cashHistory.CashGubun == CashGubunType.In)
+				if (cashHistory.CashGubun == CashGubunType.D)
 				{
 					CashFilter item = CashInFilterList.FirstOrDefault((item) => { return item.CashMoveType == cashHistory.CashMoveType; });
 					if (item == null)
@@ -369,7 +369,7 @@ namespace QualaTix.ViewModels
 			TotalCount = CashHistoryData.CashHistory.Count;
 			foreach (var cashHistory in CashHistoryData.CashHistory)
 			{
-				if (cashHistory.CashGubun == CashGubunType.In)
+				if (cashHistory.CashGubun == CashGubunType.D)
 					TotalCost += cashHistory.CashTotalCost;
 				else
 					TotalCost -= cashHistory.CashTotalCost;
@@ -384,7 +384,7 @@ namespace QualaTix.ViewModels
 			ShowCashHistoryList.Clear();
 			foreach (var cashHistory in CashHistoryData.CashHistory)
 			{
-				if (cashHistory.CashGubun == CashGubunType.In)
+				if (cashHistory.CashGubun == CashGubunType.D)
 				{
 					CashFilter item = CashInFilterList.FirstOrDefault((item) => { return item.CashMoveType == cashHistory.CashMoveType; });
 					// A movement type absent from CashInFilterList is shown unconditionally; it
@@ -404,7 +404,7 @@ namespace QualaTix.ViewModels
 				}
 				else
 				{
-					// Any movement that is not CashGubunType.In is treated as outgoing here,
+					// Any movement that is not CashGubunType.D is treated as outgoing here,
 					// matching the split in GetCashHistory.
 					CashFilter item = CashOutFilterList.FirstOrDefault((item) => { return item.CashMoveType == cashHistory.CashMoveType; });
 					if (item != null)

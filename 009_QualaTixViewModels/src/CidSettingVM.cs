@@ -340,7 +340,7 @@ namespace QualaTix.ViewModels
 
                     Settings.Default.Save();
 
-                    RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Normal, "CID 설정이 저장되었습니다.");
+                    RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Complete, "CID 설정이 저장되었습니다.");
                     break;
                 case "OpenCallManager":
                     try

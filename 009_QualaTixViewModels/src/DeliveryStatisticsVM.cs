@@ -7,7 +7,6 @@ using QualaTix.Common;
 using QualaTix.Core;
 using QualaTix.Models;
 using LiveCharts;
-using LiveCharts.Defaults;
 using Microsoft.CSharp.RuntimeBinder;
 using System.Windows;
 using LiveCharts.Wpf;

@@ -1,11 +1,9 @@
 using LiveCharts;
-using LiveCharts.Definitions.Series;
 using LiveCharts.Wpf;
 using System;
 using System.Linq;
 using QualaTix.Common;
 using QualaTix.Core;
-using QualaTix.Foundation;
 using QualaTix.Models;
 
 namespace QualaTix.ViewModels

@@ -6,7 +6,6 @@ using QualaTix.Common;
 using QualaTix.Core;
 using QualaTix.KtCallManager.Transport;
 using QualaTix.Models;
-using QualaTix.Mqtt.Transport;
 
 namespace QualaTix.ViewModels
 {

@@ -414,67 +414,69 @@ namespace QualaTix.ViewModels
                 var version = Assembly.GetExecutingAssembly().GetName().Version;
                 var nowVersion = BrideVexCore.Instance.ShopInfo.ClientVersion;
 
-                if (nowVersion == null || string.IsNullOrEmpty(nowVersion.ClientVersion) ||
-                    string.IsNullOrEmpty(nowVersion.ClientVersionUpdateUrl))
-                    return;
-
-                var split = nowVersion.ClientVersion.Split('.');
-                var incomingVersion = new Version(Convert.ToInt32(split[0]), Convert.ToInt32(split[1]),
-                    Convert.ToInt32(split[2]), 0);
-
-                var nonUpdate = File.Exists(AppDomain.CurrentDomain.BaseDirectory + "NonUpdate.nts");
-
-                if (nonUpdate)
-                    Logger.Info("자동 업데이트 로직 건너뜀.");
-
-                bool isDotNet45andLater;
-                using (var ndpKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\NET Framework Setup\\NDP\\v4\\Full"))
+                // Without version information from the server the update check is skipped and
+                // the sign-in goes on.
+                if (nowVersion != null && !string.IsNullOrEmpty(nowVersion.ClientVersion) &&
+                    !string.IsNullOrEmpty(nowVersion.ClientVersionUpdateUrl))
                 {
-                    isDotNet45andLater = ndpKey != null && ndpKey.GetValue("Release") != null && (int)ndpKey.GetValue("Release") >= 378389;
-                }
+                    var split = nowVersion.ClientVersion.Split('.');
+                    var incomingVersion = new Version(Convert.ToInt32(split[0]), Convert.ToInt32(split[1]),
+                        Convert.ToInt32(split[2]), 0);
 
-                if (!isDotNet45andLater && BrideVexCore.Instance.GetWindowsVersion().ToUpper() != "WINDOWS XP")
-                {
-                    Application.Current.Dispatcher.Invoke(() =>
+                    var nonUpdate = File.Exists(AppDomain.CurrentDomain.BaseDirectory + "NonUpdate.nts");
+
+                    if (nonUpdate)
+                        Logger.Info("자동 업데이트 로직 건너뜀.");
+
+                    bool isDotNet45andLater;
+                    using (var ndpKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\NET Framework Setup\\NDP\\v4\\Full"))
                     {
-                        WindowManager.RequestShowWindow(typeof(DotNetInstallAlertWindowVM), typeof(LoginWindowVM),
-                            true);
-                    });
+                        isDotNet45andLater = ndpKey != null && ndpKey.GetValue("Release") != null && (int)ndpKey.GetValue("Release") >= 378389;
+                    }
+
+                    if (!isDotNet45andLater && BrideVexCore.Instance.GetWindowsVersion().ToUpper() != "WINDOWS XP")
+                    {
+                        Application.Current.Dispatcher.Invoke(() =>
+                        {
+                            WindowManager.RequestShowWindow(typeof(DotNetInstallAlertWindowVM), typeof(LoginWindowVM),
+                                true);
+                        });
+
+                        if (version.CompareTo(incomingVersion) < 0 && !nonUpdate)
+                        {
+                            Application.Current.Shutdown();
+                            return;
+                        }
+                    }
 
                     if (version.CompareTo(incomingVersion) < 0 && !nonUpdate)
                     {
-                        Application.Current.Shutdown();
-                        return;
-                    }
-                }
+                        Logger.Info("자동 업데이트 로직 시작!");
 
-                if (version.CompareTo(incomingVersion) < 0 && !nonUpdate)
-                {
-                    Logger.Info("자동 업데이트 로직 시작!");
+                        BrideVexCore.Instance.AlertMessage = string.Format("{0}\r\n\r\n최신버전의 프로그램으로\r\n업데이트 해야합니다.",
+                            string.IsNullOrEmpty(ShopInfo?.LogoImgUrls?.PlanetName) ? "매장 프로그램 업데이트" : ShopInfo.LogoImgUrls.PlanetName + " 업데이트");
 
-                    BrideVexCore.Instance.AlertMessage = string.Format("{0}\r\n\r\n최신버전의 프로그램으로\r\n업데이트 해야합니다.",
-                        string.IsNullOrEmpty(ShopInfo?.LogoImgUrls?.PlanetName) ? "매장 프로그램 업데이트" : ShopInfo.LogoImgUrls.PlanetName + " 업데이트");
-
-                    WindowManager.RequestShowWindow(typeof(AlertWindowVM), typeof(LoginWindowVM), true);
-
-                    if (!File.Exists(AppDomain.CurrentDomain.BaseDirectory + Settings.Default.UpdateManagerName))
-                    {
-                        BrideVexCore.Instance.AlertMessage = "업데이트 프로그램이 없습니다.";
                         WindowManager.RequestShowWindow(typeof(AlertWindowVM), typeof(LoginWindowVM), true);
-                        return;
+
+                        if (!File.Exists(AppDomain.CurrentDomain.BaseDirectory + Settings.Default.UpdateManagerName))
+                        {
+                            BrideVexCore.Instance.AlertMessage = "업데이트 프로그램이 없습니다.";
+                            WindowManager.RequestShowWindow(typeof(AlertWindowVM), typeof(LoginWindowVM), true);
+                            return;
+                        }
+
+                        Logger.Info("자동 업데이트 프로그램 실행");
+
+                        Uri updateUri;
+                        if (!Uri.TryCreate(nowVersion.ClientVersionUpdateUrl, UriKind.Absolute, out updateUri))
+                        {
+                            Logger.Error("업데이트 주소가 올바르지 않습니다. : {0}", nowVersion.ClientVersionUpdateUrl);
+                            return;
+                        }
+
+                        Process.Start(AppDomain.CurrentDomain.BaseDirectory + Settings.Default.UpdateManagerName, "\"" + updateUri.AbsoluteUri + "\"");
+                        Application.Current.Shutdown();
                     }
-
-                    Logger.Info("자동 업데이트 프로그램 실행");
-
-                    Uri updateUri;
-                    if (!Uri.TryCreate(nowVersion.ClientVersionUpdateUrl, UriKind.Absolute, out updateUri))
-                    {
-                        Logger.Error("업데이트 주소가 올바르지 않습니다. : {0}", nowVersion.ClientVersionUpdateUrl);
-                        return;
-                    }
-
-                    Process.Start(AppDomain.CurrentDomain.BaseDirectory + Settings.Default.UpdateManagerName, "\"" + updateUri.AbsoluteUri + "\"");
-                    Application.Current.Shutdown();
                 }
 
                 if (BrideVexCore.Instance.ShopInfo.ShopInitialPasswordYn)
@@ -506,8 +508,8 @@ namespace QualaTix.ViewModels
 
                 if (inEx.GetType() == typeof(RestApiException))
                 {
-                    Logger.Error("로그인 실패 Code : {0}, Message : {1}", ex.InnerException.InnerException, ex.InnerException.InnerException.Message);
-                    LoginErrorMessage = ex.InnerException.InnerException.Message;
+                    Logger.Error("로그인 실패 Code : {0}, Message : {1}", ((RestApiException)inEx).Code, inEx.Message);
+                    LoginErrorMessage = inEx.Message;
                 }
                 else
                 {

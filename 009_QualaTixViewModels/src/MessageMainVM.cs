@@ -314,7 +314,7 @@ namespace QualaTix.ViewModels
                         {
                             if (_AttachFile == null && string.IsNullOrEmpty(InputMessageText))
                             {
-                                RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Error, "메시지를 입력하세요.");
+                                RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Warning, "메시지를 입력하세요.");
                                 return;
                             }
 
@@ -330,16 +330,16 @@ namespace QualaTix.ViewModels
                                 var ext = Path.GetExtension(_AttachFile.Name).ToUpper();
                                 if (ext.Contains("JPG") || ext.Contains("PNG") || ext.Contains("BMP") || ext.Contains("JPEG"))
                                 {
-                                    newMsg.ChattingRoomMessageType = ChattingMessageType.Image;
+                                    newMsg.ChattingRoomMessageType = ChattingMessageType.I;
                                 }
                                 else
                                 {
-                                    newMsg.ChattingRoomMessageType = ChattingMessageType.File;
+                                    newMsg.ChattingRoomMessageType = ChattingMessageType.F;
                                 }
                             }
                             else
                             {
-                                newMsg.ChattingRoomMessageType = ChattingMessageType.Text;
+                                newMsg.ChattingRoomMessageType = ChattingMessageType.M;
                             }
 
                             if (SelectedChattingRoom.MessageList.Count >= 1)
@@ -605,7 +605,7 @@ namespace QualaTix.ViewModels
             {
                 Logger.Debug("MQTT Message Receive :\r\n{0}", message);
 
-                BrideVexCore.Instance.PlaySound(Settings.Default.SoundVolumeType, SoundType.ChattingRevMessage);
+                BrideVexCore.Instance.PlaySound(Settings.Default.SoundVolumeType, SoundType.NewMessage);
 
                 var chatItem = JTokenConverter<ChatItem>.Convert(dataObj);
 

@@ -131,15 +131,16 @@ namespace QualaTix.ViewModels
                     //비밀번호 변경 후 강제 로그아웃
                     try
                     {
-                        // If Logout throws, the user is still sent to the login window and this
-                        // view model is disposed.
                         BrideVexCore.Instance.Logout();
                     }
                     catch
                     {
-                        WindowManager.RequestShowWindow(typeof(LoginWindowVM), null, false);
-                        RequestMainWindowVM.RequestDispose(this);
                     }
+
+                    // Whether or not Logout throws, the user is sent to the login window and this
+                    // view model is disposed.
+                    WindowManager.RequestShowWindow(typeof(LoginWindowVM), null, false);
+                    RequestMainWindowVM.RequestDispose(this);
                 }
                 catch (RestApiException ex)
                 {

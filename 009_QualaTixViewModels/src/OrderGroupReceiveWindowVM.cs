@@ -5,12 +5,10 @@ using System.Linq;
 using System.Text;
 using System.Windows.Input;
 using QualaTix.Assist;
-using QualaTix.Classes;
 using QualaTix.Common;
 using QualaTix.Core;
 using QualaTix.Models;
 using QualaTix.ViewModels.Properties;
-using QualaTix.ViewModels.Validator;
 
 namespace QualaTix.ViewModels
 {
@@ -363,29 +361,29 @@ namespace QualaTix.ViewModels
             #endregion
 
             #region [-- 할인 배달료 반영 --]
-            if(ShopInfo.Authorities.OrderGroupDiscountChargeUnit != ChargeUnit.NONE)
+            if(ShopInfo.Authorities.OrderGroupDiscountChargeUnit == ChargeUnit.P)
             {   // 비율
-                // When a charge unit is set, OrderGroupDiscountChargeAmount is taken as a
+                // With the percent unit, OrderGroupDiscountChargeAmount is taken as a
                 // percentage of the total fee. Example: a total of 12000 at 10 gives 1200, and the
                 // cast cuts off any fraction.
                 GroupTotalDiscountChargeAmount = (int)(GroupTotalDeliveryCharge * ShopInfo.Authorities.OrderGroupDiscountChargeAmount * 0.01);
             }
             else
             {   // 금액
-                // When there is no charge unit, the amount is a flat sum per checked order.
+                // With the won unit, the amount is a flat sum per checked order.
                 // Example: 3 checked orders at 500 give 1500.
                 GroupTotalDiscountChargeAmount = GroupOrderList.Where(item => item.IsChecked).Count() * ShopInfo.Authorities.OrderGroupDiscountChargeAmount;
             }
 
-            // A MINUS charge type turns the amount negative, so the sum below lowers the final
+            // A Discount charge type turns the amount negative, so the sum below lowers the final
             // fee. Any other type raises it.
-            GroupTotalDiscountChargeAmount = GroupTotalDiscountChargeAmount * (ShopInfo.Authorities.OrderGroupDeliveryChargeType == ChargeType.MINUS ? -1 : 1);
+            GroupTotalDiscountChargeAmount = GroupTotalDiscountChargeAmount * (ShopInfo.Authorities.OrderGroupDeliveryChargeType == ChargeType.Discount ? -1 : 1);
             #endregion
 
             #region [-- 최종 배달료 반영 --]
-            // With ChargeType.NONE the discount is still worked out and shown, but the final fee
+            // With ChargeType.None the discount is still worked out and shown, but the final fee
             // ignores it.
-            if (ShopInfo.Authorities.OrderGroupDeliveryChargeType == ChargeType.NONE)
+            if (ShopInfo.Authorities.OrderGroupDeliveryChargeType == ChargeType.None)
             {
                 GroupDeliveryCharge = GroupTotalDeliveryCharge;
             }

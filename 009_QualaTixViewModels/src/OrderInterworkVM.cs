@@ -473,17 +473,19 @@ namespace QualaTix.ViewModels
                     this.YogiyoLoginMeesage = string.Empty;
                     break;
 
-                // This case only shows the toast text.
                 case "CopyShopIdx":
-                    RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Info, "클립보드에 상점 코드가 복사되었습니다.");
+                    SetClipboardText(ShopInfo.ShopIdx);
+                    RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Complete, "클립보드에 상점 코드가 복사되었습니다.");
                     break;
 
                 case "CopyShopBizNo":
-                    RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Info, "클립보드에 사업자 번호가 복사되었습니다.");
+                    SetClipboardText(ShopInfo.ShopBizNo);
+                    RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Complete, "클립보드에 사업자 번호가 복사되었습니다.");
                     break;
 
                 case "CopyUserId":
-                    RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Info, "클립보드에 상점 아이디가 복사되었습니다.");
+                    SetClipboardText(ShopInfo.UserId);
+                    RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Complete, "클립보드에 상점 아이디가 복사되었습니다.");
                     break;
 
                 case "ExternalOrderDefaultStateWait":

@@ -262,7 +262,7 @@ namespace QualaTix.ViewModels
 
             switch (obj.Type)
             {
-                case OrderReceiveListCommandType.Copy:
+                case OrderReceiveListCommandType.OrderListContentCopy:
                     StringBuilder headerText = new StringBuilder();
                     StringBuilder valueText = new StringBuilder();
                     // OrderListColumnSetting is a comma-separated list of colon-separated entries.
@@ -277,7 +277,7 @@ namespace QualaTix.ViewModels
                         // Entries with fewer than 5 fields are skipped, so the index read on the
                         // next line stays in range.
                         if (columnSetting.Length < 5) continue;
-                        if (columnSetting[3] == "Flase") continue;
+                        if (columnSetting[3] == "False") continue;
 
                         // Enum.Parse throws ArgumentException for a name that is not an
                         // OrderListColumn member. That aborts the whole copy, and nothing reaches
@@ -289,13 +289,12 @@ namespace QualaTix.ViewModels
                         //퀵 관리를 사용하지 않으면 제외되는 항목
                         if (ShopInfo.Authorities.ManageQuickUseYn == false
                             && (column == OrderListColumn.ShopDepartureName
-                                || column == OrderListColumn.ShopAddress
+                                || column == OrderListColumn.ShowShopAddress
                                 || column == OrderListColumn.ShopTelNo
-                                || column == OrderListColumn.DestinationAddress
-                                || column == OrderListColumn.DestinationName
-                                || column == OrderListColumn.DestinationJibunAddress
-                                || column == OrderListColumn.PrepaidCost
-                                || column == OrderListColumn.MenuContent
+                                || column == OrderListColumn.ShowDestinationAddress
+                                || column == OrderListColumn.OrderDestinationName
+                                || column == OrderListColumn.ShowAddress
+                                || column == OrderListColumn.OrderMenuContent
                                 || column == OrderListColumn.ExternalOrderIdx))
                             continue;
 
@@ -316,33 +315,33 @@ namespace QualaTix.ViewModels
                             case OrderListColumn.ShopDepartureName:
                                 valueText.Append(obj.Order.ShopDepartureName);
                                 break;
-                            case OrderListColumn.ShopAddress:
+                            case OrderListColumn.ShowShopAddress:
                                 valueText.Append(obj.Order.ShowShopAddress);
                                 break;
                             case OrderListColumn.ShopTelNo:
                                 valueText.Append(obj.Order.ShopTelNo);
                                 break;
-                            case OrderListColumn.DestinationAddress:
-                            case OrderListColumn.DestinationJibunAddress:
+                            case OrderListColumn.ShowDestinationAddress:
+                            case OrderListColumn.ShowAddress:
                                 valueText.Append(string.Format("{0} {1}", obj.Order.ShowAddress, obj.Order.OrderDestinationJibunAddressSub));
                                 break;
-                            case OrderListColumn.DestinationName:
+                            case OrderListColumn.OrderDestinationName:
                                 valueText.Append(obj.Order.OrderDestinationName);
                                 break;
-                            case OrderListColumn.PaymentType:
+                            case OrderListColumn.OrderFoodPaymentType:
                                 valueText.Append(EnumHelper.Description(obj.Order.OrderFoodPaymentType));
                                 break;
-                            case OrderListColumn.FoodCost:
+                            case OrderListColumn.OrderFoodCost:
                                 // The three format sections cover positive, negative and zero
                                 // values. For example, 12345 gives "12,345원", -12345 gives
                                 // "-12,345원" and 0 gives "0원". Without the third section, zero
                                 // would print as just "원".
                                 valueText.Append(obj.Order.OrderFoodCost.ToString("###,###원;-###,###원;0원"));
                                 break;
-                            case OrderListColumn.DeliveryCharge:
+                            case OrderListColumn.OrderDeliveryCharge:
                                 valueText.Append(obj.Order.OrderDeliveryCharge.ToString("###,###원;-###,###원;0원"));
                                 break;
-                            case OrderListColumn.Vat:
+                            case OrderListColumn.OrderVat:
                                 valueText.Append(obj.Order.OrderVat.ToString("###,###원;-###,###원;0원"));
                                 break;
                             case OrderListColumn.RiderName:
@@ -351,25 +350,22 @@ namespace QualaTix.ViewModels
                             case OrderListColumn.RiderTelNo:
                                 valueText.Append(obj.Order.RiderTelNo);
                                 break;
-                            case OrderListColumn.DeliveryTime:
+                            case OrderListColumn.OrderDeliveryTime:
                                 valueText.Append(string.Format("{0}분", obj.Order.OrderDeliveryTime));
-                                break;
-                            case OrderListColumn.ElapsedTime:
-                                valueText.Append(string.Format("{0}분", obj.Order.ElapsedTime));
                                 break;
                             case OrderListColumn.PickupDelayTime:
                                 valueText.Append(string.Format("{0}분", obj.Order.PickupDelayTime));
                                 break;
-                            case OrderListColumn.DestinationTelNo:
+                            case OrderListColumn.OrderDestinationTelNo:
                                 valueText.Append(obj.Order.OrderDestinationTelNo);
                                 break;
-                            case OrderListColumn.DeliveryMemo:
+                            case OrderListColumn.OrderDeliveryMemo:
                                 valueText.Append(obj.Order.OrderDeliveryMemo);
                                 break;
-                            case OrderListColumn.ChangeDistance:
+                            case OrderListColumn.OrderDestinationChangeDistance:
                                 valueText.Append(string.Format("{0}m", obj.Order.OrderDestinationChangeDistance));
                                 break;
-                            case OrderListColumn.MenuContent:
+                            case OrderListColumn.OrderMenuContent:
                                 valueText.Append(obj.Order.OrderMenuContent);
                                 break;
                             case OrderListColumn.OrderRoute:
@@ -378,7 +374,7 @@ namespace QualaTix.ViewModels
                             case OrderListColumn.PaymentApproveNumber:
                                 valueText.Append(obj.Order.PaymentApproveNumber);
                                 break;
-                            case OrderListColumn.CardPaymentCompany:
+                            case OrderListColumn.CardPaymentCompanyType:
                                 valueText.Append(obj.Order.CardPaymentCompanyType);
                                 break;
                             case OrderListColumn.ChangedTime:
@@ -390,7 +386,7 @@ namespace QualaTix.ViewModels
                             case OrderListColumn.ExternalOrderIdx:
                                 valueText.Append(obj.Order.ExternalOrderIdx);
                                 break;
-                            case OrderListColumn.ManageCost:
+                            case OrderListColumn.ManageCostPerCost:
                                 valueText.Append(obj.Order.ManageCostPerCost.ToString("###,###원;-###,###원;0원"));
                                 break;
                             default:
@@ -405,12 +401,12 @@ namespace QualaTix.ViewModels
                     headerText.Append("\r\n");
                     headerText.Append(valueText);
 
-                    // WPF Clipboard.SetText must run on an STA thread. It can also throw if
-                    // another process holds the clipboard, and that is not caught here.
-                    System.Windows.Clipboard.SetText(headerText.ToString());
+                    // The clipboard can throw if another process holds it, and that is not caught
+                    // here.
+                    SetClipboardText(headerText.ToString());
 
                     break;
-                case OrderReceiveListCommandType.EnableAgain:
+                case OrderReceiveListCommandType.ReReceive:
                     try
                     {
                         //1. 선택된 항목의 목록 확인
@@ -432,7 +428,7 @@ namespace QualaTix.ViewModels
                         orderInfo.IsChecked = true;
 
                         //4. RAS에서 다음 배달콜 요청 시간을 가져와 설정함.
-                        if (obj.Order.OrderState != OrderState.Cooking)
+                        if (obj.Order.OrderState != OrderState.Cancel)
                         {
                             orderInfo.OrderDeliveryTime = BrideVexCore.Instance.DeliveryCallTrafficData.ShopPickupRequestTimeItemList.Min(item => item.ShopPickupRequestTime);
                         }
@@ -454,7 +450,7 @@ namespace QualaTix.ViewModels
                         RequestMainWindowVM.RequestShowMessageBox(this, Resources.SystemErrorMessage, "오더상세 조회 오류");
                     }
                     break;
-                case OrderReceiveListCommandType.InputRiderInfo:
+                case OrderReceiveListCommandType.Rider:
                     // Messaging opens only when the order has a rider id. Otherwise the action is
                     // only logged.
                     if (string.IsNullOrEmpty(obj.Order.RiderIdx) == false)
@@ -466,7 +462,7 @@ namespace QualaTix.ViewModels
                         Logger.Warning("오더번호 : {0} 기사 정보 없음", obj.Order.OrderIdx);
                     }
                     break;
-                case OrderReceiveListCommandType.PrintReceipt:
+                case OrderReceiveListCommandType.PrintOrderReceipt:
                     BrideVexCore.Instance.PrintOrderReceipt(obj.Order, Settings.Default.OriginText, Settings.Default.IsUseMenu);
                     break;
                 default:

@@ -354,13 +354,13 @@ namespace QualaTix.ViewModels
                     if (PaymentTypeFilter.IsCard && item.OrderFoodPaymentType == OrderFoodPaymentType.Card)
                         return true;
 
-                    if (PaymentTypeFilter.IsCash && item.OrderFoodPaymentType == OrderFoodPaymentType.KT_Cash)
+                    if (PaymentTypeFilter.IsCash && item.OrderFoodPaymentType == OrderFoodPaymentType.Cash)
                         return true;
 
-                    if (PaymentTypeFilter.IsAdvance && item.OrderFoodPaymentType == OrderFoodPaymentType.Prepayment)
+                    if (PaymentTypeFilter.IsAdvance && item.OrderFoodPaymentType == OrderFoodPaymentType.Advance)
                         return true;
 
-                    if (PaymentTypeFilter.IsVariety && item.OrderFoodPaymentType == OrderFoodPaymentType.EatCashVariety)
+                    if (PaymentTypeFilter.IsVariety && item.OrderFoodPaymentType == OrderFoodPaymentType.Variety)
                         return true;
 
                     return false;
@@ -369,18 +369,13 @@ namespace QualaTix.ViewModels
             if (!OrderRouteFilter.ShowAllFilter())
                 TempOrderInfoList = TempOrderInfoList.Where(item =>
                 {
-                    if (OrderRouteFilter.IsBaemin && item.OrderRoute == OrderRoute.BAEMIN)
+                    if (OrderRouteFilter.IsBaemin && item.OrderRoute == OrderRoute.Baemin)
                         return true;
 
-                    if (OrderRouteFilter.IsYogiyo && item.OrderRoute == OrderRoute.YOGIYO)
+                    if (OrderRouteFilter.IsYogiyo && item.OrderRoute == OrderRoute.Yogiyo)
                         return true;
 
-                    if (OrderRouteFilter.IsOther && item.OrderRoute == OrderRoute.Other)
-                        return true;
-
-                    // Baedalgugi orders pass the route filter whatever boxes are ticked, so they
-                    // stay visible even when no route option covers them.
-                    if (item.OrderRoute == OrderRoute.BAEDALGUGI)
+                    if (OrderRouteFilter.IsOther && (item.OrderRoute == OrderRoute.Shop || item.OrderRoute == OrderRoute.Admin))
                         return true;
 
                     return false;
@@ -394,23 +389,26 @@ namespace QualaTix.ViewModels
 
                 if (OrderStateFilter.IsComplete)
                 {
-                    if (item.OrderState == OrderState.Completed)
+                    if (item.OrderState == OrderState.Complete)
                         return true;
-                    if (item.OrderState == OrderState.ClientPickUp)
+                    if (item.OrderState == OrderState.SelfComplete)
                         return true;
-                    if (item.OrderState == OrderState.PickUpCompleted)
+                    if (item.OrderState == OrderState.TakeoutComplete)
                         return true;
                 }
 
                 if (OrderStateFilter.IsCancel)
                 {
-                    if (item.OrderState == OrderState.Refused)
+                    if (item.OrderState == OrderState.Cancel)
                         return true;
 
-                    if (item.OrderState == OrderState.Cancelled)
+                    if (item.OrderState == OrderState.SelfCancel)
                         return true;
 
-                    if (item.OrderState == OrderState.CancelRequested)
+                    if (item.OrderState == OrderState.TakeoutCancel)
+                        return true;
+
+                    if (item.OrderState == OrderState.OrderCancel)
                         return true;
                 }
 
@@ -434,14 +432,14 @@ namespace QualaTix.ViewModels
                 return;
 
             // A combo-box action whose selection is Nothing carries no choice and is ignored.
-            if (obj.IsComboBoxAction && obj.Order.SelectedOrderState == OrderState.Nothing)
+            if (obj.IsComboBoxAction && obj.Order.SelectedOrderState == OrderState.None)
                 return;
 
             // Puts the combo box back to Nothing after it has been handled.
             if (obj.IsComboBoxAction)
-                obj.Order.SelectedOrderState = OrderState.Nothing;
+                obj.Order.SelectedOrderState = OrderState.None;
 
-            if (obj.Type == OrderReceiveListCommandType.Info)
+            if (obj.Type == OrderReceiveListCommandType.BoxDetail)
             {
                 // The detail screen receives a new OrderInfo built from the row, not the row
                 // object itself.

@@ -104,12 +104,13 @@ namespace QualaTix.ViewModels
                 // screen read-only; every other state keeps the edit mode set above.
                 switch (SelectedOrderInfo.OrderState)
                 {
-                    case OrderState.OrderRejectShop:
-                    case OrderState.OrderRejectShopAuto:
-                    case OrderState.OrderDeliveryComplete:
+                    case OrderState.Cancel:
+                    case OrderState.SelfCancel:
+                    case OrderState.TakeoutCancel:
+                    case OrderState.Complete:
+                    case OrderState.SelfComplete:
+                    case OrderState.TakeoutComplete:
                     case OrderState.OrderCancel:
-                    case OrderState.OrderRejectUser:
-                    case OrderState.OrderRejectAdmin:
                         IsEditMode = false;
                         break;
                 }
@@ -119,9 +120,9 @@ namespace QualaTix.ViewModels
                 // show order history. All other states show the map.
                 switch (SelectedOrderInfo.OrderState)
                 {
-                    case OrderState.OrderHold:
-                    case OrderState.OrderRejectUser:
-                    case OrderState.OrderRejectAdmin:
+                    case OrderState.Hold:
+                    case OrderState.Cancel:
+                    case OrderState.OrderCancel:
                         if (IsEditMode)
                         {
                             IsInputDestination = true;
@@ -139,7 +140,7 @@ namespace QualaTix.ViewModels
 
                 // A phone order with no menu lines gets one placeholder line priced at the food
                 // cost, so the menu list and TotalMenuPrice still reflect the order's cost.
-                if (SelectedOrderInfo.OrderRoute == OrderRoute.Phone)
+                if (SelectedOrderInfo.OrderRoute == OrderRoute.Shop)
                 {
                     if (SelectedOrderInfo.OrderMenu.Count == 0)
                     {
@@ -241,7 +242,7 @@ namespace QualaTix.ViewModels
 
                         resultInfo.IsChecked = true;
 
-                        if (SelectedOrderInfo.OrderState != OrderState.OrderRejectShop)
+                        if (SelectedOrderInfo.OrderState != OrderState.Cancel)
                         {
                             // Except for shop-rejected orders, the delivery time resets to the
                             // earliest pickup time offered. Min throws if
@@ -278,7 +279,7 @@ namespace QualaTix.ViewModels
 
                         // The group cancel is sent as a shop rejection. The screen only navigates
                         // away when the core reports success.
-                        if (BrideVexCore.Instance.EditOrderState(SelectedOrderInfo, OrderState.OrderRejectShop))
+                        if (BrideVexCore.Instance.EditOrderState(SelectedOrderInfo, OrderState.Cancel))
                         {
                             RequestMainWindowVM.RequestSelectedShowViewModel(this, typeof(OrderReceiveListMainVM));
                         }

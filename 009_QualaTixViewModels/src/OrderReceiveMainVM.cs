@@ -288,15 +288,15 @@ namespace QualaTix.ViewModels
                         }
                         break;
                     case "RegisterByWaiting":
-                        SelectedOrderInfo.OrderState = OrderState.WaitMenu;
+                        SelectedOrderInfo.OrderState = OrderState.Wait;
                         RegisterOrder(SelectedOrderInfo);
                         break;
                     case "RegisterByReceive":
-                        SelectedOrderInfo.OrderState = OrderState.OrderReceive;
+                        SelectedOrderInfo.OrderState = OrderState.Receive;
                         RegisterOrder(SelectedOrderInfo);
                         break;
                     case "RegisterByReserve":
-                        SelectedOrderInfo.OrderState = OrderState.OrderReserve;
+                        SelectedOrderInfo.OrderState = OrderState.Reserve;
                         // Setting OrderIdx to null makes the reservation register as a new order
                         // rather than referring to an existing index.
                         SelectedOrderInfo.OrderIdx = null;
@@ -315,12 +315,12 @@ namespace QualaTix.ViewModels
                         }
                         break;
                     case "RegisterByTakeout":
-                        SelectedOrderInfo.OrderState = OrderState.OrderCookAfterCall;
+                        SelectedOrderInfo.OrderState = OrderState.Takeout;
                         RegisterOrder(SelectedOrderInfo);
                         break;
                     case "RegisterBySelf":
                         SelectedOrderInfo.OrderWorkType = OrderWorkType.Self;
-                        SelectedOrderInfo.OrderState = OrderState.OrderDriverSatisfied;
+                        SelectedOrderInfo.OrderState = OrderState.Self;
                         RegisterOrder(SelectedOrderInfo);
                         break;
                     case "CancelOrderRegister":
@@ -464,7 +464,7 @@ namespace QualaTix.ViewModels
             OrderInfo orderInfo = new OrderInfo();
 
             orderInfo.IsChecked = true;
-            orderInfo.OrderRoute = OrderRoute.INHOUSE;
+            orderInfo.OrderRoute = OrderRoute.Shop;
 
             #region 상점 정보 초기화
 

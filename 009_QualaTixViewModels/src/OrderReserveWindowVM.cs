@@ -158,7 +158,7 @@ namespace QualaTix.ViewModels
                         return;
                     }
 
-                    BrideVexCore.Instance.EditOrderState(_reserveOrderInfo, OrderState.Reserved);
+                    BrideVexCore.Instance.EditOrderState(_reserveOrderInfo, OrderState.Reserve);
 
                     WindowClose();
                     break;

@@ -32,7 +32,7 @@ namespace QualaTix.ViewModels
                 Properties.Settings.Default.OriginText = OriginText;
                 Properties.Settings.Default.Save();
 
-                RequestMainWindowVM.RequestShowToastPopup(this, Models.ToastPopupType.Success, "원산지 정보가 저장되었습니다.");
+                RequestMainWindowVM.RequestShowToastPopup(this, Models.ToastPopupType.Complete, "원산지 정보가 저장되었습니다.");
             }
         }
     }

@@ -103,7 +103,7 @@ namespace QualaTix.ViewModels
                 OrderDestinationJibunAddress = "서울시 테스트구 테스트동 111-11",
                 OrderDestinationJibunAddressSub = " 테스트아파트 101동 1001호",
                 OrderRegDatetime = DateTime.Now,
-                OrderFoodPaymentType = OrderFoodPaymentType.BaroPaying,
+                OrderFoodPaymentType = OrderFoodPaymentType.Card,
                 OrderDeliveryMemo = "문 앞에 두고 가주세요.",
                 PaymentTotalCount = 1,
                 OrderFoodCost = 10000,
@@ -140,7 +140,7 @@ namespace QualaTix.ViewModels
                 Properties.Settings.Default.PrinterInfo03 = PrinterInfo03;
                 Properties.Settings.Default.PrinterInfo04 = PrinterInfo04;
 
-                RequestMainWindowVM.RequestShowToastPopup(this, Models.ToastPopupType.Success, "프린터 설정이 저장되었습니다.");
+                RequestMainWindowVM.RequestShowToastPopup(this, Models.ToastPopupType.Complete, "프린터 설정이 저장되었습니다.");
             }
 
             // Save runs for every command, including unrecognised ones, after any slot changes
@@ -157,22 +157,22 @@ namespace QualaTix.ViewModels
 
                 // Slots whose Model is Invalid are left out, so the table holds only configured
                 // printers, keyed 1 to 4 by slot.
-                if (QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo01.Model != Models.PrinterModelType.Invalid)
+                if (QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo01.Model != Models.PrinterModelType.NotUse)
                 {
                     QualaTix.Core.BrideVexCore.Instance.PrinterInfoLists.Add(1, new Models.PrinterInfo(QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo01));
                 }
 
-                if (QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo02.Model != Models.PrinterModelType.Invalid)
+                if (QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo02.Model != Models.PrinterModelType.NotUse)
                 {
                     QualaTix.Core.BrideVexCore.Instance.PrinterInfoLists.Add(2, new Models.PrinterInfo(QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo02));
                 }
 
-                if (QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo03.Model != Models.PrinterModelType.Invalid)
+                if (QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo03.Model != Models.PrinterModelType.NotUse)
                 {
                     QualaTix.Core.BrideVexCore.Instance.PrinterInfoLists.Add(3, new Models.PrinterInfo(QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo03));
                 }
 
-                if (QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo04.Model != Models.PrinterModelType.Invalid)
+                if (QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo04.Model != Models.PrinterModelType.NotUse)
                 {
                     QualaTix.Core.BrideVexCore.Instance.PrinterInfoLists.Add(4, new Models.PrinterInfo(QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo04));
                 }

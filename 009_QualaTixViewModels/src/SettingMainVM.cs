@@ -35,13 +35,15 @@ namespace QualaTix.ViewModels
     public SettingMainVM()
     {
       this.IsSelectedCahgned += this.SettingMainVM_IsSelectedCahgned;
-      // Pages are created in this order, so when the caller ID option is on, CidSettingVM is added
-      // before MainSettingVM.
+      // The caller ID page opens first when that option is on, otherwise the general page.
       if (Properties.Settings.Default.IsUseKTCallManager == true)
       {
         this.SelectedShowViewModel(typeof(CidSettingVM));
       }
-      this.SelectedShowViewModel(typeof(MainSettingVM));
+      else
+      {
+        this.SelectedShowViewModel(typeof(MainSettingVM));
+      }
     }
 
     public override void AcyncInitializeData()

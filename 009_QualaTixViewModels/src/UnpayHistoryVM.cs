@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using QualaTix.Assist;
+using QualaTix.Common;
 using QualaTix.Core;
 using QualaTix.Models;
 
@@ -110,7 +111,7 @@ namespace QualaTix.ViewModels
                 // amount column is declared as int, while TotalCost is summed as a long.
                 var ColumnDatas = new ExcelColumnData[]
                 {
-                    new ExcelColumnData{ ColumnName = "미수금 생성일시", PropretyName = "UnpayCashRegDatetime", ColumnType = typeof(DateTime) , ColumnWidth= 20 , CellContentType = CellContentType.Datetime },
+                    new ExcelColumnData{ ColumnName = "미수금 생성일시", PropretyName = "UnpayCashRegDatetime", ColumnType = typeof(DateTime) , ColumnWidth= 20 , CellContentType = CellContentType.DateTime },
                     new ExcelColumnData{ ColumnName = "회수자 idx", PropretyName = "UnpayCashCollectIdx", ColumnType = typeof(string) , ColumnWidth=20 },
                     new ExcelColumnData{ ColumnName = "회수자 이름", PropretyName = "UnpayCashCollectName", ColumnType = typeof(string) , ColumnWidth = 20 },
                     new ExcelColumnData{ ColumnName = "총 이동 금액", PropretyName = "UnpayCashTotalCost", ColumnType = typeof(int) , ColumnWidth = 20 , CellContentType = CellContentType.Currency },
@@ -137,7 +138,7 @@ namespace QualaTix.ViewModels
                         // may run off the dispatcher.
                         System.Windows.Application.Current.Dispatcher.Invoke(() =>
                         {
-                            WindowManager.RequestShowWindow(typeof(AlertWindowVM), typeof(MainWindowVM), isShowDialog: true);
+                            WindowManager.RequestShowWindow(typeof(AlertWindowVM), typeof(MainWindowVM), isDialog: true);
                         });
                     }
 

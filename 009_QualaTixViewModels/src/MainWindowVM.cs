@@ -1,0 +1,411 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Input;
+using QualaTix.Assist;
+using QualaTix.Common;
+using QualaTix.Core;
+using QualaTix.Models;
+using QualaTix.ViewModels.Properties;
+
+namespace QualaTix.ViewModels
+{
+    /// <summary>
+    /// The main window after sign-in. It answers the requests the other view models send through
+    /// RequestMainWindowVM: it hosts the selected page, shows the message box, the toast, notices
+    /// and messenger messages, and opens the windows asked for by name through ShowWindowCommand.
+    /// </summary>
+    public class MainWindowVM : BaseViewModel
+    {
+        #region Variable
+
+        BaseViewModel _SelectedViewModel;
+        bool _IsShowMessageBox;
+        string _MessageBoxMessage;
+        string _MessageBoxCaption;
+        bool _IsShowToastPopup;
+        ToastPopupType _ToastPopupType;
+        string _ToastMessage;
+        bool _IsShowMessengerMessage;
+        ChatItem _MessengerMessage;
+        TodayTotalOrder _TodayTotalOrder;
+        bool _isStarted;
+        ICommand _ShowWindowCommand;
+
+        readonly ObservableCollection<BaseViewModel> _ViewModels = new ObservableCollection<BaseViewModel>();
+
+        #endregion
+
+        #region Property
+
+        /// <summary>
+        /// 한 번 연 화면들 (다시 열면 같은 인스턴스를 다시 선택)
+        /// </summary>
+        public ObservableCollection<BaseViewModel> ViewModels => _ViewModels;
+
+        /// <summary>
+        /// 현재 표시중인 화면
+        /// </summary>
+        public BaseViewModel SelectedViewModel
+        {
+            get => _SelectedViewModel;
+            set
+            {
+                _SelectedViewModel = value;
+                OnPropertyChanged(nameof(SelectedViewModel));
+            }
+        }
+
+        public bool IsShowMessageBox
+        {
+            get => _IsShowMessageBox;
+            set
+            {
+                _IsShowMessageBox = value;
+                OnPropertyChanged(nameof(IsShowMessageBox));
+            }
+        }
+
+        public string MessageBoxMessage
+        {
+            get => _MessageBoxMessage;
+            set
+            {
+                _MessageBoxMessage = value;
+                OnPropertyChanged(nameof(MessageBoxMessage));
+            }
+        }
+
+        public string MessageBoxCaption
+        {
+            get => _MessageBoxCaption;
+            set
+            {
+                _MessageBoxCaption = value;
+                OnPropertyChanged(nameof(MessageBoxCaption));
+            }
+        }
+
+        /// <summary>
+        /// 토스트 표시 (false에서 true로 바뀔 때마다 한 번 표시)
+        /// </summary>
+        public bool IsShowToastPopup
+        {
+            get => _IsShowToastPopup;
+            set
+            {
+                _IsShowToastPopup = value;
+                OnPropertyChanged(nameof(IsShowToastPopup));
+            }
+        }
+
+        public ToastPopupType ToastPopupType
+        {
+            get => _ToastPopupType;
+            set
+            {
+                _ToastPopupType = value;
+                OnPropertyChanged(nameof(ToastPopupType));
+            }
+        }
+
+        public string ToastMessage
+        {
+            get => _ToastMessage;
+            set
+            {
+                _ToastMessage = value;
+                OnPropertyChanged(nameof(ToastMessage));
+            }
+        }
+
+        public bool IsShowMessengerMessage
+        {
+            get => _IsShowMessengerMessage;
+            set
+            {
+                _IsShowMessengerMessage = value;
+                OnPropertyChanged(nameof(IsShowMessengerMessage));
+            }
+        }
+
+        /// <summary>
+        /// 메신저 알림으로 표시할 메시지
+        /// </summary>
+        public ChatItem MessengerMessage
+        {
+            get => _MessengerMessage;
+            set
+            {
+                _MessengerMessage = value;
+                OnPropertyChanged(nameof(MessengerMessage));
+            }
+        }
+
+        /// <summary>
+        /// 상단 금일 주문 합계
+        /// </summary>
+        public TodayTotalOrder TodayTotalOrder
+        {
+            get => _TodayTotalOrder;
+            set
+            {
+                _TodayTotalOrder = value;
+                OnPropertyChanged(nameof(TodayTotalOrder));
+            }
+        }
+
+        /// <summary>
+        /// 접수 대기 중인 신규 오더 수
+        /// </summary>
+        public int OrderReceiveCount => BrideVexCore.Instance.OrderReceiveList.Count;
+
+        /// <summary>
+        /// 읽지 않은 메시지 수
+        /// </summary>
+        public int ChattingCount => BrideVexCore.Instance.ChattingCount;
+
+        public DeliveryCallTrafficData DeliveryCallTrafficData => BrideVexCore.Instance.DeliveryCallTrafficData;
+
+        /// <summary>
+        /// "Show" + 창 이름으로 창을 엽니다. 예: "ShowWidgetWindow" → WidgetWindowVM
+        /// </summary>
+        public ICommand ShowWindowCommand => _ShowWindowCommand ?? (_ShowWindowCommand = new RelayCommand<string>(ShowWindowAction));
+
+        #endregion
+
+        #region Constructor
+
+        public MainWindowVM()
+        {
+            RequestMainWindowVM.OnSelectedShowViewModel += RequestMainWindowVM_OnSelectedShowViewModel;
+            RequestMainWindowVM.OnMainWindowVMPropertyChange += RequestMainWindowVM_OnMainWindowVMPropertyChange;
+            RequestMainWindowVM.OnUpdateIncome += RequestMainWindowVM_OnUpdateIncome;
+            RequestMainWindowVM.OnShowMessageBox += RequestMainWindowVM_OnShowMessageBox;
+            RequestMainWindowVM.OnShowNotice += RequestMainWindowVM_OnShowNotice;
+            RequestMainWindowVM.OnShowMessengerMessage += RequestMainWindowVM_OnShowMessengerMessage;
+            RequestMainWindowVM.OnShowCardDeposit += RequestMainWindowVM_OnShowCardDeposit;
+            RequestMainWindowVM.OnShowToastPopup += RequestMainWindowVM_OnShowToastPopup;
+            RequestMainWindowVM.OnReflash += RequestMainWindowVM_OnReflash;
+            RequestMainWindowVM.OnDispose += RequestMainWindowVM_OnDispose;
+
+            // 외부 주문 연동의 이벤트는 메인창이 열려 있는 동안만 받습니다.
+            BrideVexCore.Instance.InitializationInterwork();
+
+            SelectShowViewModel(typeof(OrderReceiveListMainVM), null);
+        }
+
+        #endregion
+
+        #region Override from BaseViewModel
+
+        public override void AcyncInitializeData()
+        {
+            base.AcyncInitializeData();
+
+            // Runs again whenever the window is selected; the start-up popups open once.
+            if (_isStarted) return;
+            _isStarted = true;
+
+            UpdateIncome();
+
+            if (ShopInfo?.Advertise?.MainPopupList?.Count > 0 && Settings.Default.TodayNoShowDate.Date != DateTime.Today)
+            {
+                WindowManager.RequestShowWindow(typeof(AdvertisePopupWindowVM), typeof(MainWindowVM), false);
+            }
+        }
+
+        protected override void ButtonAction(string obj)
+        {
+            base.ButtonAction(obj);
+
+            if (obj == "MessageBoxOk")
+            {
+                IsShowMessageBox = false;
+                return;
+            }
+
+            if (obj == "MessengerMessageClose")
+            {
+                IsShowMessengerMessage = false;
+                return;
+            }
+
+            if (obj == "MessengerMessage")
+            {
+                IsShowMessengerMessage = false;
+                SelectShowViewModel(typeof(MessageMainVM), MessengerMessage?.ChattingRoomFromIdx ?? "MenuClick");
+                return;
+            }
+
+            // 메뉴 버튼: 화면 이름 (예: "OrderReceiveListMain")
+            var pageType = FindViewModelType(obj);
+            if (pageType != null)
+            {
+                SelectShowViewModel(pageType, pageType == typeof(MessageMainVM) ? "MenuClick" : null);
+            }
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+
+            RequestMainWindowVM.OnSelectedShowViewModel -= RequestMainWindowVM_OnSelectedShowViewModel;
+            RequestMainWindowVM.OnMainWindowVMPropertyChange -= RequestMainWindowVM_OnMainWindowVMPropertyChange;
+            RequestMainWindowVM.OnUpdateIncome -= RequestMainWindowVM_OnUpdateIncome;
+            RequestMainWindowVM.OnShowMessageBox -= RequestMainWindowVM_OnShowMessageBox;
+            RequestMainWindowVM.OnShowNotice -= RequestMainWindowVM_OnShowNotice;
+            RequestMainWindowVM.OnShowMessengerMessage -= RequestMainWindowVM_OnShowMessengerMessage;
+            RequestMainWindowVM.OnShowCardDeposit -= RequestMainWindowVM_OnShowCardDeposit;
+            RequestMainWindowVM.OnShowToastPopup -= RequestMainWindowVM_OnShowToastPopup;
+            RequestMainWindowVM.OnReflash -= RequestMainWindowVM_OnReflash;
+            RequestMainWindowVM.OnDispose -= RequestMainWindowVM_OnDispose;
+
+            BrideVexCore.Instance.DisposeInterworkAll();
+
+            foreach (var viewModel in ViewModels)
+            {
+                viewModel.Dispose();
+            }
+        }
+
+        #endregion
+
+        #region RequestMainWindowVM
+
+        private void RequestMainWindowVM_OnSelectedShowViewModel(object sender, Type viewModelType, object parameter = null)
+        {
+            SelectShowViewModel(viewModelType, parameter);
+        }
+
+        private void RequestMainWindowVM_OnMainWindowVMPropertyChange(object sender)
+        {
+            OnPropertyChanged(nameof(OrderReceiveCount));
+            OnPropertyChanged(nameof(ChattingCount));
+            OnPropertyChanged(nameof(DeliveryCallTrafficData));
+            OnPropertyChanged(nameof(ShopInfo));
+        }
+
+        private void RequestMainWindowVM_OnUpdateIncome(object sender)
+        {
+            UpdateIncome();
+        }
+
+        private void RequestMainWindowVM_OnShowMessageBox(object sender, string message, string caption)
+        {
+            MessageBoxCaption = caption;
+            MessageBoxMessage = message;
+            IsShowMessageBox = true;
+        }
+
+        private void RequestMainWindowVM_OnShowNotice(object sender, Notice notice)
+        {
+            WindowManager.RequestShowWindowWithParameter(typeof(NoticeWindowVM), notice);
+        }
+
+        private void RequestMainWindowVM_OnShowMessengerMessage(object sender, ChatItem chatItem)
+        {
+            MessengerMessage = chatItem;
+            IsShowMessengerMessage = true;
+        }
+
+        private void RequestMainWindowVM_OnShowCardDeposit(object sender)
+        {
+            WindowManager.RequestShowWindow(typeof(CashChargeMethodCardWindowVM), typeof(MainWindowVM), true);
+        }
+
+        private void RequestMainWindowVM_OnShowToastPopup(object sender, ToastPopupType toastPopupType, string message)
+        {
+            ToastPopupType = toastPopupType;
+            ToastMessage = message;
+            // The view starts the fade each time this turns true.
+            IsShowToastPopup = false;
+            IsShowToastPopup = true;
+        }
+
+        private void RequestMainWindowVM_OnReflash(object sender)
+        {
+            (SelectedViewModel as IReflash)?.Reflash();
+        }
+
+        private void RequestMainWindowVM_OnDispose(object sender)
+        {
+            Dispose();
+            WindowClose();
+        }
+
+        #endregion
+
+        #region Private Function
+
+        /// <summary>
+        /// 화면을 찾거나 만들어 선택하고, 나머지 화면은 선택 해제합니다.
+        /// </summary>
+        private void SelectShowViewModel(Type viewModelType, object parameter)
+        {
+            var viewModel = ViewModels.FirstOrDefault(item => item.GetType() == viewModelType);
+
+            foreach (var item in ViewModels)
+            {
+                if (item != viewModel) item.IsSelected = false;
+            }
+
+            if (viewModel == null)
+            {
+                // A new page selects itself in its constructor.
+                viewModel = (BaseViewModel)Activator.CreateInstance(viewModelType);
+                ViewModels.Add(viewModel);
+            }
+            else
+            {
+                viewModel.IsSelected = true;
+            }
+
+            SelectedViewModel = viewModel;
+
+            if (viewModel is MessageMainVM messageMainVM && parameter is string userIdx)
+            {
+                messageMainVM.ShowChattingMessageToUserIdx(userIdx);
+            }
+
+            RequestMainWindowVM_OnMainWindowVMPropertyChange(this);
+        }
+
+        private void ShowWindowAction(string obj)
+        {
+            if (string.IsNullOrEmpty(obj) || !obj.StartsWith("Show")) return;
+
+            var windowType = FindViewModelType(obj.Substring(4));
+            if (windowType == null) return;
+
+            // The widget stays up while the main window is minimized, so it has no owner.
+            WindowManager.RequestShowWindow(windowType, windowType == typeof(WidgetWindowVM) ? null : typeof(MainWindowVM), false);
+        }
+
+        private static Type FindViewModelType(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+
+            var type = typeof(MainWindowVM).Assembly.GetType(typeof(MainWindowVM).Namespace + "." + name + "VM");
+            return type != null && typeof(BaseViewModel).IsAssignableFrom(type) && type != typeof(MainWindowVM) ? type : null;
+        }
+
+        private void UpdateIncome()
+        {
+            try
+            {
+                TodayTotalOrder = BrideVexCore.Instance.GetTodayTotalOrderInfo(Settings.Default.IsStatisticsIso);
+            }
+            catch (RestApiException e)
+            {
+                Logger.Error("금일 주문 합계 조회 오류 : Code : {0}, Message : {1}", e.Code, e.Message);
+            }
+            catch (Exception e)
+            {
+                Logger.Error("금일 주문 합계 조회 오류 : {0}", e.ToString());
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,493 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using QualaTix.Common;
+using QualaTix.Core;
+using QualaTix.Models;
+using QualaTix.ViewModels.Properties;
+
+namespace QualaTix.ViewModels
+{
+    /// <summary>
+    /// Common part of the order screens (entry, live order detail, past order detail): the order
+    /// shown, its menu total and support fund, the pickup time choices, the map, and the checks
+    /// and charge lookup done before an order is sent.
+    /// </summary>
+    public class OrderReceiveAndInfoCommomVM : BaseViewModel
+    {
+        #region Variable
+
+        bool _IsEditMode;
+        bool _IsOrderHistory;
+        bool _IsDestinationTelNoFocus;
+        bool _IsAddressFocus;
+        bool _IsAddressSubFocus;
+        bool _IsInputMap;
+        bool _IsInputDestination;
+        bool _IsShowDelayTime;
+        int _OrderShopSupportFund;
+        string _MapUrl;
+        string _ExecuteScript;
+
+        OrderInfo _SelectedOrderInfo;
+        MenuInfo _SelectedOrderMenuInfo;
+
+        ObservableCollection<ShopPickupRequestTimeItem> _ShopPickupRequestTimeItemList;
+
+        #endregion
+
+        /// <summary>
+        /// While false, a change of OrderShopSupportFund is not sent for a new delivery charge.
+        /// </summary>
+        protected bool _isUpdateDeliveryCharge;
+
+
+        #region Property
+
+        public bool IsEditMode
+        {
+            get { return _IsEditMode; }
+            set
+            {
+                _IsEditMode = value;
+                OnPropertyChanged("IsEditMode");
+            }
+        }
+
+        public bool IsOrderHistory
+        {
+            get { return _IsOrderHistory; }
+            set
+            {
+                _IsOrderHistory = value;
+                OnPropertyChanged("IsOrderHistory");
+            }
+        }
+
+        /// <summary>    
+        /// 고객 연락처에 포커스가 갔는지 여부 
+        /// </summary>    
+        public bool IsDestinationTelNoFocus
+        {
+            get { return _IsDestinationTelNoFocus; }
+            set
+            {
+                _IsDestinationTelNoFocus = value;
+                OnPropertyChanged("IsDestinationTelNoFocus");
+            }
+        }
+
+        /// <summary>    
+        /// 기본주소에 포커스가 갔는지 여부 
+        /// </summary>    
+        public bool IsAddressFocus
+        {
+            get { return _IsAddressFocus; }
+            set
+            {
+                _IsAddressFocus = value;
+                OnPropertyChanged("IsAddressFocus");
+            }
+        }
+
+        /// <summary>    
+        /// 세부주소에 포커스가 갔는지 여부 
+        /// </summary>    
+        public bool IsAddressSubFocus
+        {
+            get { return _IsAddressSubFocus; }
+            set
+            {
+                _IsAddressSubFocus = value;
+                OnPropertyChanged("IsAddressSubFocus");
+            }
+        }
+
+        public bool IsInputMap
+        {
+            get { return _IsInputMap; }
+            set
+            {
+                _IsInputMap = value;
+                OnPropertyChanged("IsInputMap");
+
+                // The map and the destination input share one area, so only one is shown.
+                if (value && _IsInputDestination) IsInputDestination = false;
+            }
+        }
+
+        /// <summary>
+        /// 도착지 입력창이 보이는지 여부
+        /// </summary>
+        public bool IsInputDestination
+        {
+            get { return _IsInputDestination; }
+            set
+            {
+                _IsInputDestination = value;
+                OnPropertyChanged("IsInputDestination");
+
+                if (value && _IsInputMap) IsInputMap = false;
+            }
+        }
+
+        /// <summary>    
+        /// 배달예정시간 노츨 여부
+        /// </summary>    
+        public bool IsShowDelayTime
+        {
+            get { return _IsShowDelayTime; }
+            set
+            {
+                _IsShowDelayTime = value;
+                OnPropertyChanged("IsShowDelayTime");
+            }
+        }
+
+        /// <summary>    
+        /// 메뉴리스트 보이는지 여부
+        /// </summary>    
+        public bool IsShowOrderMenuList
+        {
+            get
+            {
+                // With no order loaded, visibility follows the IsUseMenu setting; once loaded,
+                // only directly linked orders show the menu list.
+                if (SelectedOrderInfo == null) return QualaTix.ViewModels.Properties.Settings.Default.IsUseMenu;
+                return SelectedOrderInfo.OrderLinkMethod == OrderLinkMethod.Direct;
+            }
+        }
+
+
+        /// <summary>
+        /// 메뉴금액 합계 가격
+        /// </summary>
+        public int TotalMenuPrice
+        {
+            // Sums AllPrice over every menu line; zero when no order is selected or it has no
+            // lines.
+            get
+            {
+                var result = 0;
+                if (SelectedOrderInfo != null)
+                {
+                    foreach (var item in SelectedOrderInfo.OrderMenu)
+                    {
+                        result += item.AllPrice;
+                    }
+                }
+                return result;
+            }
+        }
+
+        /// <summary>    
+        /// 가맹매장부담금
+        /// </summary>    
+        public int OrderShopSupportFund
+        {
+            get { return _OrderShopSupportFund; }
+            set
+            {
+                _OrderShopSupportFund = value;
+                OnPropertyChanged("OrderShopSupportFund");
+
+                // Once the order is loaded, a new support fund is put on the order and the
+                // delivery charge asked for again.
+                if (_isUpdateDeliveryCharge && SelectedOrderInfo != null)
+                {
+                    SelectedOrderInfo.OrderShopSupportFund = value;
+                    GetDeliveryCharge(SelectedOrderInfo);
+                }
+            }
+        }
+
+        /// <summary>    
+        /// 오더 배달요금
+        /// </summary>    
+        public int OrderFoodCost
+        {
+            // Reads without a null check, so this throws while SelectedOrderInfo is null even
+            // though the setter guards against it.
+            get { return SelectedOrderInfo.OrderFoodCost; }
+            set
+            {
+                if (SelectedOrderInfo != null)
+                {
+                    SelectedOrderInfo.OrderFoodCost = value;
+                    OnPropertyChanged("OrderFoodCost");
+                }
+            }
+        }
+
+        /// <summary>
+        /// 지도 URL
+        /// </summary>
+        public string MapUrl
+        {
+            get { return _MapUrl; }
+            set
+            {
+                _MapUrl = value;
+                OnPropertyChanged("MapUrl");
+            }
+        }
+
+        /// <summary>
+        /// 지도 실행할 스크립트
+        /// </summary>
+        public string ExecuteScript
+        {
+            get { return _ExecuteScript; }
+            set
+            {
+                _ExecuteScript = value;
+                OnPropertyChanged("ExecuteScript");
+            }
+        }
+
+        /// <summary>    
+        /// 오더상세 매장주소와 상세주소보이기
+        /// </summary>    
+        public string ShowShopAddress
+        {
+            get { return SelectedOrderInfo.ShowShopAddress; }
+            // The setter discards the value and only raises a change for SelectedOrderInfo; the
+            // text always comes from the order.
+            set { OnPropertyChanged("SelectedOrderInfo"); }
+        }
+
+        /// <summary>
+        /// 오더상세 배달목적지주소와 상세주소보이기
+        /// </summary>    
+        public string ShowAddress
+        {
+            get { return SelectedOrderInfo.ShowAddress; }
+            set { OnPropertyChanged("SelectedOrderInfo"); }
+        }
+
+        /// <summary>    
+        /// 오더상세
+        /// </summary>    
+        public OrderInfo SelectedOrderInfo
+        {
+            get { return _SelectedOrderInfo; }
+            set
+            {
+                _SelectedOrderInfo = value;
+                OnPropertyChanged("SelectedOrderInfo");
+                OnPropertyChanged("ShowAddress");
+                OnPropertyChanged("OrderFoodCost");
+
+                if (value != null)
+                {
+                    // Adds the order's own delivery time as a checked choice only when no existing
+                    // item has that exact time, so a loaded order never produces a duplicate
+                    // entry.
+                    if (ShopPickupRequestTimeItemList.FirstOrDefault(item => item.ShopPickupRequestTime == value.OrderDeliveryTime) == null)
+                    {
+                        ShopPickupRequestTimeItemList.Add(new ShopPickupRequestTimeItem { ShopPickupRequestTime = value.OrderDeliveryTime, IsChecked = true });
+
+                        // Replaces the collection with a sorted copy instead of sorting in place,
+                        // so bindings see one change notification and the list stays ordered by
+                        // pickup time, e.g. 10, 20 plus 15 becomes 10, 15, 20.
+                        ShopPickupRequestTimeItemList = new ObservableCollection<ShopPickupRequestTimeItem>(ShopPickupRequestTimeItemList.OrderBy(item => item.ShopPickupRequestTime));
+                    }
+                }
+            }
+        }
+
+        /// <summary>    
+        /// 배달망요금체계
+        /// </summary>    
+        public DeliveryCallTrafficData DeliveryCallTrafficData
+        {
+            get { return BrideVexCore.Instance.DeliveryCallTrafficData; }
+        }
+
+        /// <summary>    
+        /// 픽업요청시간체크여부 항목
+        /// </summary>    
+        public ObservableCollection<ShopPickupRequestTimeItem> ShopPickupRequestTimeItemList
+        {
+            get { return _ShopPickupRequestTimeItemList; }
+            set
+            {
+                _ShopPickupRequestTimeItemList = value;
+                OnPropertyChanged("ShopPickupRequestTimeItemList");
+            }
+        }
+
+        public bool IsOrderFoodCostFocus { get; set; }
+
+        public bool IsOrderDeliveryMemoFocus { get; set; }
+
+        /// <summary>    
+        /// 선택된 오더의 메뉴 정보
+        /// </summary>    
+        public MenuInfo SelectedOrderMenuInfo
+        {
+            get { return _SelectedOrderMenuInfo; }
+            set
+            {
+                _SelectedOrderMenuInfo = value;
+                OnPropertyChanged("SelectedOrderMenuInfo");
+            }
+        }
+
+        #endregion
+
+        #region Constructor
+
+        public OrderReceiveAndInfoCommomVM()
+        {
+            // The map page path is appended to the configured base URL once, at construction.
+            MapUrl = Settings.Default.MapUrl + "/locate";
+
+            // Filled here as well, so an order can be selected before the first initialisation.
+            ShopPickupRequestTimeItemList = new ObservableCollection<ShopPickupRequestTimeItem>(DeliveryCallTrafficData.ShopPickupRequestTimeItemList);
+        }
+
+        #endregion
+
+        #region Override from BaseViewModel
+
+        public override void AcyncInitializeData()
+        {
+            base.AcyncInitializeData();
+
+            // Must run before SelectedOrderInfo is assigned, because the setter reads and
+            // may add to this list; it is a copy, so adding the order's time does not alter the
+            // shared traffic data list.
+            ShopPickupRequestTimeItemList = new ObservableCollection<ShopPickupRequestTimeItem>(DeliveryCallTrafficData.ShopPickupRequestTimeItemList);
+        }
+
+        #endregion
+
+        #region Order
+
+        /// <summary>
+        /// 매장 주소 표시 갱신
+        /// </summary>
+        /// <param name="showShopAddress">표시할 매장 주소</param>
+        protected void SetShowShopAddress(string showShopAddress)
+        {
+            Logger.Debug("매장 주소 : {0}", showShopAddress);
+            OnPropertyChanged(nameof(ShowShopAddress));
+        }
+
+        /// <summary>
+        /// 메뉴 번호를 1부터 차례로 매깁니다.
+        /// </summary>
+        protected void SetMenuNo()
+        {
+            var index = 1;
+            foreach (var item in SelectedOrderInfo.OrderMenu)
+            {
+                item.No = index;
+                index++;
+            }
+        }
+
+        /// <summary>
+        /// 배달료를 조회하여 오더에 채웁니다.
+        /// </summary>
+        /// <param name="orderInfo">오더정보</param>
+        protected void GetDeliveryCharge(OrderInfo orderInfo)
+        {
+            try
+            {
+                BrideVexCore.Instance.GetDeliveryCharge(orderInfo);
+                OnPropertyChanged(nameof(SelectedOrderInfo));
+            }
+            catch (RestApiException e)
+            {
+                Logger.Error("배달료 측정 조회 오류 Code : {0}, Message : {1}", e.Code, e.Message);
+                RequestMainWindowVM.RequestShowMessageBox(this, e.Message, "배달료 측정 조회 오류");
+            }
+            catch (Exception e)
+            {
+                Logger.Error("배달료 측정 조회 오류 Message : {0}", e.ToString());
+                RequestMainWindowVM.RequestShowMessageBox(this, Resources.SystemErrorMessage, "배달료 측정 조회 오류");
+            }
+        }
+
+        /// <summary>
+        /// 오더를 보내기 전에 필요한 값이 있는지 확인합니다. 빠진 값이 있으면 알리고 false를 돌려줍니다.
+        /// </summary>
+        /// <param name="orderInfo">오더정보</param>
+        protected bool CheckOrderIntegrity(OrderInfo orderInfo)
+        {
+            if (orderInfo == null) return false;
+
+            string message = null;
+
+            // Delivery and quick orders go to a destination; takeout and self orders need none.
+            var isDelivered = orderInfo.OrderWorkType != OrderWorkType.Takeout
+                && orderInfo.OrderWorkType != OrderWorkType.Self
+                && orderInfo.OrderState != OrderState.Takeout;
+
+            if (isDelivered && string.IsNullOrEmpty(orderInfo.OrderDestinationJibunAddress) && string.IsNullOrEmpty(orderInfo.OrderDestinationRoadAddress))
+                message = "도착지 주소를 입력하여 주세요.";
+            else if (isDelivered && (orderInfo.OrderDestinationLat <= 0 || orderInfo.OrderDestinationLng <= 0))
+                message = "도착지 위치를 지도에서 확인하여 주세요.";
+            else if (orderInfo.OrderFoodCost < 0)
+                message = "음식값을 확인하여 주세요.";
+
+            if (message == null) return true;
+
+            Logger.Info("오더 확인 : {0}", message);
+            RequestMainWindowVM.RequestShowMessageBox(this, message, "오더 확인");
+            return false;
+        }
+
+        #endregion
+
+        #region InputMap
+
+        /// <summary>    
+        /// 지도 스크립트 변경
+        /// </summary>    
+        /// <param name="orderInfo">오더정보</param>
+        protected void SetMapMarker(OrderInfo orderInfo)
+        {
+            // Quick orders carry their own shop coordinates; every other work type uses the
+            // current shop's location. orderInfo is dereferenced here, so the null test below
+            // never protects these two lines.
+            var sLat = orderInfo.OrderWorkType == OrderWorkType.Quick ? orderInfo.ShopAddressLat : BrideVexCore.Instance.ShopInfo.ShopAddressLat;
+            var sLng = orderInfo.OrderWorkType == OrderWorkType.Quick ? orderInfo.ShopAddressLng : BrideVexCore.Instance.ShopInfo.ShopAddressLng;
+
+            Logger.Debug("setMarker");
+
+            string executeString = string.Empty;
+            // The destination marker is drawn only when both coordinates are strictly positive;
+            // zero or negative values fall back to a single shop marker centred on the map.
+            if (orderInfo != null && 0 < orderInfo.OrderDestinationLat && 0 < orderInfo.OrderDestinationLng)
+            {
+                executeString = string.Format("clearAll();setMarker('S', '{0}', '{1}');setMarker('E', '{2}', '{3}');",
+                                                sLat,
+                                                sLng,
+                                                orderInfo.OrderDestinationLat,
+                                                orderInfo.OrderDestinationLng);
+            }
+            else
+            {
+                executeString = string.Format("clearAll();setMarker('S', '{0}', '{1}');setCenter('{0}', '{1}');",
+                                                sLat,
+                                                sLng);
+            }
+
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
+            {
+                // 지도 호출 시 해당 문구가 없으면 Interop.SHDocVw.WebBrowser.DocumentCompleted Event가 발생 하지 않습니다.
+                ExecuteScript = executeString + (_isMapUrlFlag ? "" : " ");
+            });
+            // Toggled after the task is started, so the task may read either value; the string
+            // still alternates only across successive calls, not within one.
+            _isMapUrlFlag = !_isMapUrlFlag;
+        }
+
+        bool _isMapUrlFlag;
+
+        #endregion
+    }
+}
