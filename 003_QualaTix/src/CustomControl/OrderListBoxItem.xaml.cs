@@ -108,9 +108,9 @@ namespace QualaTix.CustomControl
         }
 
         /// <summary>예약 남은 시간</summary>
-        public string ReserveRestTime
+        public int ReserveRestTime
         {
-            get { return (string)GetValue(ReserveRestTimeProperty); }
+            get { return (int)GetValue(ReserveRestTimeProperty); }
             set { SetValue(ReserveRestTimeProperty, value); }
         }
 
@@ -218,7 +218,7 @@ namespace QualaTix.CustomControl
         {
             OrderListBoxItem control = d as OrderListBoxItem;
             // Only reserve orders show a remaining time, so updates for other states are ignored.
-            if (control.OrderInfo != null && control.OrderInfo.OrderState == OrderState.RESERVE)
+            if (control.OrderInfo != null && control.OrderInfo.OrderState == OrderState.Reserve)
             {
                 var order = control.OrderInfo as OrderInfo;
                 SetReserveRestTime(control, order);
@@ -235,19 +235,19 @@ namespace QualaTix.CustomControl
             {
                 // This is the same set of states that get an elapsed-time block in
                 // OrderInfoChanged. Cancel and reserve states are left alone here.
-                if (control.OrderInfo.OrderState == OrderState.DISPATCH
-                    || control.OrderInfo.OrderState == OrderState.COMPLETE
-                    || control.OrderInfo.OrderState == OrderState.RECEIVE
-                    || control.OrderInfo.OrderState == OrderState.DISPATCH_WAIT
-                    || control.OrderInfo.OrderState == OrderState.CALL_WAIT
-                    || control.OrderInfo.OrderState == OrderState.CALL_CONFIRM
-                    || control.OrderInfo.OrderState == OrderState.PICKUP
-                    || control.OrderInfo.OrderState == OrderState.COOK_COMPLETE
-                    || control.OrderInfo.OrderState == OrderState.SELFDELIVERY
-                    || control.OrderInfo.OrderState == OrderState.SELFDELIVERY_COMPLETE
-                    || control.OrderInfo.OrderState == OrderState.TAKEOUT
-                    || control.OrderInfo.OrderState == OrderState.TAKEOUT_COMPLETE
-                    || control.OrderInfo.OrderState == OrderState.PICKUP_WAIT)
+                if (control.OrderInfo.OrderState == OrderState.Call
+                    || control.OrderInfo.OrderState == OrderState.Complete
+                    || control.OrderInfo.OrderState == OrderState.Receive
+                    || control.OrderInfo.OrderState == OrderState.FakeCall
+                    || control.OrderInfo.OrderState == OrderState.FakeCallReserve
+                    || control.OrderInfo.OrderState == OrderState.FakeCallRider
+                    || control.OrderInfo.OrderState == OrderState.PickUp
+                    || control.OrderInfo.OrderState == OrderState.Hold
+                    || control.OrderInfo.OrderState == OrderState.Self
+                    || control.OrderInfo.OrderState == OrderState.SelfComplete
+                    || control.OrderInfo.OrderState == OrderState.Takeout
+                    || control.OrderInfo.OrderState == OrderState.TakeoutComplete
+                    || control.OrderInfo.OrderState == OrderState.Wait)
                 {
                     SetElapsedTime(control, control.OrderInfo);
                 }
@@ -272,35 +272,35 @@ namespace QualaTix.CustomControl
 
             switch (order.OrderState)
             {
-                case OrderState.DISPATCH:
+                case OrderState.Call:
                     control.bdTopContent.Background = (Brush)new BrushConverter().ConvertFrom("#d8edfe");
                     break;
-                case OrderState.CANCEL:
-                case OrderState.SELFDELIVERY_CANCEL:
-                case OrderState.TAKEOUT_CANCEL:
+                case OrderState.Cancel:
+                case OrderState.SelfCancel:
+                case OrderState.TakeoutCancel:
                     control.bdTopContent.Background = (Brush)new BrushConverter().ConvertFrom("#DBDBDB");
                     break;
-                case OrderState.COMPLETE:
-                case OrderState.SELFDELIVERY_COMPLETE:
-                case OrderState.TAKEOUT_COMPLETE:
+                case OrderState.Complete:
+                case OrderState.SelfComplete:
+                case OrderState.TakeoutComplete:
                     control.bdTopContent.Background = (Brush)new BrushConverter().ConvertFrom("#e0fef5");
                     break;
-                case OrderState.RECEIVE:
-                case OrderState.DISPATCH_WAIT:
-                case OrderState.CALL_WAIT:
-                case OrderState.CALL_CONFIRM:
-                case OrderState.COOK_COMPLETE:
+                case OrderState.Receive:
+                case OrderState.FakeCall:
+                case OrderState.FakeCallReserve:
+                case OrderState.FakeCallRider:
+                case OrderState.Hold:
                     control.bdTopContent.Background = (Brush)new BrushConverter().ConvertFrom("#fef6c4");
                     break;
-                case OrderState.PICKUP:
+                case OrderState.PickUp:
                     control.bdTopContent.Background = (Brush)new BrushConverter().ConvertFrom("#efe9fe");
                     break;
-                case OrderState.RESERVE:
-                case OrderState.TAKEOUT:
-                case OrderState.PICKUP_WAIT:
+                case OrderState.Reserve:
+                case OrderState.Takeout:
+                case OrderState.Wait:
                     control.bdTopContent.Background = (Brush)new BrushConverter().ConvertFrom("#FFFFFF");
                     break;
-                case OrderState.SELFDELIVERY:
+                case OrderState.Self:
                     control.bdTopContent.Background = (Brush)new BrushConverter().ConvertFrom("#fee2c7");
                     break;
                 default:
@@ -308,7 +308,7 @@ namespace QualaTix.CustomControl
                     break;
             }
 
-            if (order.OrderWorkType == OrderWorkType.QUICK_CALL)
+            if (order.OrderWorkType == OrderWorkType.Quick)
             {
                 control.txtOrderRoute.Visibility = Visibility.Collapsed;
             }
@@ -316,8 +316,8 @@ namespace QualaTix.CustomControl
             {
                 switch (order.OrderRoute)
                 {
-                    case OrderRoute.BAEMIN: control.txtOrderRoute.Text = "배민"; break;
-                    case OrderRoute.YOGIYO: control.txtOrderRoute.Text = "요기요"; break;
+                    case OrderRoute.Baemin: control.txtOrderRoute.Text = "배민"; break;
+                    case OrderRoute.Yogiyo: control.txtOrderRoute.Text = "요기요"; break;
                     default: control.txtOrderRoute.Text = "기타"; break;
                 }
             }
@@ -326,23 +326,23 @@ namespace QualaTix.CustomControl
             control.txtStateTime.Text = string.Empty;
             switch (order.OrderState)
             {
-                case OrderState.DISPATCH: control.txtOrderState.Text = "배차"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderCallDatetime); break;
-                case OrderState.CANCEL:
-                case OrderState.SELFDELIVERY_CANCEL:
-                case OrderState.TAKEOUT_CANCEL: control.txtOrderState.Text = "취소"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderCancelDatetime); break;
-                case OrderState.COMPLETE:
-                case OrderState.SELFDELIVERY_COMPLETE:
-                case OrderState.TAKEOUT_COMPLETE: control.txtOrderState.Text = "완료"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderCompleteDatetime); break;
-                case OrderState.RECEIVE:
-                case OrderState.DISPATCH_WAIT:
-                case OrderState.CALL_WAIT:
-                case OrderState.CALL_CONFIRM:
-                case OrderState.COOK_COMPLETE: control.txtOrderState.Text = "접수"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderReceiveDatetime); break;
-                case OrderState.PICKUP: control.txtOrderState.Text = "픽업"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderPickupDatetime); break;
-                case OrderState.RESERVE: control.txtOrderState.Text = "예약"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderRegDatetime); break;
-                case OrderState.SELFDELIVERY: control.txtOrderState.Text = "자체"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderRegDatetime); break;
-                case OrderState.TAKEOUT: control.txtOrderState.Text = "포장"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderRegDatetime); break;
-                case OrderState.PICKUP_WAIT: control.txtOrderState.Text = "대기"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderWaitDatetime); break;
+                case OrderState.Call: control.txtOrderState.Text = "배차"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderCallDatetime); break;
+                case OrderState.Cancel:
+                case OrderState.SelfCancel:
+                case OrderState.TakeoutCancel: control.txtOrderState.Text = "취소"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderCancelDatetime); break;
+                case OrderState.Complete:
+                case OrderState.SelfComplete:
+                case OrderState.TakeoutComplete: control.txtOrderState.Text = "완료"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderCompleteDatetime); break;
+                case OrderState.Receive:
+                case OrderState.FakeCall:
+                case OrderState.FakeCallReserve:
+                case OrderState.FakeCallRider:
+                case OrderState.Hold: control.txtOrderState.Text = "접수"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderReceiveDatetime); break;
+                case OrderState.PickUp: control.txtOrderState.Text = "픽업"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderPickupDatetime); break;
+                case OrderState.Reserve: control.txtOrderState.Text = "예약"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderRegDatetime); break;
+                case OrderState.Self: control.txtOrderState.Text = "자체"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderRegDatetime); break;
+                case OrderState.Takeout: control.txtOrderState.Text = "포장"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderRegDatetime); break;
+                case OrderState.Wait: control.txtOrderState.Text = "대기"; control.txtStateTime.Text = string.Format("({0:HH:mm})", order.OrderWaitDatetime); break;
                 default: break;
             }
 
@@ -352,27 +352,27 @@ namespace QualaTix.CustomControl
 
             switch (order.OrderState)
             {
-                case OrderState.CANCEL:
-                case OrderState.SELFDELIVERY_CANCEL:
-                case OrderState.TAKEOUT_CANCEL:
+                case OrderState.Cancel:
+                case OrderState.SelfCancel:
+                case OrderState.TakeoutCancel:
                     control.gdTimeContentArea.Children.Clear();
                     break;
-                case OrderState.RESERVE:
+                case OrderState.Reserve:
                     SetReserveRestTime(control, order);
                     break;
-                case OrderState.DISPATCH:
-                case OrderState.COMPLETE:
-                case OrderState.RECEIVE:
-                case OrderState.DISPATCH_WAIT:
-                case OrderState.CALL_WAIT:
-                case OrderState.CALL_CONFIRM:
-                case OrderState.PICKUP:
-                case OrderState.COOK_COMPLETE:
-                case OrderState.SELFDELIVERY:
-                case OrderState.SELFDELIVERY_COMPLETE:
-                case OrderState.TAKEOUT:
-                case OrderState.TAKEOUT_COMPLETE:
-                case OrderState.PICKUP_WAIT:
+                case OrderState.Call:
+                case OrderState.Complete:
+                case OrderState.Receive:
+                case OrderState.FakeCall:
+                case OrderState.FakeCallReserve:
+                case OrderState.FakeCallRider:
+                case OrderState.PickUp:
+                case OrderState.Hold:
+                case OrderState.Self:
+                case OrderState.SelfComplete:
+                case OrderState.Takeout:
+                case OrderState.TakeoutComplete:
+                case OrderState.Wait:
                     SetElapsedTime(control, order);
                     break;
             }
@@ -382,7 +382,7 @@ namespace QualaTix.CustomControl
             // Quick-call orders narrow it to 195 to leave room for the "도착" badge.
             control.txtOrderDestinationJibunAddress.Width = 238;
 
-            if (order.OrderWorkType == OrderWorkType.QUICK_CALL)
+            if (order.OrderWorkType == OrderWorkType.Quick)
             {
                 control.txtOrderDestinationJibunAddress.Width = 195;
                 control.spQuickAddressArea.Visibility = Visibility.Visible;
@@ -407,9 +407,9 @@ namespace QualaTix.CustomControl
                 control.spQuickAddressArea.Visibility = Visibility.Collapsed;
                 control.bdQuickDestinationBadge.Visibility = Visibility.Collapsed;
 
-                // When the work type is QUICK or the address is empty, the destination text is not
+                // When the work type is Quick or the address is empty, the destination text is not
                 // rewritten and keeps whatever it held before.
-                if (order.OrderWorkType != OrderWorkType.QUICK && string.IsNullOrEmpty(order.ShowAddress) == false)
+                if (order.OrderWorkType != OrderWorkType.Quick && string.IsNullOrEmpty(order.ShowAddress) == false)
                 {
                     control.txtOrderDestinationJibunAddress.Text = string.Format("{0} {1} {2}", order.ShowAddress, order.OrderDestinationJibunAddressSub, string.Format("({0}m)", order.OrderDestinationChangeDistance));
                 }
@@ -418,10 +418,10 @@ namespace QualaTix.CustomControl
             control.txtOrderIdx.Text = order.ShowOrderIdx;
             switch (order.OrderFoodPaymentType)
             {
-                case OrderFoodPaymentType.CASH: control.txtOrderFoodPaymentType02.Text = "현금"; break;
-                case OrderFoodPaymentType.CARD: control.txtOrderFoodPaymentType02.Text = "카드"; break;
-                case OrderFoodPaymentType.DELIVERYAGENT: control.txtOrderFoodPaymentType02.Text = "선결제"; break;
-                case OrderFoodPaymentType.PARTIALPAYMENT: control.txtOrderFoodPaymentType02.Text = "분할결제"; break;
+                case OrderFoodPaymentType.Cash: control.txtOrderFoodPaymentType02.Text = "현금"; break;
+                case OrderFoodPaymentType.Card: control.txtOrderFoodPaymentType02.Text = "카드"; break;
+                case OrderFoodPaymentType.Advance: control.txtOrderFoodPaymentType02.Text = "선결제"; break;
+                case OrderFoodPaymentType.Variety: control.txtOrderFoodPaymentType02.Text = "분할결제"; break;
             }
 
             // The format's second section has no sign, so negatives print without '-'. For
@@ -430,12 +430,12 @@ namespace QualaTix.CustomControl
 
             switch (order.OrderState)
             {
-                case OrderState.SELFDELIVERY:
-                case OrderState.SELFDELIVERY_CANCEL:
-                case OrderState.SELFDELIVERY_COMPLETE:
-                case OrderState.TAKEOUT:
-                case OrderState.TAKEOUT_CANCEL:
-                case OrderState.TAKEOUT_COMPLETE:
+                case OrderState.Self:
+                case OrderState.SelfCancel:
+                case OrderState.SelfComplete:
+                case OrderState.Takeout:
+                case OrderState.TakeoutCancel:
+                case OrderState.TakeoutComplete:
                     control.spOrderDeliveryChargeArea.Visibility = Visibility.Collapsed;
                     control.spOrderVatArea.Visibility = Visibility.Collapsed;
                     break;
@@ -478,9 +478,9 @@ namespace QualaTix.CustomControl
 
             switch (order.OrderState)
             {
-                case OrderState.DISPATCH:
-                case OrderState.COMPLETE:
-                case OrderState.PICKUP:
+                case OrderState.Call:
+                case OrderState.Complete:
+                case OrderState.PickUp:
                     {
                         TextBlock tb1 = new TextBlock();
                         tb1.HorizontalAlignment = HorizontalAlignment.Left;
@@ -515,17 +515,17 @@ namespace QualaTix.CustomControl
                         control.btnOrderAction.IsEnabled = true;
                         control.btnOrderAction.Content = gd;
                         // The command type stored here is what btnOrderAction_Click sends. It is
-                        // not changed by the default branch or by the grouped PICKUP_WAIT branch,
+                        // not changed by the default branch or by the grouped Wait branch,
                         // so it keeps its previous value there.
                         control.OrderReceiveListCommandType = OrderReceiveListCommandType.Rider;
                     }
 
                     break;
-                case OrderState.CANCEL:
-                case OrderState.SELFDELIVERY_CANCEL:
-                case OrderState.SELFDELIVERY_COMPLETE:
-                case OrderState.TAKEOUT_CANCEL:
-                case OrderState.TAKEOUT_COMPLETE:
+                case OrderState.Cancel:
+                case OrderState.SelfCancel:
+                case OrderState.SelfComplete:
+                case OrderState.TakeoutCancel:
+                case OrderState.TakeoutComplete:
                     {
                         tb.Text = "재접수하기";
 
@@ -536,11 +536,11 @@ namespace QualaTix.CustomControl
                     }
 
                     break;
-                case OrderState.RECEIVE:
-                case OrderState.DISPATCH_WAIT:
-                case OrderState.CALL_WAIT:
-                case OrderState.CALL_CONFIRM:
-                case OrderState.COOK_COMPLETE:
+                case OrderState.Receive:
+                case OrderState.FakeCall:
+                case OrderState.FakeCallReserve:
+                case OrderState.FakeCallRider:
+                case OrderState.Hold:
                     {
                         tb.Text = "취소하기";
 
@@ -551,7 +551,7 @@ namespace QualaTix.CustomControl
                     }
 
                     break;
-                case OrderState.RESERVE:
+                case OrderState.Reserve:
                     {
                         tb.Text = "접수하기";
 
@@ -563,7 +563,7 @@ namespace QualaTix.CustomControl
                     }
 
                     break;
-                case OrderState.SELFDELIVERY:
+                case OrderState.Self:
                     {
                         tb.Text = "완료하기";
 
@@ -575,7 +575,7 @@ namespace QualaTix.CustomControl
                     }
 
                     break;
-                case OrderState.TAKEOUT:
+                case OrderState.Takeout:
                     {
                         tb.Text = "완료하기";
 
@@ -585,7 +585,7 @@ namespace QualaTix.CustomControl
                     }
 
                     break;
-                case OrderState.PICKUP_WAIT:
+                case OrderState.Wait:
                     {
                         if (string.IsNullOrEmpty(order.GroupName) == false)
                         {
@@ -618,12 +618,12 @@ namespace QualaTix.CustomControl
                     break;
             }
 
-            if (order.OrderState == OrderState.DISPATCH)
+            if (order.OrderState == OrderState.Call)
             {
                 control.txtOrderCallCancelText.Visibility = Visibility.Visible;
                 control.cbCallOrderAction.Visibility = Visibility.Visible;
                 control.cbCallOrderAction.IsEnabled = true;
-                // In DISPATCH only the call combo box is made visible. cbOrderAction gets its
+                // In Call only the call combo box is made visible. cbOrderAction gets its
                 // items here but keeps its current visibility.
                 control.cbOrderAction.ItemsSource = order.OrderListActionComboBoxItems;
             }
@@ -631,12 +631,12 @@ namespace QualaTix.CustomControl
             {
                 switch (order.OrderState)
                 {
-                    case OrderState.RESERVE:
-                    case OrderState.SELFDELIVERY:
-                    case OrderState.SELFDELIVERY_COMPLETE:
-                    case OrderState.TAKEOUT:
-                    case OrderState.TAKEOUT_COMPLETE:
-                    case OrderState.PICKUP_WAIT:
+                    case OrderState.Reserve:
+                    case OrderState.Self:
+                    case OrderState.SelfComplete:
+                    case OrderState.Takeout:
+                    case OrderState.TakeoutComplete:
+                    case OrderState.Wait:
                         control.txtComboBoxPlusText.Visibility = Visibility.Visible;
                         control.cbOrderAction.Visibility = Visibility.Visible;
                         control.cbOrderAction.IsEnabled = true;
@@ -653,14 +653,14 @@ namespace QualaTix.CustomControl
 
             // The two calls after this point run after the combo-box block.
             // SetUseManageShopOrderChange decides the final visibility of cbCallOrderAction and
-            // its "취소" overlay, which overrides what the DISPATCH branch above set.
+            // its "취소" overlay, which overrides what the Call branch above set.
             SetFoodOutButton(control, order);
 
             SetUseManageShopOrderChange(control);
 
             // A completed order with unpaid food cost is marked with a thick red border. Every
             // other case restores the default border.
-            if (order.OrderState == OrderState.COMPLETE && 0 < order.UnpaidOrderFoodCost)
+            if (order.OrderState == OrderState.Complete && 0 < order.UnpaidOrderFoodCost)
             {
                 control.bdItemBorder.BorderBrush = (Brush)new BrushConverter().ConvertFrom("#FF0000");
                 control.bdItemBorder.BorderThickness = new Thickness(3);
@@ -671,9 +671,9 @@ namespace QualaTix.CustomControl
                 control.bdItemBorder.BorderThickness = new Thickness(1);
             }
 
-            // During PICKUP_WAIT the group name already appears on the group button, so the
+            // During Wait the group name already appears on the group button, so the
             // separate label is hidden.
-            if (order.OrderState == OrderState.PICKUP_WAIT || string.IsNullOrEmpty(order.GroupName) == true)
+            if (order.OrderState == OrderState.Wait || string.IsNullOrEmpty(order.GroupName) == true)
             {
                 control.txtOrderGroupName.Visibility = Visibility.Collapsed;
             }
@@ -697,9 +697,9 @@ namespace QualaTix.CustomControl
                 return;
             }
 
-            // For QUICK_CALL only the cancel button is hidden. btnFoodOut keeps its current
+            // For Quick orders only the cancel button is hidden. btnFoodOut keeps its current
             // visibility.
-            if(orderInfo.OrderWorkType == OrderWorkType.QUICK_CALL)
+            if(orderInfo.OrderWorkType == OrderWorkType.Quick)
             {
                 control.btnFoodOutCancel.Visibility = Visibility.Collapsed;
                 return;
@@ -707,12 +707,12 @@ namespace QualaTix.CustomControl
 
             switch (orderInfo.OrderState)
             {
-                case OrderState.DISPATCH:
-                case OrderState.RECEIVE:
-                case OrderState.DISPATCH_WAIT:
-                case OrderState.CALL_WAIT:
-                case OrderState.CALL_CONFIRM:
-                case OrderState.COOK_COMPLETE:
+                case OrderState.Call:
+                case OrderState.Receive:
+                case OrderState.FakeCall:
+                case OrderState.FakeCallReserve:
+                case OrderState.FakeCallRider:
+                case OrderState.Hold:
                     break;
                 default:
                     control.btnFoodOut.Visibility = Visibility.Collapsed;
@@ -756,8 +756,8 @@ namespace QualaTix.CustomControl
             }
 
             // The menu is shown when the menu option is on or when the order has a link method
-            // other than NONE.
-            if (control.IsUseMenu == false && control.OrderInfo.OrderLinkMethod == OrderLinkMethod.NONE)
+            // other than Direct.
+            if (control.IsUseMenu == false && control.OrderInfo.OrderLinkMethod == OrderLinkMethod.Direct)
             {
                 control.spOrderMenuContentArea.Visibility = Visibility.Collapsed;
                 return;
@@ -798,9 +798,9 @@ namespace QualaTix.CustomControl
         /// <param name="control">OrderListBoxItem</param>
         private static void SetUseManageShopOrderChange(OrderListBoxItem control)
         {
-            // The call-cancel drop-down is available only for DISPATCH orders, and only when shop
+            // The call-cancel drop-down is available only for Call orders, and only when shop
             // order-change management is on.
-            if (control.OrderInfo.OrderState == OrderState.DISPATCH && control.IsUseManageShopOrderChange == true)
+            if (control.OrderInfo.OrderState == OrderState.Call && control.IsUseManageShopOrderChange == true)
             {
                 control.cbCallOrderAction.ItemsSource = control.OrderInfo.OrderListActionComboBoxItems;
                 control.txtOrderCallCancelText.Visibility = Visibility.Visible;
@@ -827,9 +827,9 @@ namespace QualaTix.CustomControl
             // entry per source item.
             List<string> stringList = new List<string>(orderInfo.OrderStateTimeList.Count);
 
-            // The "배차" entries are relabelled only when the order is DISPATCH, the display option
+            // The "배차" entries are relabelled only when the order is Call, the display option
             // is on, and OrderAssignCallYn is false. Otherwise the popup list is copied unchanged.
-            if (orderInfo.OrderState == OrderState.DISPATCH && control.IsManageAssignCallShowYn == true && orderInfo.OrderAssignCallYn == false)
+            if (orderInfo.OrderState == OrderState.Call && control.IsManageAssignCallShowYn == true && orderInfo.OrderAssignCallYn == false)
             {
                 needAssignNum = true;
             }
@@ -921,9 +921,9 @@ namespace QualaTix.CustomControl
             // Completed states always show the number, even 0 or a negative value. Other states
             // show it only when it is positive, or when it is negative and IsUseElapseTime is
             // false. Otherwise no number is shown.
-            if (orderInfo.OrderState == OrderState.COMPLETE ||
-                orderInfo.OrderState == OrderState.SELFDELIVERY_COMPLETE ||
-                orderInfo.OrderState == OrderState.TAKEOUT_COMPLETE
+            if (orderInfo.OrderState == OrderState.Complete ||
+                orderInfo.OrderState == OrderState.SelfComplete ||
+                orderInfo.OrderState == OrderState.TakeoutComplete
                 )
             {
                 tb.Inlines.Add(new Run(firstNumber.ToString()) { FontSize = 22, FontWeight = FontWeights.Bold, });

@@ -160,9 +160,9 @@ namespace QualaTix.CustomControl
             set => SetValue(RiderPickupDelayTimeProperty, value);
         }
 
-        public string ReserveRestTime
+        public int ReserveRestTime
         {
-            get => (string)GetValue(ReserveRestTimeProperty);
+            get => (int)GetValue(ReserveRestTimeProperty);
             set => SetValue(ReserveRestTimeProperty, value);
         }
 
@@ -264,7 +264,7 @@ namespace QualaTix.CustomControl
         }
 
         /// <summary>
-        /// While the order is in WAIT, the rider pickup estimate is always hidden. In other states
+        /// While the order is in Call, the rider pickup estimate is always hidden. In other states
         /// it shows only when OrderRiderPickupEstimateTime is non-zero.
         /// </summary>
         private static void RiderPickupDelayTimeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -276,7 +276,7 @@ namespace QualaTix.CustomControl
 
             OrderInfo order = control.OrderInfo;
 
-            if (order.OrderState == OrderState.WAIT)
+            if (order.OrderState == OrderState.Call)
 			{
                 control.spRiderPickupEstimateTime.Visibility = Visibility.Collapsed;
                 return;
@@ -305,10 +305,10 @@ namespace QualaTix.CustomControl
         {
             OrderInfo info = control.OrderInfo;
 
-            control.txtReserveRestTimeText.Visibility = (info.OrderState == OrderState.RESERVED) ? Visibility.Visible : Visibility.Collapsed;
+            control.txtReserveRestTimeText.Visibility = (info.OrderState == OrderState.Reserve) ? Visibility.Visible : Visibility.Collapsed;
 
             // At 0 or below, neither branch runs, so the previously shown text stays on screen.
-            // Both labels are visible only in RESERVED.
+            // Both labels are visible only in Reserve.
             if (info.ReserveRestTime > 120)
             {
                 control.txtReserveRestTimeText.Text = (info.ReserveRestTime / 60).ToString();
@@ -320,7 +320,7 @@ namespace QualaTix.CustomControl
                 control.txtReserveRestTypeText.Text = ("분 후");
             }
 
-            control.txtReserveRestTypeText.Visibility = (info.OrderState == OrderState.RESERVED) ? Visibility.Visible : Visibility.Collapsed;
+            control.txtReserveRestTypeText.Visibility = (info.OrderState == OrderState.Reserve) ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private static void ElapsedTimeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -399,7 +399,7 @@ namespace QualaTix.CustomControl
             control.txtShopTelNo.Text = StringConverter.ToTelString(info.ShopTelNo);
 
             // 배달 지번주소
-            if (info.OrderState == OrderState.CALLED)
+            if (info.OrderState == OrderState.Complete)
             {
                 control.txtOrderDestinationJibunAddress.FontWeight = FontWeights.ExtraBold;
                 control.txtOrderDestinationJibunAddress.Text = string.Format("{0} {1} | ", info.ShowAddress, info.OrderDestinationJibunAddressSub);
@@ -432,10 +432,10 @@ namespace QualaTix.CustomControl
                 case OrderFoodPaymentType.Card:
                     control.txtOrderFoodPaymentType02.Text = "카드";
                     break;
-                case OrderFoodPaymentType.SeparatePaymentAtCompletion:
+                case OrderFoodPaymentType.Variety:
                     control.txtOrderFoodPaymentType02.Text = "분할결제";
                     break;
-				case OrderFoodPaymentType.OnlinePayment:
+				case OrderFoodPaymentType.Advance:
 					control.txtOrderFoodPaymentType02.Text = "선결제";
 					break;
                 default:
@@ -446,12 +446,12 @@ namespace QualaTix.CustomControl
 			// 음식 금액
 			control.txtOrderOrderFoodCost.Text = info.OrderFoodCost.ToString("###,###;###,###;0");
 			state = info.OrderState;
-            // In these states the delivery charge, VAT and distance are hidden together. CALLED,
-            // RIDER and PICK_UP later call SetManageVatSeparateDisplay again, but that only
+            // In these states the delivery charge, VAT and distance are hidden together. Complete,
+            // PickUp and Takeout later call SetManageVatSeparateDisplay again, but that only
             // changes the texts, not this visibility.
-            if (state == OrderState.CALL || state == OrderState.RECEIVED ||
-                state == OrderState.DONE || state == OrderState.PICK_UP ||
-                state == OrderState.RIDER_CONCLUDED || state == OrderState.TAKEOUT_COMPLETE)
+            if (state == OrderState.Self || state == OrderState.SelfCancel ||
+                state == OrderState.SelfComplete || state == OrderState.Takeout ||
+                state == OrderState.TakeoutCancel || state == OrderState.TakeoutComplete)
             {
                 control.spOrderDeliveryChargeArea.Visibility = Visibility.Collapsed;
                 control.spOrderVatArea.Visibility = Visibility.Collapsed;
@@ -477,35 +477,35 @@ namespace QualaTix.CustomControl
             // 배경색
             switch (state)
             {
-                case OrderState.WAIT:
+                case OrderState.Call:
                     control.gdBase.Background = (Brush)new BrushConverter().ConvertFrom("#d8edfe");
                     break;
-                case OrderState.REGISTRATED:
-                case OrderState.RECEIVED:
-                case OrderState.RIDER_CONCLUDED:
+                case OrderState.Cancel:
+                case OrderState.SelfCancel:
+                case OrderState.TakeoutCancel:
                     control.gdBase.Background = (Brush)new BrushConverter().ConvertFrom(STATUS_PROGRESS_WAIT_COLOR_CODE);
                     break;
-                case OrderState.CALLED:
-                case OrderState.DONE:
-                case OrderState.TAKEOUT_COMPLETE:
+                case OrderState.Complete:
+                case OrderState.SelfComplete:
+                case OrderState.TakeoutComplete:
                     control.gdBase.Background = (Brush)new BrushConverter().ConvertFrom("#e0fef5");
                     break;
-                case OrderState.INITIAL:
-                case OrderState.CALL_CENTER_FINISHED:
-                case OrderState.PICK_UP_COMPELETE:
-                case OrderState.MAKE_FOOD:
-                case OrderState.CANCEL:
+                case OrderState.Receive:
+                case OrderState.FakeCall:
+                case OrderState.FakeCallReserve:
+                case OrderState.FakeCallRider:
+                case OrderState.Hold:
                     control.gdBase.Background = (Brush)new BrushConverter().ConvertFrom("#fef6c4");
                     break;
-                case OrderState.RIDER:
+                case OrderState.PickUp:
                     control.gdBase.Background = (Brush)new BrushConverter().ConvertFrom("#efe9fe");
                     break;
-                case OrderState.RESERVED:
-                case OrderState.PICK_UP:
-                case OrderState.MANUAL:
+                case OrderState.Reserve:
+                case OrderState.Takeout:
+                case OrderState.Wait:
                     control.gdBase.Background = (Brush)new BrushConverter().ConvertFrom("#FFFFFF");
                     break;
-                case OrderState.CALL:
+                case OrderState.Self:
                     control.gdBase.Background = (Brush)new BrushConverter().ConvertFrom("#fee2c7");
                     break;
                 default:
@@ -514,7 +514,7 @@ namespace QualaTix.CustomControl
             }
 
             // 취소 표시
-            if (state == OrderState.CANCEL)
+            if (state == OrderState.Cancel)
             {
                 control.bdItemBorder.BorderBrush = (Brush)new BrushConverter().ConvertFrom("#FF0000");
                 control.bdItemBorder.BorderThickness = new Thickness(3, 3, 5, 3);
@@ -535,7 +535,7 @@ namespace QualaTix.CustomControl
             }
 
             // 진행 영역
-            if (state == OrderState.RESERVED)
+            if (state == OrderState.Reserve)
             {
                 control.gdOrderStay.Visibility = Visibility.Collapsed;
                 control.gdOrderDoing.Visibility = Visibility.Visible;
@@ -552,17 +552,17 @@ namespace QualaTix.CustomControl
             // 콤보박스
             switch (state)
             {
-                case OrderState.RESERVED:
-                case OrderState.CALL:
-                case OrderState.DONE:
-                case OrderState.PICK_UP:
-                case OrderState.TAKEOUT_COMPLETE:
-                case OrderState.MANUAL:
+                case OrderState.Reserve:
+                case OrderState.Self:
+                case OrderState.SelfComplete:
+                case OrderState.Takeout:
+                case OrderState.TakeoutComplete:
+                case OrderState.Wait:
                     control.txtComboBoxDisplayText.Visibility = Visibility.Visible;
                     control.cbOrderAction.Visibility = Visibility.Visible;
                     break;
-                case OrderState.RECEIVED:
-                case OrderState.RIDER_CONCLUDED:
+                case OrderState.SelfCancel:
+                case OrderState.TakeoutCancel:
                     break;
                 default:
                     control.txtComboBoxDisplayText.Visibility = Visibility.Collapsed;
@@ -572,9 +572,9 @@ namespace QualaTix.CustomControl
 
             SetFoodOutButton(control, info);
 
-            // A CALLED order keeps the button visible but disabled. It shows rider details there,
+            // A Complete order keeps the button visible but disabled. It shows rider details there,
             // and clicking it sends nothing.
-            if (info.OrderState == OrderState.CALLED)
+            if (info.OrderState == OrderState.Complete)
                 control.btnOrderAction.IsEnabled = false;
 			else
             {
@@ -591,9 +591,9 @@ namespace QualaTix.CustomControl
 
             switch (state)
             {
-                case OrderState.WAIT:
-                case OrderState.CALLED:
-                case OrderState.RIDER:
+                case OrderState.Call:
+                case OrderState.Complete:
+                case OrderState.PickUp:
                     {
                         // 라이더 정보
                         TextBlock riderNameText = new TextBlock();
@@ -614,7 +614,7 @@ namespace QualaTix.CustomControl
 
                         // Only a waiting order gets the message icon under the rider's name and
                         // phone number.
-                        if (info.OrderState == OrderState.WAIT)
+                        if (info.OrderState == OrderState.Call)
                         {
                             Image messageImage = new Image();
                             messageImage.Width = 19;
@@ -628,33 +628,33 @@ namespace QualaTix.CustomControl
                         control.OrderReceiveListCommandType = OrderReceiveListCommandType.Rider;
                     }
                     break;
-                case OrderState.INITIAL:
-                case OrderState.CALL_CENTER_FINISHED:
-                case OrderState.PICK_UP_COMPELETE:
-                case OrderState.MAKE_FOOD:
-                case OrderState.CANCEL:
+                case OrderState.Receive:
+                case OrderState.FakeCall:
+                case OrderState.FakeCallReserve:
+                case OrderState.FakeCallRider:
+                case OrderState.Hold:
                     actionText.Text = "취소하기";
                     control.btnOrderAction.Content = actionText;
                     control.OrderReceiveListCommandType = OrderReceiveListCommandType.Cancel;
                     break;
-                case OrderState.RESERVED:
+                case OrderState.Reserve:
                     actionText.Text = "접수하기";
                     control.btnOrderAction.Content = actionText;
                     control.btnOrderAction.Background = (Brush)new BrushConverter().ConvertFrom("#4284f4");
                     control.btnOrderAction.Foreground = (Brush)new BrushConverter().ConvertFrom("#FFFFFF");
                     control.OrderReceiveListCommandType = OrderReceiveListCommandType.Receive;
                     break;
-                case OrderState.CALL:
-                    actionText.Text = "완료하기";
-                    control.btnOrderAction.Content = actionText;
-                    control.OrderReceiveListCommandType = OrderReceiveListCommandType.TakeoutComplete;
-                    break;
-                case OrderState.PICK_UP:
+                case OrderState.Self:
                     actionText.Text = "완료하기";
                     control.btnOrderAction.Content = actionText;
                     control.OrderReceiveListCommandType = OrderReceiveListCommandType.SelfComplete;
                     break;
-                case OrderState.MANUAL:
+                case OrderState.Takeout:
+                    actionText.Text = "완료하기";
+                    control.btnOrderAction.Content = actionText;
+                    control.OrderReceiveListCommandType = OrderReceiveListCommandType.TakeoutComplete;
+                    break;
+                case OrderState.Wait:
                     // A grouped manual order gets the coloured group button instead of the action
                     // button. OrderReceiveListCommandType is not reassigned in this branch, and
                     // btnGroupOrderAction always sends GroupOrderReceive.
@@ -683,13 +683,13 @@ namespace QualaTix.CustomControl
             }
 
 			// 배민, 요기요 로고이미지
-			if (info.OrderRoute == OrderRoute.BAEMIN && state == OrderState.WAIT)
+			if (info.OrderRoute == OrderRoute.Baemin && state == OrderState.Call)
             {
 				control.imgOrderRoute.Width = 60;
 				control.imgOrderRoute.Source = new BitmapImage(new Uri("pack://application:,,,/QualaTix.Common;component/Resources/icon_baemin02.png"));
 				control.imgOrderRoute.Source.Freeze();
 			}
-			else if (info.OrderRoute == OrderRoute.YOGIYO && state == OrderState.WAIT)
+			else if (info.OrderRoute == OrderRoute.Yogiyo && state == OrderState.Call)
 			{
 				control.imgOrderRoute.Width = 40;
 				control.imgOrderRoute.Source = new BitmapImage(new Uri("pack://application:,,,/QualaTix.Common;component/Resources/icon_yogiyo02.png"));
@@ -701,7 +701,7 @@ namespace QualaTix.CustomControl
 			// 주문상태 정보
 			switch (info.OrderState)
             {
-                case OrderState.RESERVED:
+                case OrderState.Reserve:
                     control.txtDoingMessage.Text = "접수 예정";
                     control.txtOrderIdx02.Text = info.ShowOrderIdx;
                     SetReserveRestTime(control);
@@ -728,10 +728,10 @@ namespace QualaTix.CustomControl
                     control.txtStateTime04.Text = string.Empty;
                     break;
 
-                case OrderState.INITIAL:
-                case OrderState.CALL_CENTER_FINISHED:
-                case OrderState.PICK_UP_COMPELETE:
-                case OrderState.MAKE_FOOD:
+                case OrderState.Receive:
+                case OrderState.FakeCall:
+                case OrderState.FakeCallReserve:
+                case OrderState.FakeCallRider:
                     control.txtState01.FontSize = STATUS_ACTIVE_FONT_SIZE;
                     control.txtState01.FontWeight = FontWeights.ExtraBold;
                     control.txtState01.Foreground = (Brush)new BrushConverter().ConvertFrom(STATUS_ACTIVE_COLOR_CODE);
@@ -752,7 +752,7 @@ namespace QualaTix.CustomControl
                     control.txtOrderCallCancelText.Visibility = Visibility.Collapsed;
                     break;
 
-                case OrderState.MANUAL:
+                case OrderState.Wait:
                     {
                         control.txtState01.FontSize = STATUS_ACTIVE_FONT_SIZE;
                         control.txtState01.FontWeight = FontWeights.ExtraBold;
@@ -763,7 +763,7 @@ namespace QualaTix.CustomControl
                         control.spRiderPickupEstimateTime.Visibility = Visibility.Collapsed;
                     }
                     break;
-                case OrderState.REGISTRATED:
+                case OrderState.Hold:
                     // 배달접수,콜대기
                     control.txtState01.Foreground = (Brush)new BrushConverter().ConvertFrom(STATUS_ACTIVE_COLOR_CODE);
                     control.txtState01.Text = "접수";
@@ -782,11 +782,11 @@ namespace QualaTix.CustomControl
                     control.spRiderPickupEstimateTime.Visibility = Visibility.Collapsed;
 
                     break;
-                case OrderState.WAIT:
+                case OrderState.Call:
                     control.txtState01.Foreground = (Brush)new BrushConverter().ConvertFrom(STATUS_ACTIVE_COLOR_CODE);
                     control.txtState01.Text = "접수";
 
-                    // For a WAIT order this may show the call-cancel text and the action combo,
+                    // For a Call order this may show the call-cancel text and the action combo,
                     // depending on the shop setting.
                     SetUseManageShopOrderChange(control);
 
@@ -805,7 +805,7 @@ namespace QualaTix.CustomControl
                     control.txtStateTime03.Text = string.Empty;
                     control.txtStateTime04.Text = string.Empty;
                     break;
-                case OrderState.CALL:
+                case OrderState.Self:
                     control.txtState01.FontSize = STATUS_ACTIVE_FONT_SIZE;
                     control.txtState01.Foreground = (Brush)new BrushConverter().ConvertFrom(STATUS_ACTIVE_COLOR_CODE);
                     control.txtState01.Text = "포장";
@@ -833,7 +833,7 @@ namespace QualaTix.CustomControl
                         control.txtState03.Text = "픽업";
                     }
                     break;
-                case OrderState.CALLED:
+                case OrderState.Complete:
                     control.txtOrderIdx02.Text = info.ShowOrderIdx;
 
                     control.txtState01.FontWeight = FontWeights.ExtraBold;
@@ -846,7 +846,7 @@ namespace QualaTix.CustomControl
 
                     control.bdStateProgress.Background = (Brush)new BrushConverter().ConvertFrom(STATUS_PROGRESS_BASE_COLOR_CODE);
                     control.bdStateProgress.Visibility = Visibility.Visible;
-                    // Whatever the earlier combo switch did, a CALLED order always shows the combo
+                    // Whatever the earlier combo switch did, a Complete order always shows the combo
                     // enabled, filled from the order's own action items.
                     control.cbOrderAction.Visibility = Visibility.Visible;
                     control.cbOrderAction.IsEnabled = true;
@@ -861,7 +861,7 @@ namespace QualaTix.CustomControl
 
                     SetManageVatSeparateDisplay(control);
                     break;
-                case OrderState.RIDER:
+                case OrderState.PickUp:
                     control.txtState01.Foreground = (Brush)new BrushConverter().ConvertFrom(STATUS_ACTIVE_COLOR_CODE);
 
                     System.Windows.Controls.Grid.SetColumnSpan(control.bdStateProgress, 4);
@@ -889,8 +889,8 @@ namespace QualaTix.CustomControl
 
                     SetManageVatSeparateDisplay(control);
                     break;
-                case OrderState.PICK_UP:
-                case OrderState.RIDER_CONCLUDED:
+                case OrderState.Takeout:
+                case OrderState.TakeoutCancel:
                     control.spOrderDeliveryTime.Visibility = Visibility.Visible;
                     // An OrderDeliveryTime of 0 means "즉시" and hides the minutes suffix. Any other
                     // value shows the number of minutes.
@@ -914,7 +914,7 @@ namespace QualaTix.CustomControl
                     control.txtState03.Text = string.Empty;
                     control.txtState03.FontSize = TIME_ACTIVE_FONT_SIZE;
 
-                    if (info.OrderState == OrderState.RIDER_CONCLUDED)
+                    if (info.OrderState == OrderState.TakeoutCancel)
                     {
                         control.txtState01.Text = "포장";
                         control.txtState02.Text = string.Empty;
@@ -934,7 +934,7 @@ namespace QualaTix.CustomControl
                         control.txtState02.Text = string.Empty;
                         control.txtState03.Text = string.Empty;
                     }
-                    else if (info.OrderState == OrderState.PICK_UP)
+                    else if (info.OrderState == OrderState.Takeout)
                     {
                         control.txtState02.Text = "배차";
                         control.txtState03.Text = "픽업";
@@ -942,7 +942,7 @@ namespace QualaTix.CustomControl
                     SetManageVatSeparateDisplay(control);
                     break;
 
-                case OrderState.TAKEOUT_COMPLETE:
+                case OrderState.TakeoutComplete:
                     control.txtState01.FontSize = STATUS_ACTIVE_FONT_SIZE;
                     control.txtState01.Foreground = (Brush)new BrushConverter().ConvertFrom(STATUS_ACTIVE_COLOR_CODE);
                     control.txtState01.FontWeight = FontWeights.ExtraBold;
@@ -970,7 +970,7 @@ namespace QualaTix.CustomControl
 
                     control.bdStateProgress.Visibility = Visibility.Visible;
 					break;
-                case OrderState.DONE:
+                case OrderState.SelfComplete:
                     control.txtState01.FontSize = STATUS_ACTIVE_FONT_SIZE;
                     control.txtState01.Foreground = (Brush)new BrushConverter().ConvertFrom(STATUS_ACTIVE_COLOR_CODE);
                     control.txtState01.FontWeight = FontWeights.ExtraBold;
@@ -996,7 +996,7 @@ namespace QualaTix.CustomControl
 
                     control.bdStateProgress.Visibility = Visibility.Visible;
                     break;
-                case OrderState.RECEIVED:
+                case OrderState.SelfCancel:
                     control.txtState01.Foreground = (Brush)new BrushConverter().ConvertFrom(STATUS_ACTIVE_COLOR_CODE);
                     control.txtState01.Text = "접수";
 
@@ -1007,7 +1007,7 @@ namespace QualaTix.CustomControl
                     control.bdStateProgress.Visibility = Visibility.Visible;
                     control.spRiderPickupEstimateTime.Visibility = Visibility.Collapsed;
                     break;
-                case OrderState.CANCEL:
+                case OrderState.Cancel:
                     control.txtState01.FontSize = STATUS_ACTIVE_FONT_SIZE;
                     control.txtState01.Foreground = (Brush)new BrushConverter().ConvertFrom(STATUS_ACTIVE_COLOR_CODE);
                     control.txtState01.FontWeight = FontWeights.ExtraBold;
@@ -1050,7 +1050,7 @@ namespace QualaTix.CustomControl
             control.txtElapsedTimeTali.Visibility = Visibility.Collapsed;
 
             // 접수 대기 상태일 때 남은 자동 콜 배차 시간은 보이지 않는다.
-            if (orderInfo.OrderState == OrderState.REGISTRATED)
+            if (orderInfo.OrderState == OrderState.Hold)
             {
                 control.txtElapsedTime.Foreground = (Brush)new BrushConverter().ConvertFrom("#191919");
                 control.txtElapsedTime.Text = string.Empty;
@@ -1059,9 +1059,9 @@ namespace QualaTix.CustomControl
 
             switch (orderInfo.OrderState)
             {
-                case OrderState.DONE:
-                case OrderState.TAKEOUT_COMPLETE:
-                case OrderState.CANCEL:
+                case OrderState.SelfComplete:
+                case OrderState.TakeoutComplete:
+                case OrderState.Cancel:
                     control.txtElapsedTime.Foreground = (Brush)new BrushConverter().ConvertFrom("#191919");
                     break;
                 default:
@@ -1069,7 +1069,7 @@ namespace QualaTix.CustomControl
                     break;
             }
 
-            if (orderInfo.OrderState == OrderState.CANCEL)
+            if (orderInfo.OrderState == OrderState.Cancel)
             {
                 control.txtElapsedTimeTali.Visibility = Visibility.Visible;
                 control.txtElapsedTime.Text = "취소";
@@ -1160,21 +1160,21 @@ namespace QualaTix.CustomControl
             // the order is not marked complete there, both buttons keep their previous visibility.
             switch (orderInfo.OrderState)
             {
-                case OrderState.WAIT:
-                case OrderState.INITIAL:
-                case OrderState.CALL_CENTER_FINISHED:
-                case OrderState.PICK_UP_COMPELETE:
-                case OrderState.MAKE_FOOD:
-                case OrderState.CANCEL:
+                case OrderState.Call:
+                case OrderState.Receive:
+                case OrderState.FakeCall:
+                case OrderState.FakeCallReserve:
+                case OrderState.FakeCallRider:
+                case OrderState.Hold:
                     if (control.IsUseCompleteCook)
                     {
                         control.btnFoodOut.Visibility = Visibility.Visible;
                         control.btnFoodOutCancel.Visibility = Visibility.Collapsed;
                     }
                     return;
-                case OrderState.REGISTRATED:
-                case OrderState.CALLED:
-                case OrderState.RIDER:
+                case OrderState.Cancel:
+                case OrderState.Complete:
+                case OrderState.PickUp:
                     control.btnFoodOut.Visibility = Visibility.Collapsed;
                     control.btnFoodOutCancel.Visibility = Visibility.Collapsed;
                     return;
@@ -1189,12 +1189,12 @@ namespace QualaTix.CustomControl
         }
 
 		/// <summary>
-		/// The menu text is hidden only for orders linked through YOGIYO, and only while IsUseMenu
-		/// is off.
+		/// The menu text is hidden only for orders entered directly (no POS or receipt link), and
+		/// only while IsUseMenu is off.
 		/// </summary>
 		private static void SetOrderMenuContent(OrderListSimpleItem control)
         {
-            if (control.IsUseMenu || control.OrderInfo.OrderLinkMethod != OrderLinkMethod.YOGIYO)
+            if (control.IsUseMenu || control.OrderInfo.OrderLinkMethod != OrderLinkMethod.Direct)
             {
                 control.txtOrderMenuContent.Visibility = Visibility.Visible;
                 control.txtOrderMenuContent.Text = control.OrderInfo.OrderMenuContent;
@@ -1233,7 +1233,7 @@ namespace QualaTix.CustomControl
         /// </summary>
         private static void SetUseManageShopOrderChange(OrderListSimpleItem control)
         {
-            if (control.OrderInfo.OrderState == OrderState.WAIT && control.IsUseManageShopOrderChange)
+            if (control.OrderInfo.OrderState == OrderState.Call && control.IsUseManageShopOrderChange)
             {
                 control.txtOrderCallCancelText.Visibility = Visibility.Visible;
                 control.cbOrderAction.Visibility = Visibility.Visible;
@@ -1257,10 +1257,10 @@ namespace QualaTix.CustomControl
 
                 switch (orderInfo.OrderState)
                 {
-                    case OrderState.WAIT:
-                    case OrderState.REGISTRATED:
-                    case OrderState.CALLED:
-                    case OrderState.RIDER:
+                    case OrderState.Call:
+                    case OrderState.Hold:
+                    case OrderState.Complete:
+                    case OrderState.PickUp:
                         return;
                 }
 
