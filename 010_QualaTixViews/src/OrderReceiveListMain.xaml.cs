@@ -47,6 +47,15 @@ namespace QualaTix.Views
 			}
 		}
 
+		/// <summary>
+		/// Each list-type radio button carries its type name in Tag. Writing it into the bound
+		/// tbOrderListShowType hands it to the view model and rebuilds the list.
+		/// </summary>
+		private void rbOrderListShowType_Checked(object sender, RoutedEventArgs e)
+		{
+			tbOrderListShowType.Text = (string)((FrameworkElement)sender).Tag;
+		}
+
 		// List 표시 형식 설정에 따른 List 표시
 		private void tbOrderListShowType_TextChanged(object sender, TextChangedEventArgs e)
 		{
