@@ -94,6 +94,7 @@ namespace QualaTix
             {
                 MessageBox.Show($"{ex.Message}\r\n{ex.StackTrace}\r\n", "실행 오류");
                 Current.Shutdown();
+                return;
             }
 
             var version = Assembly.GetExecutingAssembly().GetName().Version;
@@ -172,6 +173,7 @@ namespace QualaTix
 
                     Process.Start(Assembly.GetExecutingAssembly().Location);
                     Application.Current.Shutdown();
+                    return;
                 }
                 else
                 {
@@ -248,7 +250,7 @@ namespace QualaTix
             // becomes NoticeWindow. It is matched on class name alone in QualaTix.Views.dll. No
             // match opens nothing, and two matches make Single throw.
             var windowTypeName = WindowViewModelType.Name.Replace("VM", string.Empty);
-            var windowTypes = from item in Assembly.LoadFile(AppDomain.CurrentDomain.BaseDirectory + @"QualaTix.Views.dll").GetTypes() where item.IsClass && (item.Name == windowTypeName) select item;
+            var windowTypes = from item in typeof(LoginWindow).Assembly.GetTypes() where item.IsClass && (item.Name == windowTypeName) select item;
             if (windowTypes.Count() == 0)
                 return;
 
@@ -298,10 +300,11 @@ namespace QualaTix
                         continue;
                     else if (window.DataContext.GetType() == ownerWindowViewModelType)
                     {
-                        outsideView.Owner = window;
-
+                        // A widget owned by the minimized main window would be hidden with it, so
+                        // it keeps no owner and its own startup location.
                         if (outsideView.DataContext.GetType() != typeof(WidgetWindowVM))
                         {
+                            outsideView.Owner = window;
                             outsideView.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                         }
 
@@ -317,7 +320,7 @@ namespace QualaTix
         {
             var windowTypeName = WindowViewModelType.Name.Replace("VM", string.Empty);
             // A view type that is not found throws here from Single.
-            var outsideView = (Window)Activator.CreateInstance((from item in Assembly.LoadFile(AppDomain.CurrentDomain.BaseDirectory + @"QualaTix.Views.dll").GetTypes() where item.IsClass && (item.Name == windowTypeName) select item).Single());
+            var outsideView = (Window)Activator.CreateInstance((from item in typeof(LoginWindow).Assembly.GetTypes() where item.IsClass && (item.Name == windowTypeName) select item).Single());
             Window ownerWindow = null;
             foreach (Window window in Current.Windows)
             {
@@ -338,9 +341,10 @@ namespace QualaTix
                     var notice = parameter as Notice;
                     var noticeWindowVM = window.DataContext as NoticeWindowVM;
                     Notice currentDisplayNotice = null;
-                    if (noticeWindowVM != null)
+                    if (noticeWindowVM != null && notice != null)
                     {
-                        noticeWindowVM.SelectedNotice.IsChecked = true;
+                        if (noticeWindowVM.SelectedNotice != null)
+                            noticeWindowVM.SelectedNotice.IsChecked = true;
                         // A notice already in the list with the same NoticeSeq is updated in place
                         // rather than added twice.
                         currentDisplayNotice = noticeWindowVM.NotReadNoticeList.FirstOrDefault(x => x.NoticeSeq == notice.NoticeSeq);
@@ -422,6 +426,8 @@ namespace QualaTix
             }
 
             outsideView.DataContext = Activator.CreateInstance(WindowViewModelType);
+            if (outsideView.DataContext is OrderWindowBaseViewModel orderWindowVM && parameter is OrderInfo)
+                orderWindowVM.NotifyOrderInfo = (OrderInfo)parameter;
 
             if (ownerWindow != null)
             {
@@ -452,7 +458,6 @@ namespace QualaTix
             Dispatcher.UnhandledException -= OnDispatcherUnhandledException;
             WindowManager.OnShowWindowEvent -= WindowManager_RequestShowWindow;
             WindowManager.OnShowWindowWithParameterEvent -= WindowManager_OnShowWindowWithParameterEvent;
-            Shutdown();
         }
 
         #endregion
