@@ -6,6 +6,7 @@ using QualaTix.Assist;
 using QualaTix.Common;
 using QualaTix.Core;
 using QualaTix.Models;
+using QualaTix.Mqtt;
 using QualaTix.ViewModels.Properties;
 
 namespace QualaTix.ViewModels
@@ -29,6 +30,7 @@ namespace QualaTix.ViewModels
         bool _IsShowMessengerMessage;
         ChatItem _MessengerMessage;
         TodayTotalOrder _TodayTotalOrder;
+        InterworkReceiveStatus _InterworkReceiveStatus;
         bool _isStarted;
         ICommand _ShowWindowCommand;
 
@@ -156,6 +158,19 @@ namespace QualaTix.ViewModels
         }
 
         /// <summary>
+        /// 외부 주문 연동 수신 상태
+        /// </summary>
+        public InterworkReceiveStatus InterworkReceiveStatus
+        {
+            get => _InterworkReceiveStatus;
+            set
+            {
+                _InterworkReceiveStatus = value;
+                OnPropertyChanged(nameof(InterworkReceiveStatus));
+            }
+        }
+
+        /// <summary>
         /// 접수 대기 중인 신규 오더 수
         /// </summary>
         public int OrderReceiveCount => BrideVexCore.Instance.OrderReceiveList.Count;
@@ -189,8 +204,19 @@ namespace QualaTix.ViewModels
             RequestMainWindowVM.OnReflash += RequestMainWindowVM_OnReflash;
             RequestMainWindowVM.OnDispose += RequestMainWindowVM_OnDispose;
 
+            // Core requests are raised on any thread; they are handed on through
+            // RequestMainWindowVM, which runs them on the UI thread.
+            BrideVexCore.Instance.OnRequestShowMessage += Core_OnRequestShowMessage;
+            BrideVexCore.Instance.OnRequestShowOrderReceiveMain += Core_OnRequestShowOrderReceiveMain;
+            BrideVexCore.Instance.OnRequestRefresh += Core_OnRequestRefresh;
+            BrideVexCore.Instance.OnRequestShowUnpayCashMeaage += Core_OnRequestShowUnpayCashMeaage;
+            BrideVexCore.Instance.OnRequestShowInterworkReceiveStatus += Core_OnRequestShowInterworkReceiveStatus;
+            BrideVexCore.Instance.OnAuthenticationExpired += Core_OnAuthenticationExpired;
+
             // 외부 주문 연동의 이벤트는 메인창이 열려 있는 동안만 받습니다.
             BrideVexCore.Instance.InitializationInterwork();
+
+            StartMqtt();
 
             SelectShowViewModel(typeof(OrderReceiveListMainVM), null);
         }
@@ -260,6 +286,13 @@ namespace QualaTix.ViewModels
             RequestMainWindowVM.OnShowToastPopup -= RequestMainWindowVM_OnShowToastPopup;
             RequestMainWindowVM.OnReflash -= RequestMainWindowVM_OnReflash;
             RequestMainWindowVM.OnDispose -= RequestMainWindowVM_OnDispose;
+
+            BrideVexCore.Instance.OnRequestShowMessage -= Core_OnRequestShowMessage;
+            BrideVexCore.Instance.OnRequestShowOrderReceiveMain -= Core_OnRequestShowOrderReceiveMain;
+            BrideVexCore.Instance.OnRequestRefresh -= Core_OnRequestRefresh;
+            BrideVexCore.Instance.OnRequestShowUnpayCashMeaage -= Core_OnRequestShowUnpayCashMeaage;
+            BrideVexCore.Instance.OnRequestShowInterworkReceiveStatus -= Core_OnRequestShowInterworkReceiveStatus;
+            BrideVexCore.Instance.OnAuthenticationExpired -= Core_OnAuthenticationExpired;
 
             BrideVexCore.Instance.DisposeInterworkAll();
 
@@ -336,7 +369,83 @@ namespace QualaTix.ViewModels
 
         #endregion
 
+        #region BrideVexCore
+
+        private void Core_OnRequestShowMessage(object sender, string message, string caption)
+        {
+            RequestMainWindowVM.RequestShowMessageBox(sender, message, caption);
+        }
+
+        private void Core_OnRequestShowOrderReceiveMain(object sender, EventArgs e)
+        {
+            RequestMainWindowVM.RequestSelectedShowViewModel(this, typeof(OrderReceiveMainVM));
+        }
+
+        private void Core_OnRequestRefresh(object sender, EventArgs e)
+        {
+            RequestMainWindowVM.RequestReflash(this);
+        }
+
+        private void Core_OnRequestShowUnpayCashMeaage(object sender, EventArgs e)
+        {
+            System.Windows.Application.Current.Dispatcher.Invoke(() => WindowManager.RequestShowWindow(typeof(UnpayCashWindowVM), typeof(MainWindowVM), true));
+        }
+
+        private void Core_OnRequestShowInterworkReceiveStatus(object sender, InterworkReceiveStatus status)
+        {
+            InterworkReceiveStatus = status;
+        }
+
+        /// <summary>
+        /// The server no longer accepts the sign-in: back to the login window, once.
+        /// </summary>
+        private void Core_OnAuthenticationExpired(object sender, EventArgs e)
+        {
+            BrideVexCore.Instance.OnAuthenticationExpired -= Core_OnAuthenticationExpired;
+
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
+            {
+                WindowManager.RequestShowWindow(typeof(LoginWindowVM), null, false);
+                RequestMainWindowVM.RequestDispose(this);
+            });
+        }
+
+        #endregion
+
         #region Private Function
+
+        /// <summary>
+        /// Creates the push client with the broker login the sign-in returned and connects it in
+        /// the background; the messenger page listens on it. The shop listens on its own ShopIdx
+        /// as topic (the server sends no topic names).
+        /// </summary>
+        private void StartMqtt()
+        {
+            if (BrideVexCore.Instance.MqttClient != null) return;
+
+            var mqttInfo = ShopInfo?.Mqtt;
+            var client = new TalviRelMqttClient
+            {
+                Id = mqttInfo?.User,
+                Password = mqttInfo?.Password,
+                ShopIdx = ShopInfo?.ShopIdx,
+                Topic = new[] { ShopInfo?.ShopIdx },
+            };
+            client.OnMqttLogEvent += (sender, logLevel, message) => Logger.SetLog(logLevel, "{0}", message);
+            BrideVexCore.Instance.MqttClient = client;
+
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
+            {
+                try
+                {
+                    client.Connect(mqttInfo?.BrokerUrls);
+                }
+                catch (Exception e)
+                {
+                    Logger.Error("MQTT 연결 오류 : {0}", e.Message);
+                }
+            });
+        }
 
         /// <summary>
         /// 화면을 찾거나 만들어 선택하고, 나머지 화면은 선택 해제합니다.

@@ -18,6 +18,11 @@ namespace QualaTix.Common
     /// <summary>
     /// 주문일
     /// </summary>
-    LastOrder
+    LastOrder,
+
+    /// <summary>
+    /// 고객 수정
+    /// </summary>
+    Edit
   }
 }
