@@ -1,6 +1,7 @@
 // Stand-in for the LiveCharts 0.9 chart renderer (not served by the package registry).
 // Only what the statistics view models use: SeriesCollection, ChartValues<T>, IChartValues and
-// ChartPoint as plain data holders. The series types and the chart control are in Wpf.cs.
+// ChartPoint as plain data holders (LiveCharts.dll). The series types and the chart control are in
+// Wpf/Wpf.cs (LiveCharts.Wpf.dll), as in LiveCharts itself.
 using System.Collections;
 using System.Collections.ObjectModel;
 
