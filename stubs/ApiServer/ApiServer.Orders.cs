@@ -200,10 +200,10 @@ namespace QualaTix.Stubs
             return States.FirstOrDefault(s => s.Replace("_", "") == norm) ?? throw Bad("INVALID_ORDER_STATE", "알 수 없는 오더 상태입니다: " + value);
         }
 
-        /// <summary>camelCase request keys stored under OrderInfo's snake_case names (orderMenu is ordered_menu).</summary>
+        /// <summary>camelCase request keys stored under OrderInfo's snake_case names (orderMenu is ordered_menu); nulls leave a value as it is.</summary>
         static void CopyOrderFields(JObject body, JObject order)
         {
-            foreach (var p in body.Properties().Where(p => p.Name != "orderIdx" && p.Name != "orderState"))
+            foreach (var p in body.Properties().Where(p => p.Name != "orderIdx" && p.Name != "orderState" && p.Value.Type != JTokenType.Null))
                 order[p.Name == "orderMenu" ? "ordered_menu" : Snake(p.Name)] = p.Value.DeepClone();
         }
 

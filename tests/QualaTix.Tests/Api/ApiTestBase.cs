@@ -1,0 +1,62 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using QualaTix.Common;
+using QualaTix.Core;
+using QualaTix.Models;
+using QualaTix.Stubs;
+using Xunit;
+
+namespace QualaTix.Tests.Api
+{
+    /// <summary>One API stand-in for the Api tests. They share BrideVexCore.Instance, so they run alone, one at a time.</summary>
+    [CollectionDefinition("Api", DisableParallelization = true)]
+    public class ApiCollection : ICollectionFixture<ApiFixture> { }
+
+    public class ApiFixture : IDisposable
+    {
+        public ApiServer Server { get; } = new ApiServer();
+
+        public ApiFixture()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Server.Start(port);
+        }
+
+        public void Dispose() => Server.Stop();
+    }
+
+    /// <summary>Each test starts from the seeded store, signed in as the program does (SetApiAddress, then Login).</summary>
+    [Collection("Api")]
+    public abstract class ApiTestBase
+    {
+        protected readonly ApiServer Server;
+        protected readonly BrideVexCore Core = BrideVexCore.Instance;
+
+        protected ApiTestBase(ApiFixture fixture)
+        {
+            Server = fixture.Server;
+            Server.Reset();
+            Core.SetApiAddress(Server.BaseAddress + "/");
+            SignIn("pass1234");
+        }
+
+        protected void SignIn(string password) =>
+            Core.Login("shop01", password, "127.0.0.1", "00-11-22-33-44-55", "test-pc", "1.1.0", "api-key".ToEncrypt());
+
+        /// <summary>Registers a delivery order to a seeded address: 논현동 (4,000 + 500 area extra) or 역삼동 (the shop's default 3,500).</summary>
+        protected OrderInfo Deliver(bool nonhyeon = true, OrderState state = OrderState.Receive) => Core.RegisterOrder(new OrderInfo
+        {
+            OrderWorkType = OrderWorkType.Delivery, OrderState = state, OrderRoute = OrderRoute.Shop, OrderFoodPaymentType = OrderFoodPaymentType.Cash,
+            OrderDestinationJibunAddress = nonhyeon ? "서울 강남구 논현동 202-1" : "서울 강남구 역삼동 736-1", OrderDestinationJibunAddressSub = "101호",
+            OrderDestinationAddressCode = nonhyeon ? "1168010800" : "1168010100", OrderDestinationAddressType = "B",
+            OrderDestinationLat = nonhyeon ? 37.5105 : 37.5009, OrderDestinationLng = nonhyeon ? 127.0330 : 127.0371,
+            OrderDestinationTelNo = "01099990000", OrderFoodCost = 20000, OrderDeliveryTime = 30,
+        });
+
+        protected static RestApiException Refused(Action call) => Assert.IsAssignableFrom<RestApiException>(Record.Exception(call));
+    }
+}
