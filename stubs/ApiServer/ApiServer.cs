@@ -33,7 +33,7 @@ namespace QualaTix.Stubs
 
         public ApiServer(string dataFile = null)
         {
-            _dataFile = dataFile ?? Path.Combine(Path.GetDirectoryName(typeof(ApiServer).Assembly.Location), "ApiData.json");
+            _dataFile = dataFile ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ApiData.json");
             Reset();
             MapRoutes();
         }

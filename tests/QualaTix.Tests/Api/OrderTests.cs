@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using QualaTix.Core;
 using QualaTix.Models;
 using Xunit;
 
@@ -31,13 +32,12 @@ namespace QualaTix.Tests.Api
             var customer = Core.GetCustomerForTelNo("01044445555");
             Assert.Equal("이논현", customer.CustomerName);
             order.OrderDestinationTelNo = customer.CustomerTelNo;
-            order.OrderMenu.Add(new MenuInfo { MenuName = "양념치킨", MenuPrice = 19000, MenuCount = 1 });
 
             Assert.Same(order, Core.RegisterOrder(order));
             Assert.Equal("1004", order.OrderIdx);
             var listed = Core.GetOrderList().Single();
-            Assert.Equal(new object[] { "1004", OrderState.Receive, 31000, "01044445555", "양념치킨" },
-                new object[] { listed.OrderIdx, listed.OrderState, listed.OrderFoodCost, listed.OrderDestinationTelNo, listed.OrderMenu.Single().MenuName });
+            Assert.Equal(new object[] { "1004", OrderState.Receive, 31000, "01044445555", 4000 },
+                new object[] { listed.OrderIdx, listed.OrderState, listed.OrderFoodCost, listed.OrderDestinationTelNo, listed.OrderDeliveryCharge });
 
             order.OrderDestinationAddressCode = "1168010500";   // 삼성동: not a delivery area of this shop
             Assert.Equal("NOT_DELIVERY_AREA", Refused(() => Core.GetDeliveryCharge(order)).Code);
