@@ -213,6 +213,23 @@ namespace QualaTix.ViewModels
             BrideVexCore.Instance.OnRequestShowInterworkReceiveStatus += Core_OnRequestShowInterworkReceiveStatus;
             BrideVexCore.Instance.OnAuthenticationExpired += Core_OnAuthenticationExpired;
 
+            // The pages read the shop's settings and delivery traffic (pickup times, receive
+            // forbid), which sign-in does not load.
+            try
+            {
+                BrideVexCore.Instance.GetTotalShopInfo();
+            }
+            catch (RestApiException e)
+            {
+                Logger.Error("상점 정보 조회 오류 : Code : {0}, Message : {1}", e.Code, e.Message);
+                RequestMainWindowVM_OnShowMessageBox(this, e.Message, "상점 정보 조회 오류");
+            }
+            catch (Exception e)
+            {
+                Logger.Error("상점 정보 조회 오류 : {0}", e.ToString());
+                RequestMainWindowVM_OnShowMessageBox(this, Resources.SystemErrorMessage, "상점 정보 조회 오류");
+            }
+
             // 외부 주문 연동의 이벤트는 메인창이 열려 있는 동안만 받습니다.
             BrideVexCore.Instance.InitializationInterwork();
 

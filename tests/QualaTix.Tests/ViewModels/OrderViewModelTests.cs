@@ -1,0 +1,77 @@
+using System.Linq;
+using QualaTix.Common;
+using QualaTix.Models;
+using QualaTix.Tests.Api;
+using QualaTix.ViewModels;
+using Xunit;
+
+namespace QualaTix.Tests.ViewModels
+{
+    /// <summary>The order screens' view models, signed in to the API stand-in as the program is.</summary>
+    public class OrderViewModelTests : ApiTestBase
+    {
+        // The main window loads the shop's delivery traffic after sign-in; the order screens read it.
+        public OrderViewModelTests(ApiFixture fixture) : base(fixture) => Core.GetTotalShopInfo();
+
+        /// <summary>Catches what the copy command would put on the clipboard (WPF's clipboard is not here).</summary>
+        private class CopyingOrderListVM : OrderReceiveListMainVM
+        {
+            public string Copied;
+            protected override void SetClipboardText(string text) => Copied = text;
+        }
+
+        [Fact]
+        public void RegisterByReceive_TakesTheNewOrderAsReceived()
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = vm.CreateNewOrderInfo(1);
+            order.OrderWorkType = OrderWorkType.Delivery;
+            order.OrderDestinationJibunAddress = "서울 강남구 논현동 202-1";
+            order.OrderDestinationAddressCode = "1168010800";
+            order.OrderDestinationAddressType = "B";
+            order.OrderDestinationLat = 37.5105;
+            order.OrderDestinationLng = 127.0330;
+            order.OrderDestinationTelNo = "01099990000";
+            order.OrderFoodCost = 15000;
+            vm.SelectedOrderInfo = order;
+
+            vm.ButtonCommand.Execute("RegisterByReceive");
+
+            var taken = Core.GetOrderList().Single(item => item.OrderIdx == order.OrderIdx);
+            Assert.Equal(OrderState.Receive, taken.OrderState);
+            Assert.Equal(15000, taken.OrderFoodCost);
+        }
+
+        [Theory]
+        [InlineData(OrderState.Wait, OrderReceiveListCommandType.Receive, OrderState.Receive)]
+        [InlineData(OrderState.Receive, OrderReceiveListCommandType.Cancel, OrderState.Cancel)]
+        public void OrderListCommand_ChangesTheOrderStateAndReloadsTheList(OrderState from, OrderReceiveListCommandType command, OrderState to)
+        {
+            var order = Deliver(state: from);
+            var vm = new OrderReceiveListMainVM { CancelReason = "고객 요청" };
+
+            vm.OrderReceiveListCommand.Execute(new OrderListCommand { Type = command, Order = order });
+
+            var shown = vm.ShowOrderInfoList.Single(item => item.OrderIdx == order.OrderIdx);
+            Assert.Equal(to, shown.OrderState);
+            if (to == OrderState.Cancel)
+                Assert.Equal("고객 요청", Core.GetOrderDetail(new OrderInfo { OrderIdx = order.OrderIdx }).OrderCancelReason);
+        }
+
+        [Fact]
+        public void ContentCopy_SkipsHiddenColumns()
+        {
+            var order = Deliver();
+            var vm = new CopyingOrderListVM
+            {
+                OrderListColumnSetting = "OrderIdx:0:100:True:False,OrderFoodCost:1:100:False:False,OrderDestinationTelNo:2:100:True:False",
+            };
+
+            vm.OrderReceiveListCommand.Execute(new OrderListCommand { Type = OrderReceiveListCommandType.OrderListContentCopy, Order = order });
+
+            var rows = vm.Copied.Split(new[] { "\r\n" }, System.StringSplitOptions.None);
+            Assert.Equal(EnumHelper.Description(OrderListColumn.OrderIdx) + "\t" + EnumHelper.Description(OrderListColumn.OrderDestinationTelNo) + "\t", rows[0]);
+            Assert.Equal(order.OrderIdx + "\t01099990000\t", rows[1]);
+        }
+    }
+}
