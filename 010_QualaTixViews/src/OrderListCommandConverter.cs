@@ -31,4 +31,30 @@ namespace QualaTix.Views
             return this;
         }
     }
+
+    /// <summary>
+    /// Builds the CustomerListCommand that CustomerManagementVM.CustomerListCommand takes: the
+    /// bound customer as Customer and the ConverterParameter (a CustomerListCommandType name) as
+    /// Type.
+    /// </summary>
+    public sealed class CustomerListCommandConverter : MarkupExtension, IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var command = new CustomerListCommand();
+            command.Type = (CustomerListCommandType)Enum.Parse(typeof(CustomerListCommandType), parameter.ToString());
+            command.Customer = value as Customer;
+            return command;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override object ProvideValue(IServiceProvider serviceProvider)
+        {
+            return this;
+        }
+    }
 }
