@@ -140,7 +140,7 @@ namespace QualaTix.Stubs
                 var req = Parse(request);
                 if (req.Method == "GET" && (req.Seg[0] == "map" || req.Seg[0] == "logo"))
                 {
-                    bytes = StaticFile(req, out contentType);
+                    lock (_lock) bytes = StaticFile(req, out contentType);
                 }
                 else
                 {
