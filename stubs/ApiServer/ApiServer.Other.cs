@@ -416,7 +416,6 @@ namespace QualaTix.Stubs
             };
             if (file != null) message["fileSize"] = file.Length;
             Arr("chattingMessages").Add(message);
-            MarkRead(room);
         }
 
         void MarkRead(JToken room) => room["lastReadSeq"] = Messages(room).Select(m => Int(m["chattingRoomMessageSeq"])).DefaultIfEmpty(0).Max();

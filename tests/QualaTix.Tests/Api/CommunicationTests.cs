@@ -55,6 +55,7 @@ namespace QualaTix.Tests.Api
             Assert.True(mine.IsMyChat);
 
             Core.SetChattingRoomRead(company);
+            Assert.Equal(new[] { 0, 1 }, Core.GetChttingRoomList().Select(r => r.ChattingRoomUserReadCount));
             Core.SetAllChattingRoomRead();
             Assert.All(Core.GetChttingRoomList(), r => Assert.Equal(0, r.ChattingRoomUserReadCount));
 
