@@ -46,7 +46,7 @@ namespace QualaTix.KtCallManager.Transport
 					// Rebuilds the channel when none exists yet or the old one is faulted or
 					// closed. The lock keeps the heartbeat thread and other callers from creating
 					// two channels at once.
-					if ((_Wcf == null && _factory != null) || (_Wcf != null && (((IClientChannel)_Wcf).State == CommunicationState.Faulted || ((IClientChannel)_Wcf).State == CommunicationState.Closed)))
+					if ((_Wcf == null && _factory != null) || (_Wcf != null && _factory != null && (((IClientChannel)_Wcf).State == CommunicationState.Faulted || ((IClientChannel)_Wcf).State == CommunicationState.Closed)))
 					{
 						_Wcf = _factory.CreateChannel();
 						((IClientChannel)_Wcf).OperationTimeout = new TimeSpan(0, 0, 10);
@@ -94,6 +94,8 @@ namespace QualaTix.KtCallManager.Transport
 						{
 							if (ex is EndpointNotFoundException)
 							{
+								// The helper is not listening (yet): wait before the next try.
+								Thread.Sleep(10000);
 								continue;
 							}
 							if (ex is FaultException || ex is ProtocolException || ex is CommunicationObjectFaultedException)

@@ -1,0 +1,55 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using QualaTix.KtCallManager.Transport;
+using Xunit;
+
+namespace QualaTix.Tests.KtCallManager
+{
+    public class CidChannelTests
+    {
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// The helper hosts the service, the shop program connects through the client's heartbeat, and a
+        /// caller's number crosses to the shop program's event. Mono delivers the callback but its
+        /// net.tcp duplex hands the callback's reply to the service dispatcher, so the server-side
+        /// call is not awaited here.
+        /// </summary>
+        [Fact]
+        public void CidNumberReachesTheShopProgramsClient()
+        {
+            int port = FreePort();
+            var server = new KtCallManagerServer { WcfServicePort = port, WcfServiceName = "KtCallManagerTest" };
+            var client = new KtCallManagerClient { WcfClientAddress = "127.0.0.1", WcfClientPort = port, WcfClientName = "KtCallManagerTest" };
+            var received = new TaskCompletionSource<string>();
+            try
+            {
+                server.Initialize();
+                client.KtCallManagerCidEvent += (sender, number) => received.TrySetResult(number);
+                client.Initialize();
+                // The heartbeat's first WcfClientAlive registers the callback channel.
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => server.WcfCallback != null, TimeSpan.FromSeconds(10)));
+
+                var callback = server.WcfCallback;
+                Task.Run(() => callback.SendCidData("01012345678"));
+
+                Assert.True(received.Task.Wait(TimeSpan.FromSeconds(10)));
+                Assert.Equal("01012345678", received.Task.Result);
+            }
+            finally
+            {
+                client.Dispose();
+                server.Dispose();
+            }
+        }
+    }
+}
