@@ -37,7 +37,7 @@ namespace QualaTix.KtCallManager
         /// service channel and signs in. Any exception escaping these steps is shown in the log box
         /// rather than closing the window.
         /// </summary>
-        private void Window_Loaded(object sender, RoutedEventArgs e)
+        private async void Window_Loaded(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -85,10 +85,8 @@ namespace QualaTix.KtCallManager
                 KtCallManager.KtCallManagerErrorLogEvent += KtCallManager_KtCallManagerErrorLogEvent;
 
                 #region Setting trayIcon
-                const string iconFilename = @"pack://application:,,,/MideTro;component/Resources/midetro_icon.ico";
-                // The pack URI points into the MideTro assembly, so that assembly and its
-                // resource must be present; otherwise GetResourceStream fails and the outer catch
-                // ends the load before any sign-in.
+                const string iconFilename = @"pack://application:,,,/Resources/midetro_icon.ico";
+                // The icon is a resource of this program.
                 var iconStream = Application.GetResourceStream(new Uri(iconFilename)).Stream;
                 _notifyIcon.Icon = new System.Drawing.Icon(iconStream);
                 iconStream.Dispose();
@@ -154,9 +152,15 @@ namespace QualaTix.KtCallManager
                         _ktCallManagerServer.WcfServicePort = Convert.ToInt32(arguments[2]);
                         _ktCallManagerServer.WcfServiceName = arguments[3];
                         // The channel is set up before Login so the host can receive the result
-                        // messages that follow.
+                        // messages that follow; they go through the host's callback, which exists
+                        // once the host's client has called in, so Login waits for it.
                         _ktCallManagerServer.Initialize();
                         _ktCallManagerServer.OnShow += _ktCallManagerServer_OnShow;
+                        await System.Threading.Tasks.Task.Run(() =>
+                        {
+                            while (_ktCallManagerServer.WcfCallback == null)
+                                System.Threading.Thread.Sleep(100);
+                        });
 
                         var loginResult = KtCallManager.Login(arguments[0], arguments[1]);
 
