@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Net;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using Microsoft.Deployment.WindowsInstaller;
 
 using QualaTix.UpdateManager.Properties;
@@ -76,7 +77,7 @@ namespace QualaTix.UpdateManager
                 client.DownloadFileCompleted += Client_DownloadFileCompleted;
                 client.DownloadFileAsync(new Uri(downloadUri), AppDomain.CurrentDomain.BaseDirectory + _updateFileName);
 
-                Process[] processes = Process.GetProcessesByName("Pelnefen_Shop");
+                Process[] processes = Process.GetProcessesByName("QualaTix");
                 for (int i = processes.Length - 1; i >= 0; i--)
                 {
                     processes[i].Kill();
@@ -107,15 +108,12 @@ namespace QualaTix.UpdateManager
 
                 UpdateMessage = "프로그램 설치중...\r\n설치가 완료되면 프로그램이 시작됩니다.";
 
-                string processName = "Pelnefen_Shop.exe";
+                string processName = "QualaTix.exe";
 
-                if (System.IO.File.Exists(AppDomain.CurrentDomain.BaseDirectory + processName) == false)
-                {
-                    IsShowRunningProgress = true;
+                IsShowRunningProgress = true;
 
-                    Installer.SetInternalUI(InstallUIOptions.Silent);
-                    Installer.InstallProduct(AppDomain.CurrentDomain.BaseDirectory + _updateFileName, string.Format("REINSTALLMODE=omu ACTION=INSTALL ALLUSERS=2 INSTALLFOLDER={0} REBOOT=ReallySuppress MSIRESTARTMANAGERCONTROL=Disable", AppDomain.CurrentDomain.BaseDirectory));
-                }
+                Installer.SetInternalUI(InstallUIOptions.Silent);
+                Installer.InstallProduct(AppDomain.CurrentDomain.BaseDirectory + _updateFileName, string.Format("REINSTALLMODE=omu ACTION=INSTALL ALLUSERS=2 INSTALLFOLDER={0} REBOOT=ReallySuppress MSIRESTARTMANAGERCONTROL=Disable", AppDomain.CurrentDomain.BaseDirectory));
 
                 System.IO.File.Delete(AppDomain.CurrentDomain.BaseDirectory + _updateFileName);
                 Process.Start(AppDomain.CurrentDomain.BaseDirectory + processName);
