@@ -25,7 +25,7 @@ namespace QualaTix.Tests.KtCallManager
         /// call is not awaited here.
         /// </summary>
         [Fact]
-        public void CidNumberReachesTheShopProgramsClient()
+        public async Task CidNumberReachesTheShopProgramsClient()
         {
             int port = FreePort();
             var server = new KtCallManagerServer { WcfServicePort = port, WcfServiceName = "KtCallManagerTest" };
@@ -42,8 +42,8 @@ namespace QualaTix.Tests.KtCallManager
                 var callback = server.WcfCallback;
                 Task.Run(() => callback.SendCidData("01012345678"));
 
-                Assert.True(received.Task.Wait(TimeSpan.FromSeconds(10)));
-                Assert.Equal("01012345678", received.Task.Result);
+                Assert.Same(received.Task, await Task.WhenAny(received.Task, Task.Delay(TimeSpan.FromSeconds(10))));
+                Assert.Equal("01012345678", await received.Task);
             }
             finally
             {
