@@ -10,8 +10,8 @@ namespace QualaTix.Interwork
 {
     /// <summary>
     /// 시리얼로 연결된 CID 단말기(콜스타, SeeID)에서 발신 번호를 읽습니다.
-    /// The device sends one line per incoming call; the caller's number (the longest run of digits
-    /// in the line) is raised as an order through OnInterworkOrderReceive with only
+    /// The device sends one line per incoming call; the caller's number (the longest run of digits,
+    /// dashes dropped, in the line) is raised as an order through OnInterworkOrderReceive with only
     /// OrderDestinationTelNo set, the same form the call-manager number takes in Core.
     /// </summary>
     public class CidEquipment : InterworkBase
@@ -99,9 +99,9 @@ namespace QualaTix.Interwork
             string callNumber = string.Empty, digits = string.Empty;
             foreach (char c in line + " ")
             {
-                if (char.IsDigit(c))
+                if (char.IsDigit(c) || c == '-')
                 {
-                    digits += c;
+                    digits += char.IsDigit(c) ? c.ToString() : string.Empty;
                     continue;
                 }
                 if (digits.Length > callNumber.Length)
