@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+using QualaTix.Core;
+using QualaTix.Interwork.Models;
+using QualaTix.Models;
+using Xunit;
+
+namespace QualaTix.Tests.Interwork
+{
+    /// <summary>A POS prints a receipt to the virtual port; Core registers it with the API as a receipt order.</summary>
+    [Collection("BrideVexCore")]
+    public class ReceiptOrderTests : IDisposable
+    {
+        private readonly CoreApiFixture _fixture;
+        private readonly PtyPair _pty = new PtyPair();
+        private readonly BlockingCollection<InterworkReceiveStatus> _statuses = new BlockingCollection<InterworkReceiveStatus>();
+        private readonly RequestShowInterworkReceiveStatus _onStatus;
+
+        public ReceiptOrderTests(CoreApiFixture fixture)
+        {
+            _fixture = fixture;
+            _fixture.SignIn();
+            _onStatus = (s, status) => _statuses.Add(status);
+            _fixture.Core.OnRequestShowInterworkReceiveStatus += _onStatus;
+
+            _fixture.Core.InitializationInterwork();
+            _fixture.Core.OrderInterwork.SetVirtualPortInterworks(new List<InterworkPrinterInfo>
+            {
+                new InterworkPrinterInfo { IsUse = true, VirtualPort = _pty.Port, OrderAccessPathCode = new CommonCode("BAEMIN", "배달의민족") }
+            });
+            _fixture.Core.OrderInterwork.ConnectVirtualPort();
+        }
+
+        public void Dispose()
+        {
+            _fixture.Core.DisposeInterworkAll();
+            _fixture.Core.OnRequestShowInterworkReceiveStatus -= _onStatus;
+            _pty.Dispose();
+        }
+
+        private static byte[] Receipt(string address, string telNo)
+        {
+            string text = "\u001B@\u001Ba1[배달 주문서]\r\n\u001Ba0주소: " + address + "\r\n연락처: " + telNo + "\r\n후라이드 1 18,000\r\n합계 18,000원\r\n";
+            return Encoding.GetEncoding("euc-kr").GetBytes(text).Concat(new byte[] { 29, 86, 66, 0 }).ToArray();
+        }
+
+        private JToken WaitForOrder(string telNo)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                var order = _fixture.Api.Store["orders"].FirstOrDefault(o => (string)o["order_destination_tel_no"] == telNo);
+                if (order != null)
+                {
+                    return order;
+                }
+                Thread.Sleep(50);
+            }
+            return null;
+        }
+
+        [Fact]
+        public void ReceiptPrintedToTheVirtualPortBecomesAReceiptOrder()
+        {
+            _pty.Write(Receipt("서울 강남구 테헤란로 201 5층", "010-4444-5555"));
+
+            var order = WaitForOrder("010-4444-5555");
+            Assert.NotNull(order);
+            Assert.Equal("RECEIPT", (string)order["order_link_method"]);
+            Assert.Equal("VIRTUAL_PORT", (string)order["access_type"]);
+            Assert.Equal(_pty.Port, (string)order["port_name"]);
+            Assert.Equal(18000, (int)order["order_food_cost"]);
+            Assert.Equal(InterworkReceiveStatus.Receiving, _statuses.Take());
+        }
+
+        [Fact]
+        public void ReceiptTheApiMarksNonTargetGivesNonTargetStatus()
+        {
+            _pty.Write(Receipt("서울 강남구 삼성동 159", "010-6666-7777"));
+
+            Assert.True(_statuses.TryTake(out var received, 5000));
+            Assert.Equal(InterworkReceiveStatus.Receiving, received);
+            Assert.True(_statuses.TryTake(out var refused, 5000));
+            Assert.Equal(InterworkReceiveStatus.NonTarget, refused);
+            Assert.DoesNotContain(_fixture.Api.Store["orders"], o => (string)o["order_destination_tel_no"] == "010-6666-7777");
+        }
+    }
+}
