@@ -5,6 +5,7 @@ using Newtonsoft.Json.Linq;
 using QualaTix.Common;
 using QualaTix.Core;
 using QualaTix.Models;
+using QualaTix.Tests.Api;
 using Xunit;
 
 namespace QualaTix.Tests.Interwork
@@ -15,22 +16,18 @@ namespace QualaTix.Tests.Interwork
     /// Application and so cannot run under Mono; its order is registered here with
     /// RegisterExternalOrder, which InterworkOrderAction calls.
     /// </summary>
-    [Collection("BrideVexCore")]
-    public class ExternalOrderTests : IDisposable
+    public class ExternalOrderTests : ApiTestBase, IDisposable
     {
-        private readonly CoreApiFixture _fixture;
         private readonly List<InterworkReceiveStatus> _statuses = new List<InterworkReceiveStatus>();
         private readonly RequestShowInterworkReceiveStatus _onStatus;
 
-        public ExternalOrderTests(CoreApiFixture fixture)
+        public ExternalOrderTests(ApiFixture fixture) : base(fixture)
         {
-            _fixture = fixture;
-            _fixture.SignIn();
             _onStatus = (s, status) => _statuses.Add(status);
-            _fixture.Core.OnRequestShowInterworkReceiveStatus += _onStatus;
+            Core.OnRequestShowInterworkReceiveStatus += _onStatus;
         }
 
-        public void Dispose() => _fixture.Core.OnRequestShowInterworkReceiveStatus -= _onStatus;
+        public void Dispose() => Core.OnRequestShowInterworkReceiveStatus -= _onStatus;
 
         private static string AggregatorJson(string orderNumber) => new JObject
         {
@@ -60,12 +57,12 @@ namespace QualaTix.Tests.Interwork
         }
 
         private List<JToken> StoredOrders(string orderNumber) =>
-            _fixture.Api.Store["orders"].Where(o => (string)o["external_order_idx"] == orderNumber).ToList();
+            Server.Store["orders"].Where(o => (string)o["external_order_idx"] == orderNumber).ToList();
 
         [Fact]
         public void ExternalOrderIsRegisteredInTheApi()
         {
-            _fixture.Core.RegisterExternalOrder(AggregatorOrder("AS-1001"));
+            Core.RegisterExternalOrder(AggregatorOrder("AS-1001"));
 
             var order = Assert.Single(StoredOrders("AS-1001"));
             Assert.Equal("010-2222-3333", (string)order["order_destination_tel_no"]);
@@ -78,14 +75,14 @@ namespace QualaTix.Tests.Interwork
         [Fact]
         public void RepeatedOrderNumberIsRefused()
         {
-            _fixture.Core.RegisterExternalOrder(AggregatorOrder("AS-1002"));
+            Core.RegisterExternalOrder(AggregatorOrder("AS-1002"));
 
-            var refused = Assert.ThrowsAny<RestApiException>(() => _fixture.Core.RegisterExternalOrder(AggregatorOrder("AS-1002")));
+            var refused = Assert.ThrowsAny<RestApiException>(() => Core.RegisterExternalOrder(AggregatorOrder("AS-1002")));
             Assert.Equal("DUPLICATE_ORDER", refused.Code);
 
             // Once the order list holds the number, the aggregator's copy is dropped before the API.
-            _fixture.Core.GetOrderList();
-            _fixture.Core.RegisterWmCopyData(AggregatorJson("AS-1002"), true);
+            Core.GetOrderList();
+            Core.RegisterWmCopyData(AggregatorJson("AS-1002"), true);
             Assert.Single(StoredOrders("AS-1002"));
             Assert.Empty(_statuses);
         }
@@ -93,7 +90,7 @@ namespace QualaTix.Tests.Interwork
         [Fact]
         public void EmptyDataGivesSyntaxError()
         {
-            _fixture.Core.RegisterWmCopyData(string.Empty, true);
+            Core.RegisterWmCopyData(string.Empty, true);
 
             Assert.Equal(InterworkReceiveStatus.SyntaxError, Assert.Single(_statuses));
         }
@@ -103,17 +100,17 @@ namespace QualaTix.Tests.Interwork
         {
             int refreshed = 0;
             EventHandler onRefresh = (s, e) => refreshed++;
-            _fixture.Core.OnRequestRefresh += onRefresh;
+            Core.OnRequestRefresh += onRefresh;
             try
             {
-                _fixture.Core.RegisterWmCopyData("{\"wmCopydataType\":\"KT_CALL_MANAGER\",\"callNumber\":\"01056781234\"}", false);
+                Core.RegisterWmCopyData("{\"wmCopydataType\":\"KT_CALL_MANAGER\",\"callNumber\":\"01056781234\"}", false);
             }
             finally
             {
-                _fixture.Core.OnRequestRefresh -= onRefresh;
+                Core.OnRequestRefresh -= onRefresh;
             }
 
-            Assert.Contains(_fixture.Core.OrderReceiveList, o => o.OrderDestinationTelNo == "01056781234");
+            Assert.Contains(Core.OrderReceiveList, o => o.OrderDestinationTelNo == "01056781234");
             Assert.Equal(1, refreshed);
         }
     }

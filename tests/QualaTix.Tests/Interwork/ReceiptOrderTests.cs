@@ -8,38 +8,35 @@ using Newtonsoft.Json.Linq;
 using QualaTix.Core;
 using QualaTix.Interwork.Models;
 using QualaTix.Models;
+using QualaTix.Tests.Api;
 using Xunit;
 
 namespace QualaTix.Tests.Interwork
 {
     /// <summary>A POS prints a receipt to the virtual port; Core registers it with the API as a receipt order.</summary>
-    [Collection("BrideVexCore")]
-    public class ReceiptOrderTests : IDisposable
+    public class ReceiptOrderTests : ApiTestBase, IDisposable
     {
-        private readonly CoreApiFixture _fixture;
         private readonly PtyPair _pty = new PtyPair();
         private readonly BlockingCollection<InterworkReceiveStatus> _statuses = new BlockingCollection<InterworkReceiveStatus>();
         private readonly RequestShowInterworkReceiveStatus _onStatus;
 
-        public ReceiptOrderTests(CoreApiFixture fixture)
+        public ReceiptOrderTests(ApiFixture fixture) : base(fixture)
         {
-            _fixture = fixture;
-            _fixture.SignIn();
             _onStatus = (s, status) => _statuses.Add(status);
-            _fixture.Core.OnRequestShowInterworkReceiveStatus += _onStatus;
+            Core.OnRequestShowInterworkReceiveStatus += _onStatus;
 
-            _fixture.Core.InitializationInterwork();
-            _fixture.Core.OrderInterwork.SetVirtualPortInterworks(new List<InterworkPrinterInfo>
+            Core.InitializationInterwork();
+            Core.OrderInterwork.SetVirtualPortInterworks(new List<InterworkPrinterInfo>
             {
                 new InterworkPrinterInfo { IsUse = true, VirtualPort = _pty.Port, OrderAccessPathCode = new CommonCode("BAEMIN", "배달의민족") }
             });
-            _fixture.Core.OrderInterwork.ConnectVirtualPort();
+            Core.OrderInterwork.ConnectVirtualPort();
         }
 
         public void Dispose()
         {
-            _fixture.Core.DisposeInterworkAll();
-            _fixture.Core.OnRequestShowInterworkReceiveStatus -= _onStatus;
+            Core.DisposeInterworkAll();
+            Core.OnRequestShowInterworkReceiveStatus -= _onStatus;
             _pty.Dispose();
         }
 
@@ -53,7 +50,7 @@ namespace QualaTix.Tests.Interwork
         {
             for (int i = 0; i < 100; i++)
             {
-                var order = _fixture.Api.Store["orders"].FirstOrDefault(o => (string)o["order_destination_tel_no"] == telNo);
+                var order = Server.Store["orders"].FirstOrDefault(o => (string)o["order_destination_tel_no"] == telNo);
                 if (order != null)
                 {
                     return order;
@@ -86,7 +83,7 @@ namespace QualaTix.Tests.Interwork
             Assert.Equal(InterworkReceiveStatus.Receiving, received);
             Assert.True(_statuses.TryTake(out var refused, 5000));
             Assert.Equal(InterworkReceiveStatus.NonTarget, refused);
-            Assert.DoesNotContain(_fixture.Api.Store["orders"], o => (string)o["order_destination_tel_no"] == "010-6666-7777");
+            Assert.DoesNotContain(Server.Store["orders"], o => (string)o["order_destination_tel_no"] == "010-6666-7777");
         }
     }
 }
