@@ -332,8 +332,8 @@ namespace QualaTix.Core
                 _tts.SetOutputToDefaultAudioDevice();
                 _tts.Volume = IsTtsVolumeSystemSound ? 100 : TtsVolumeValue;
                 _tts.Rate = TtsSpeedValue;
-                // SelectVoice throws if this Korean voice is not installed; the general catch
-                // below logs it and nothing is spoken.
+                // Where this Speech Platform voice is not installed, SelectVoice takes an installed
+                // voice of its culture (ko-KR) or keeps the default one.
                 _tts.SelectVoice("Microsoft Server Speech Text to Speech Voice (ko-KR, Heami)");
 
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
