@@ -9,7 +9,7 @@ using Xunit;
 namespace QualaTix.Tests.Core
 {
     /// <summary>Tests that use the shared BrideVexCore.Instance run one at a time.</summary>
-    [CollectionDefinition("BrideVexCore")]
+    [CollectionDefinition("BrideVexCore", DisableParallelization = true)]
     public class BrideVexCoreCollection
     {
     }
