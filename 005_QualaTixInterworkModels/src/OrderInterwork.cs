@@ -102,18 +102,23 @@ namespace QualaTix.Interwork
             Exception firstError = null;
             foreach (var info in _virtualPortInfos.Where(x => x != null && x.IsUse && !string.IsNullOrEmpty(x.VirtualPort)))
             {
+                // Listed before it opens, so GetPortData finds the port from its first receipt on.
                 var virtualPort = Attach(new VirtualPort(info));
+                lock (_locker)
+                {
+                    _virtualPorts.Add(virtualPort);
+                }
                 try
                 {
                     virtualPort.Connect();
-                    lock (_locker)
-                    {
-                        _virtualPorts.Add(virtualPort);
-                    }
                 }
                 catch (Exception ex)
                 {
                     Log(LogLevel.Error, "가상포트 연결 실패 Port : {0}, Message : {1}", info.VirtualPort, ex.Message);
+                    lock (_locker)
+                    {
+                        _virtualPorts.Remove(virtualPort);
+                    }
                     Release(virtualPort);
                     firstError = firstError ?? ex;
                 }
