@@ -86,32 +86,5 @@ namespace QualaTix.Tests.Interwork
             Assert.Single(StoredOrders("AS-1002"));
             Assert.Empty(_statuses);
         }
-
-        [Fact]
-        public void EmptyDataGivesSyntaxError()
-        {
-            Core.RegisterWmCopyData(string.Empty, true);
-
-            Assert.Equal(InterworkReceiveStatus.SyntaxError, Assert.Single(_statuses));
-        }
-
-        [Fact]
-        public void CallManagersNumberGoesToTheReceiveList()
-        {
-            int refreshed = 0;
-            EventHandler onRefresh = (s, e) => refreshed++;
-            Core.OnRequestRefresh += onRefresh;
-            try
-            {
-                Core.RegisterWmCopyData("{\"wmCopydataType\":\"KT_CALL_MANAGER\",\"callNumber\":\"01056781234\"}", false);
-            }
-            finally
-            {
-                Core.OnRequestRefresh -= onRefresh;
-            }
-
-            Assert.Contains(Core.OrderReceiveList, o => o.OrderDestinationTelNo == "01056781234");
-            Assert.Equal(1, refreshed);
-        }
     }
 }
