@@ -173,28 +173,29 @@ namespace QualaTix.Core
                 VirtualPort virtualPort = sender as VirtualPort;
                 port = virtualPort.PrinterInfo.VirtualPort;
 
-                int count = 0;
-                List<byte> datalist = new List<byte>();
-
-                // Drains the virtual port in 10 ms steps for at most 500 reads, and stops at
-                // the first null or empty read. It runs before RegisterReceiptOrder below, so the
-                // order is registered with the drained bytes.
-                while (count < 500)
+                Task.Factory.StartNew(() =>
                 {
-                    byte[] nextdata = GetPortData(virtualPort.PrinterInfo.VirtualPort);
-                    if (nextdata == null || nextdata.Length == 0)
+                    int count = 0;
+                    List<byte> datalist = new List<byte>();
+
+                    // Drains the virtual port in 10 ms steps for at most 500 reads, and stops at
+                    // the first null or empty read. The task is awaited, so the drain ends before
+                    // RegisterReceiptOrder below.
+                    while (count < 500)
                     {
-                        break;
-                    }
+                        byte[] nextdata = GetPortData(virtualPort.PrinterInfo.VirtualPort);
+                        if (nextdata == null || nextdata.Length == 0)
+                        {
+                            break;
+                        }
 
-                    datalist.AddRange(nextdata);
-                    count++;
-                    System.Threading.Thread.Sleep(10);
-                }
-                if (datalist.Count > 0)
-                {
+                        datalist.AddRange(nextdata);
+                        count++;
+                        System.Threading.Thread.Sleep(10);
+                    }
+                    // The drained bytes replace the ones passed in with the event.
                     serialData = datalist.ToArray();
-                }
+                }).Wait();
             }
 
             Logger.Info("[{0}]영수증 데이터 수신! Port : {1}, Program : {2}", reader.InterworkType, port, portProcessName);
