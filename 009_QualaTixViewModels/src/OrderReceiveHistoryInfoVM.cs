@@ -106,7 +106,7 @@ namespace QualaTix.ViewModels
                     // 1, 2 and 3.
                     SetMenuNo();
 
-                    // Complete, NotNet and Cancel mark the order as history; IsOrderHistory is
+                    // Complete, OrderCancel and Cancel mark the order as history; IsOrderHistory is
                     // only ever set to true here, never cleared.
                     if (SelectedOrderInfo.OrderState == OrderState.Complete
                         || SelectedOrderInfo.OrderState == OrderState.OrderCancel

@@ -431,11 +431,11 @@ namespace QualaTix.ViewModels
             if (obj == null || obj.Order == null)
                 return;
 
-            // A combo-box action whose selection is Nothing carries no choice and is ignored.
+            // A combo-box action whose selection is None carries no choice and is ignored.
             if (obj.IsComboBoxAction && obj.Order.SelectedOrderState == OrderState.None)
                 return;
 
-            // Puts the combo box back to Nothing after it has been handled.
+            // Puts the combo box back to None after it has been handled.
             if (obj.IsComboBoxAction)
                 obj.Order.SelectedOrderState = OrderState.None;
 

@@ -244,7 +244,7 @@ namespace QualaTix.ViewModels
 
                         if (SelectedOrderInfo.OrderState != OrderState.Cancel)
                         {
-                            // Except for shop-rejected orders, the delivery time resets to the
+                            // Except for cancelled orders, the delivery time resets to the
                             // earliest pickup time offered. Min throws if
                             // ShopPickupRequestTimeItemList is empty.
                             resultInfo.OrderDeliveryTime = ShopPickupRequestTimeItemList.Min(item => item.ShopPickupRequestTime);

@@ -21,7 +21,7 @@ namespace QualaTix.Common
     LastOrder,
 
     /// <summary>
-    /// 고객 수정
+    /// 고객 정보 편집
     /// </summary>
     Edit
   }
