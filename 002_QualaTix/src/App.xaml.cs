@@ -458,6 +458,7 @@ namespace QualaTix
             Dispatcher.UnhandledException -= OnDispatcherUnhandledException;
             WindowManager.OnShowWindowEvent -= WindowManager_RequestShowWindow;
             WindowManager.OnShowWindowWithParameterEvent -= WindowManager_OnShowWindowWithParameterEvent;
+            BrideVexCore.Instance.MqttClient?.Dispose();
         }
 
         #endregion

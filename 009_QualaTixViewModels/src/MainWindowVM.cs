@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using Newtonsoft.Json.Linq;
 using QualaTix.Assist;
 using QualaTix.Common;
 using QualaTix.Core;
@@ -433,7 +434,7 @@ namespace QualaTix.ViewModels
 
         /// <summary>
         /// Creates the push client with the broker login the sign-in returned and connects it in
-        /// the background; the messenger page listens on it. The shop listens on its own ShopIdx
+        /// the background; pushes are handled here, and the messenger page takes its messages. The shop listens on its own ShopIdx
         /// as topic (the server sends no topic names).
         /// </summary>
         private void StartMqtt()
@@ -449,6 +450,7 @@ namespace QualaTix.ViewModels
                 Topic = new[] { ShopInfo?.ShopIdx },
             };
             client.OnMqttLogEvent += (sender, logLevel, message) => Logger.SetLog(logLevel, "{0}", message);
+            client.OnMqttMessageEvent += MqttClient_OnMqttMessageEvent;
             BrideVexCore.Instance.MqttClient = client;
 
             System.Threading.Tasks.Task.Factory.StartNew(() =>
@@ -461,6 +463,113 @@ namespace QualaTix.ViewModels
                 {
                     Logger.Error("MQTT 연결 오류 : {0}", e.Message);
                 }
+            });
+        }
+
+        /// <summary>
+        /// A push on the shop's topic, {"meta":{"action":...},"data":...}. MESSAGE is shown by
+        /// MessageMainVM and only counted here. The other actions are named after the events the
+        /// program has sounds and windows for: SoundType's members in upper snake case (ORDER_EDIT,
+        /// CALL_COMPLETE, NEW_NOTICE, RECEIVE_FORBID, NOT_ENOUGH_CASH, ...), ORDER_PAYMENT_CANCEL,
+        /// and CASH_MOVE / FOOD_COST with an MqttAlarm. An order event (data.orderIdx) reads today's
+        /// orders again and keeps the pushed order in NotifyOrderInfo for its window.
+        /// </summary>
+        private void MqttClient_OnMqttMessageEvent(object sender, string message)
+        {
+            try
+            {
+                var jtoken = JToken.Parse(message);
+                var action = jtoken["meta"]["action"].ToString().ToUpper();
+                var dataObj = jtoken["data"];
+                var core = BrideVexCore.Instance;
+                // Actions without a sound of their own give None.
+                Enum.TryParse(action.Replace("_", string.Empty), true, out SoundType soundType);
+                OrderInfo orderInfo = null;
+                bool isOrderEvent = false;
+                Type windowType = null;
+                object parameter = null;
+
+                if (action == "MESSAGE")
+                {
+                    core.ChattingCount++;
+                }
+                else if (action == "CASH_MOVE" || action == "FOOD_COST")
+                {
+                    core.ShowMqttAlarm = JTokenConverter<MqttAlarm>.Convert(dataObj);
+                    windowType = action == "CASH_MOVE" ? typeof(CashMoveAlarmWindowVM) : typeof(FoodCostAlarmWindowVM);
+                }
+                else if (soundType == SoundType.NewNotice)
+                {
+                    parameter = JTokenConverter<Notice>.Convert(dataObj);
+                    windowType = typeof(NoticeWindowVM);
+                }
+                else if (soundType == SoundType.ReceiveForbid)
+                {
+                    core.DeliveryCallTrafficData = JTokenConverter<DeliveryCallTrafficData>.Convert(dataObj);
+                    core.OnShopReceiveCallForbidEvent(core.DeliveryCallTrafficData);
+                }
+                else if (soundType == SoundType.NotEnoughCash)
+                {
+                    windowType = typeof(NotEnoughCashWindowVM);
+                }
+                else if (soundType != SoundType.None || action == "ORDER_PAYMENT_CANCEL")
+                {
+                    isOrderEvent = true;
+                    orderInfo = core.GetOrderList().FirstOrDefault(item => item.OrderIdx == dataObj?["orderIdx"]?.ToString());
+                    if (orderInfo != null && (soundType == SoundType.OrderEdit || action == "ORDER_PAYMENT_CANCEL"))
+                    {
+                        core.NotifyOrderInfo = orderInfo;
+                        parameter = orderInfo;
+                        windowType = soundType == SoundType.OrderEdit ? typeof(OrderModifyNotifyWindowVM) : typeof(OrderPaymentCancelNotifyWindowVM);
+                    }
+                }
+                else
+                {
+                    Logger.Warning("처리하지 않는 MQTT 메시지 : {0}", message);
+                    return;
+                }
+
+                Logger.Info("MQTT 수신 [{0}] 알림 : {1}, OrderIdx : {2}", action, soundType, orderInfo?.OrderIdx);
+                if (soundType != SoundType.None)
+                {
+                    core.PlaySound(Settings.Default.SoundVolumeType, soundType, orderInfo);
+                }
+
+                ShowMqttPush(isOrderEvent, windowType, parameter);
+            }
+            catch (RestApiException e)
+            {
+                Logger.Error("MQTT 메시지 처리 오류 : Code : {0}, Message : {1}", e.Code, e.Message);
+            }
+            catch (Exception e)
+            {
+                Logger.Error("MQTT 메시지 처리 오류 : {0}", e.ToString());
+            }
+        }
+
+        /// <summary>
+        /// The screen side of a push, on the UI thread: the menu counts, after an order event the
+        /// shown page's list and today's totals, and the push's window.
+        /// </summary>
+        private void ShowMqttPush(bool isOrderEvent, Type windowType, object parameter)
+        {
+            RequestMainWindowVM.RequestMainWindowVMPropertyChange(this);
+            if (isOrderEvent)
+            {
+                RequestMainWindowVM.RequestReflash(this);
+                RequestMainWindowVM.RequestUpdateIncome(this);
+            }
+
+            if (windowType == null) return;
+
+            // The windows merge a parameter into one already open (App: notices by NoticeSeq,
+            // order notices by OrderIdx); the alarm windows read Core's ShowMqttAlarm.
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
+            {
+                if (parameter != null)
+                    WindowManager.RequestShowWindowWithParameter(windowType, parameter);
+                else
+                    WindowManager.RequestShowWindow(windowType, typeof(MainWindowVM), false);
             });
         }
 

@@ -16,7 +16,7 @@ namespace QualaTix.Tests.Api
             Assert.Equal("S1001", Core.ShopInfo.ShopIdx);
             Assert.Equal("shop01", Core.ShopInfo.ShopLoginId);
             Assert.True(Core.ShopInfo.Authorities.ManageCookAfterCallUseYn);
-            Assert.Equal(new[] { "ssl://127.0.0.1:8883" }, Core.ShopInfo.Mqtt.BrokerUrls);
+            Assert.Equal(new[] { "ssl://localhost:18883" }, Core.ShopInfo.Mqtt.BrokerUrls);
             Assert.Equal(new[] { "POS", "BAEMIN", "YOGIYO" }, Core.ShopInfo.OrderReceiptPathList.Select(c => c.Code));
             Assert.Equal("1.1.0", Core.ShopInfo.ClientVersion.ClientVersion);
             Assert.EndsWith("logo_128.ico", Core.ShopInfo.LogoImgUrls.LogoIco128Path);
