@@ -434,8 +434,8 @@ namespace QualaTix.ViewModels
 
         /// <summary>
         /// Creates the push client with the broker login the sign-in returned and connects it in
-        /// the background; pushes are handled here, and the messenger page takes its messages. The shop listens on its own ShopIdx
-        /// as topic (the server sends no topic names).
+        /// the background; pushes are handled here, and the messenger page takes its messages. The
+        /// shop listens on its own ShopIdx as topic (the server sends no topic names).
         /// </summary>
         private void StartMqtt()
         {
