@@ -318,6 +318,11 @@ namespace QualaTix.ViewModels
             {
                 viewModel.Dispose();
             }
+
+            // Sign-out and an expired sign-in end the push client with the main window, after the
+            // pages have let go of it; the next sign-in starts a new one.
+            BrideVexCore.Instance.MqttClient?.Dispose();
+            BrideVexCore.Instance.MqttClient = null;
         }
 
         #endregion
