@@ -32,6 +32,7 @@ namespace QualaTix.ViewModels
         ChatItem _MessengerMessage;
         TodayTotalOrder _TodayTotalOrder;
         InterworkReceiveStatus _InterworkReceiveStatus;
+        string _WmCopyDataText;
         bool _isStarted;
         ICommand _ShowWindowCommand;
 
@@ -182,6 +183,19 @@ namespace QualaTix.ViewModels
         public int ChattingCount => BrideVexCore.Instance.ChattingCount;
 
         public DeliveryCallTrafficData DeliveryCallTrafficData => BrideVexCore.Instance.DeliveryCallTrafficData;
+
+        /// <summary>
+        /// 다른 프로그램이 WM_COPYDATA로 보낸 텍스트 (화면의 txtWmCopyDataText가 넘겨줌)
+        /// </summary>
+        public string WmCopyDataText
+        {
+            get => _WmCopyDataText;
+            set
+            {
+                _WmCopyDataText = value;
+                BrideVexCore.Instance.RegisterWmCopyData(value, Settings.Default.IsUseSncDeliveryShop);
+            }
+        }
 
         /// <summary>
         /// "Show" + 창 이름으로 창을 엽니다. 예: "ShowWidgetWindow" → WidgetWindowVM
