@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
@@ -6,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using QualaTix.Assist;
 using QualaTix.Common;
 using QualaTix.Core;
+using QualaTix.Interwork.Models;
 using QualaTix.Models;
 using QualaTix.Mqtt;
 using QualaTix.ViewModels.Properties;
@@ -247,6 +249,7 @@ namespace QualaTix.ViewModels
 
             // 외부 주문 연동의 이벤트는 메인창이 열려 있는 동안만 받습니다.
             BrideVexCore.Instance.InitializationInterwork();
+            StartInterwork();
 
             StartMqtt();
 
@@ -450,6 +453,50 @@ namespace QualaTix.ViewModels
         #endregion
 
         #region Private Function
+
+        /// <summary>
+        /// Starts what the saved settings turn on: the settings pages connect only when a value
+        /// changes, so after sign-in the receipt printers, the print interwork's ports (virtual
+        /// port, HHD, Eltima), the CID device and the delivery apps are set up here. A part that
+        /// fails is logged and the others still start.
+        /// </summary>
+        private void StartInterwork()
+        {
+            var settings = Settings.Default;
+            var core = BrideVexCore.Instance;
+            var orderInterwork = core.OrderInterwork;
+            void Start(string name, Action action)
+            {
+                try { action(); }
+                catch (Exception e) { Logger.Error("{0} 연결 오류 : {1}", name, e.Message); }
+            }
+
+            core.PrinterInfoLists.Clear();
+            var printerInfos = new[] { settings.PrinterInfo01, settings.PrinterInfo02, settings.PrinterInfo03, settings.PrinterInfo04 };
+            for (int i = 0; i < printerInfos.Length; i++)
+            {
+                if (printerInfos[i].Model != PrinterModelType.NotUse)
+                    core.PrinterInfoLists.Add(i + 1, new PrinterInfo(printerInfos[i]));
+            }
+
+            orderInterwork.SetVirtualPortInterworks(new List<InterworkPrinterInfo> { settings.VirtualPrinterInfo01, settings.VirtualPrinterInfo02, settings.VirtualPrinterInfo03, settings.VirtualPrinterInfo04 });
+            orderInterwork.SetSerialMonitoringInterwork(InterworkType.HHD, new List<InterworkPrinterInfo> { settings.HhdPrinterInfo01, settings.HhdPrinterInfo02, settings.HhdPrinterInfo03, settings.HhdPrinterInfo04 });
+            orderInterwork.SetSerialMonitoringInterwork(InterworkType.Eltima, new List<InterworkPrinterInfo> { settings.EltimaPrinterInfo01, settings.EltimaPrinterInfo02, settings.EltimaPrinterInfo03, settings.EltimaPrinterInfo04 });
+            if (settings.IsUseInterworkPrint)
+            {
+                if (orderInterwork.CheckVirtualPortInstalled())
+                    Start("가상포트", orderInterwork.ConnectVirtualPort);
+                if (orderInterwork.CheckSerialMonitoringInstalled(InterworkType.Eltima))
+                    Start("시리얼 모니터(Eltima)", () => orderInterwork.ConnectSerialMonitoring(InterworkType.Eltima, ShopInfo?.EltimaName, ShopInfo?.EltimaCode));
+                if (orderInterwork.CheckSerialMonitoringInstalled(InterworkType.HHD))
+                    Start("HHD 시리얼 모니터링", () => orderInterwork.ConnectSerialMonitoring(InterworkType.HHD, null, null));
+            }
+
+            if (settings.IsUseCIDEquipment)
+                Start("CID", () => orderInterwork.ConnectCid(settings.CIDEquipmentPort, settings.CIDEquipmentTarget));
+            if (settings.IsUseInterworkBaemin && !string.IsNullOrEmpty(ShopInfo?.BaeminSignKey))
+                Start("배달의 민족", () => orderInterwork.ConnectBaemin(ShopInfo.BaeminSignKey));
+        }
 
         /// <summary>
         /// Creates the push client with the broker login the sign-in returned and connects it in

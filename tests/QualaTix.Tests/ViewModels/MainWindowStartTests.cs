@@ -1,0 +1,61 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using QualaTix.Interwork.Models;
+using QualaTix.Models;
+using QualaTix.Tests.Api;
+using QualaTix.Tests.Interwork;
+using QualaTix.ViewModels;
+using QualaTix.ViewModels.Properties;
+using Xunit;
+
+namespace QualaTix.Tests.ViewModels
+{
+    /// <summary>What the main window starts after sign-in from the saved settings, and what it hands on to Core.</summary>
+    public class MainWindowStartTests : ApiTestBase, IDisposable
+    {
+        private readonly PtyPair _pty = new PtyPair();
+        private readonly bool _isUseInterworkPrint = Settings.Default.IsUseInterworkPrint;
+        private readonly InterworkPrinterInfo _virtualPrinterInfo01 = Settings.Default.VirtualPrinterInfo01;
+        private readonly PrinterInfo _printerInfo02 = Settings.Default.PrinterInfo02;
+        private MainWindowVM _mainWindow;
+
+        public MainWindowStartTests(ApiFixture fixture) : base(fixture) { }
+
+        public void Dispose()
+        {
+            _mainWindow?.Dispose();
+            Settings.Default.IsUseInterworkPrint = _isUseInterworkPrint;
+            Settings.Default.VirtualPrinterInfo01 = _virtualPrinterInfo01;
+            Settings.Default.PrinterInfo02 = _printerInfo02;
+            _pty.Dispose();
+        }
+
+        [Fact]
+        public void SavedPrintInterworkAndPrinters_AreStartedWithTheMainWindow()
+        {
+            Settings.Default.IsUseInterworkPrint = true;
+            Settings.Default.VirtualPrinterInfo01 = new InterworkPrinterInfo { IsUse = true, VirtualPort = _pty.Port, OrderAccessPathCode = new CommonCode("BAEMIN", "배달의민족") };
+            Settings.Default.PrinterInfo02 = new PrinterInfo { Model = PrinterModelType.Sam4s35S, Port = "COM9" };
+
+            _mainWindow = new MainWindowVM();
+            string text = "\u001B@[배달 주문서]\r\n주소: 서울 강남구 테헤란로 201 5층\r\n연락처: 010-4545-1212\r\n후라이드 1 18,000\r\n합계 18,000원\r\n";
+            _pty.Write(Encoding.GetEncoding("euc-kr").GetBytes(text).Concat(new byte[] { 29, 86, 66, 0 }).ToArray());
+
+            for (int i = 0; i < 100 && !Server.Store["orders"].Any(o => (string)o["order_destination_tel_no"] == "010-4545-1212"); i++) Thread.Sleep(50);
+            Assert.Contains(Server.Store["orders"], o => (string)o["order_destination_tel_no"] == "010-4545-1212" && (string)o["port_name"] == _pty.Port);
+            Assert.Equal("COM9", Assert.Single(Core.PrinterInfoLists, kv => kv.Key == 2).Value.Port);
+        }
+
+        [Fact]
+        public void WmCopyDataText_IsHandedToCore()
+        {
+            _mainWindow = new MainWindowVM();
+
+            _mainWindow.WmCopyDataText = "";
+
+            Assert.Equal(InterworkReceiveStatus.SyntaxError, _mainWindow.InterworkReceiveStatus);
+        }
+    }
+}
