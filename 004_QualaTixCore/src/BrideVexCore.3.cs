@@ -139,6 +139,10 @@ namespace QualaTix.Core
                 {
                     OnRequestShowInterworkReceiveStatus(this, InterworkReceiveStatus.Receiving);
                 }
+
+                // The caller's order waits in the receive list, and the receive screen is shown.
+                OrderReceiveList.Add(inputInfo);
+                OnRequestShowOrderReceiveMain?.Invoke(this, EventArgs.Empty);
             }));
 
         }
