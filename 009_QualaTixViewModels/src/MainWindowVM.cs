@@ -457,8 +457,8 @@ namespace QualaTix.ViewModels
         /// <summary>
         /// Starts what the saved settings turn on: the settings pages connect only when a value
         /// changes, so after sign-in the receipt printers, the print interwork's ports (virtual
-        /// port, HHD, Eltima), the CID device and the delivery apps are set up here. A part that
-        /// fails is logged and the others still start.
+        /// port, HHD, Eltima), the CID device, Baemin and the KT call manager are set up here. A
+        /// part that fails is logged and the others still start.
         /// </summary>
         private void StartInterwork()
         {
@@ -496,6 +496,11 @@ namespace QualaTix.ViewModels
                 Start("CID", () => orderInterwork.ConnectCid(settings.CIDEquipmentPort, settings.CIDEquipmentTarget));
             if (settings.IsUseInterworkBaemin && !string.IsNullOrEmpty(ShopInfo?.BaeminSignKey))
                 Start("배달의 민족", () => orderInterwork.ConnectBaemin(ShopInfo.BaeminSignKey));
+
+            // The KT call manager helper runs with its settings page: the settings window opens on
+            // that page when it is on, and is kept to be shown when asked for.
+            if (settings.IsUseKTCallManager)
+                Start("KT 통화매니저", () => ViewModels.Add(new SettingMainVM()));
         }
 
         /// <summary>
