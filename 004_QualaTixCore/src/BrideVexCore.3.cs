@@ -231,6 +231,22 @@ namespace QualaTix.Core
                     OnRequestShowInterworkReceiveStatus(sender, InterworkReceiveStatus.NetworkError);
                 }
             }
+
+            // A virtual port takes the receipt away from the printer, so it is passed on to the
+            // slot's output printer, or to every set printer.
+            if (reader.InterworkType == InterworkType.VirtualPort)
+            {
+                var printerInfo = ((VirtualPort)sender).PrinterInfo;
+                if (printerInfo.OutputPort == StringDic.ALL_PRINTER)
+                {
+                    foreach (var setPrinterInfo in PrinterInfoLists.Values)
+                        PrintSerialData(setPrinterInfo, serialData);
+                }
+                else
+                {
+                    PrintSerialData(printerInfo, serialData);
+                }
+            }
         }
         /// <summary>
         /// The bool returned by InterworkOrderAction is passed back to the interwork layer as the

@@ -75,6 +75,23 @@ namespace QualaTix.Tests.Interwork
         }
 
         [Fact]
+        public void ReceiptPrintedToTheVirtualPortIsPassedOnToItsOutputPrinter()
+        {
+            using (var printer = new PtyPair("COM7"))
+            {
+                List<byte> printed = printer.StartReading();
+                Core.OrderInterwork.SetVirtualPortInterworks(new List<InterworkPrinterInfo> { new InterworkPrinterInfo { IsUse = true, VirtualPort = _pty.Port, OutputPort = printer.Port } });
+                Core.OrderInterwork.ConnectVirtualPort();
+                byte[] receipt = Receipt("서울 강남구 테헤란로 201 5층", "010-8888-9999");
+
+                _pty.Write(receipt);
+
+                for (int i = 0; i < 100 && printed.Count < receipt.Length; i++) Thread.Sleep(50);
+                lock (printed) Assert.Equal(receipt, printed.ToArray());
+            }
+        }
+
+        [Fact]
         public void ReceiptTheApiMarksNonTargetGivesNonTargetStatus()
         {
             _pty.Write(Receipt("서울 강남구 삼성동 159", "010-6666-7777"));
