@@ -762,16 +762,13 @@ namespace QualaTix.ViewModels
 
                 case "StartPayment":
                 {
-                    // These checks read CardDepositInfo.Amount, which is only copied from
-                    // CardChargeAmount further down in this case. On the first press they see
-                    // whatever Amount already held, not the amount on screen.
-                    if (50000 > CardDepositInfo.Amount)
+                    if (50000 > CardChargeAmount)
                     {
                         ErrorMessage = "최소 결제 가능 금액은 50,000원 입니다.";
                         return;
                     }
 
-                    if (_cardDepositCheckInfo.AvailableAmount < CardDepositInfo.Amount)
+                    if (_cardDepositCheckInfo.AvailableAmount < CardChargeAmount)
                     {
                         ErrorMessage = $"하루 결제한도는 1,000,000원 입니다. (현재 충전 가능 금액: {_cardDepositCheckInfo.AvailableAmount:N0}원)";
                         return;
