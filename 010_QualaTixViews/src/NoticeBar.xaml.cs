@@ -25,6 +25,12 @@ namespace QualaTix.Views
             InitializeComponent();
         }
 
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            // No behaviour library is served, so the bar hands its Loaded event to the view model here.
+            (DataContext as QualaTix.ViewModels.NoticeBarVM)?.LoadedCommand.Execute(null);
+        }
+
         private void txtNotice_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             var textBlock = sender as TextBlock;
