@@ -254,11 +254,10 @@ namespace QualaTix.ViewModels
                     GetDeliveryStat();
                 }
 
-                // Switching to chart mode does not redraw by itself, so the chart shows whatever
-                // series CreateChartGraph last built.
                 if (obj == "Chart")                    
                 {                   
                     IsChartMode = true;
+                    CreateChartGraph();
                 }
             }
             else
