@@ -38,6 +38,13 @@ namespace QualaTix.Views
             }
         }
 
+        private DateTime buttonPressedDatetime;
+
+        private void Window_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            buttonPressedDatetime = DateTime.Now;
+        }
+
         private void Window_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             ShowOwner();
@@ -47,7 +54,6 @@ namespace QualaTix.Views
         {
             if (e.LeftButton == MouseButtonState.Pressed)
             {
-                var buttonPressedDatetime = DateTime.Now;
                 if (System.DateTime.Compare(System.DateTime.Now, buttonPressedDatetime.AddMilliseconds(300)) >= 0)
                 {
                     DragMove();
