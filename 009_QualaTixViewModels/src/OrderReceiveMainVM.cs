@@ -389,14 +389,11 @@ namespace QualaTix.ViewModels
                     BrideVexCore.Instance.RegisterExternalOrder(orderInfo);
                 }
 
-                // Only an internal registration gives back a result. An external order, or an
-                // internal one the core returns as null, falls through and is removed from the
-                // pending list. A non-null result returns early, so the entry stays in the list
-                // and the count check is skipped.
+                // Only an internal registration gives back a result. Either way the order leaves
+                // the pending list.
                 if (reOrderInfo != null)
                 {
                     Logger.Info("오더 등록 성공! {0} [{1}]", reOrderInfo.OrderIdx, orderInfo.OrderState);
-                    return;
                 }
                 // When registration throws, the order stays in the list so the operator can
                 // correct it and retry. Only the count check below still runs.

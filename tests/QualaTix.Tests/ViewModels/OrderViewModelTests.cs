@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System.Linq;
 using QualaTix.Common;
 using QualaTix.Models;
@@ -34,12 +35,15 @@ namespace QualaTix.Tests.ViewModels
             order.OrderDestinationTelNo = "01099990000";
             order.OrderFoodCost = 15000;
             vm.SelectedOrderInfo = order;
+            vm.OrderReceiveList = new ObservableCollection<OrderInfo> { order };
 
-            vm.ButtonCommand.Execute("RegisterByReceive");
+            // After the last pending order the main window switches pages, which needs WPF.
+            Record.Exception(() => vm.ButtonCommand.Execute("RegisterByReceive"));
 
             var taken = Core.GetOrderList().Single(item => item.OrderIdx == order.OrderIdx);
             Assert.Equal(OrderState.Receive, taken.OrderState);
             Assert.Equal(15000, taken.OrderFoodCost);
+            Assert.Empty(vm.OrderReceiveList);
         }
 
         [Theory]
