@@ -107,6 +107,8 @@ namespace QualaTix.ViewModels
             IsEnabledButton = true;
 
             _reserveOrderInfo = BrideVexCore.Instance.EditingOrderInfo;
+            // Only Reserve hands a new order back; closing the window any other way is a cancel.
+            BrideVexCore.Instance.EditingOrderInfo = null;
 
             // Setting the hour first runs DateTimeCheck with the stale minute; the message and
             // button state are settled only after the minute is set too.

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
+using QualaTix.Assist;
 using QualaTix.Common;
 using QualaTix.Models;
 using QualaTix.Tests.Api;
@@ -21,10 +22,9 @@ namespace QualaTix.Tests.ViewModels
             protected override void SetClipboardText(string text) => Copied = text;
         }
 
-        [Fact]
-        public void RegisterByReceive_TakesTheNewOrderAsReceived()
+        /// <summary>A delivery order typed in on the order screen, ready to send.</summary>
+        private static OrderInfo TypeInOrder(OrderReceiveMainVM vm)
         {
-            var vm = new OrderReceiveMainVM();
             var order = vm.CreateNewOrderInfo(1);
             order.OrderWorkType = OrderWorkType.Delivery;
             order.OrderDestinationJibunAddress = "서울 강남구 논현동 202-1";
@@ -36,6 +36,14 @@ namespace QualaTix.Tests.ViewModels
             order.OrderFoodCost = 15000;
             vm.SelectedOrderInfo = order;
             vm.OrderReceiveList = new ObservableCollection<OrderInfo> { order };
+            return order;
+        }
+
+        [Fact]
+        public void RegisterByReceive_TakesTheNewOrderAsReceived()
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = TypeInOrder(vm);
 
             // After the last pending order the main window switches pages, which needs WPF.
             Record.Exception(() => vm.ButtonCommand.Execute("RegisterByReceive"));
@@ -44,6 +52,43 @@ namespace QualaTix.Tests.ViewModels
             Assert.Equal(OrderState.Receive, taken.OrderState);
             Assert.Equal(15000, taken.OrderFoodCost);
             Assert.Empty(vm.OrderReceiveList);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void RegisterByReserve_SendsTheOrderOnlyWhenTheReserveWindowReserves(bool reserve)
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = TypeInOrder(vm);
+            var reserveAt = default(System.DateTime);
+            // App opens the reserve window as a dialog; without Reserve it is closed.
+            ShowWindowEventHandler reserveWindow = (type, owner, isDialog) =>
+            {
+                var reserveVM = (OrderReserveWindowVM)System.Activator.CreateInstance(type);
+                reserveVM.ButtonCommand.Execute("15Min");
+                reserveAt = reserveVM.ReserveDateTime;
+                if (reserve) reserveVM.ButtonCommand.Execute("Reserve");
+            };
+            WindowManager.OnShowWindowEvent += reserveWindow;
+            try
+            {
+                Record.Exception(() => vm.ButtonCommand.Execute("RegisterByReserve"));
+            }
+            finally
+            {
+                WindowManager.OnShowWindowEvent -= reserveWindow;
+            }
+
+            if (!reserve)
+            {
+                Assert.Null(order.OrderIdx);
+                Assert.Single(vm.OrderReceiveList);
+                return;
+            }
+            var taken = Core.GetOrderList().Single(item => item.OrderIdx == order.OrderIdx);
+            Assert.Equal(OrderState.Reserve, taken.OrderState);
+            Assert.Equal(reserveAt, taken.OrderReserveDatetime);
         }
 
         [Theory]
