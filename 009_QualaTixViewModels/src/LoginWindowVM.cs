@@ -476,6 +476,7 @@ namespace QualaTix.ViewModels
 
                         Process.Start(AppDomain.CurrentDomain.BaseDirectory + Settings.Default.UpdateManagerName, "\"" + updateUri.AbsoluteUri + "\"");
                         Application.Current.Shutdown();
+                        return;
                     }
                 }
 
