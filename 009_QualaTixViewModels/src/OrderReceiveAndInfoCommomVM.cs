@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using QualaTix.Assist;
 using QualaTix.Common;
 using QualaTix.Core;
 using QualaTix.Models;
@@ -361,9 +362,62 @@ namespace QualaTix.ViewModels
             ShopPickupRequestTimeItemList = new ObservableCollection<ShopPickupRequestTimeItem>(DeliveryCallTrafficData.ShopPickupRequestTimeItemList);
         }
 
+        protected override void ButtonAction(string obj)
+        {
+            base.ButtonAction(obj);
+
+            if (obj == "SearchAddress" && SelectedOrderInfo != null)
+            {
+                SearchDestinationAddress();
+            }
+        }
+
         #endregion
 
         #region Order
+
+        /// <summary>
+        /// 도착지 주소 검색: the address picked in the search window, with its region code, becomes
+        /// the order's destination, and the delivery charge is asked for again.
+        /// </summary>
+        protected void SearchDestinationAddress()
+        {
+            var core = BrideVexCore.Instance;
+            core.SearchAddressString = string.Empty;
+            core.SelectedAddressInfo = null;
+
+            // The search window is a dialog, so the choice is in place when this returns.
+            WindowManager.RequestShowWindow(typeof(OrderAddressSearchWindowVM), typeof(MainWindowVM), true);
+            if (core.SelectedAddressInfo == null) return;
+
+            try
+            {
+                var address = core.GetAddressCode(core.SelectedAddressInfo);
+                SelectedOrderInfo.OrderDestinationJibunAddress = address.AddressName;
+                SelectedOrderInfo.OrderDestinationJibunAddressSub = string.Format("{0}{1} ", address.PlaceName, address.BuildingName);
+                SelectedOrderInfo.OrderDestinationRoadAddress = address.RoadAddressName;
+                SelectedOrderInfo.OrderDestinationAddressType = address.AddressType;
+                SelectedOrderInfo.OrderDestinationAddressCode = address.AddressCode;
+                SelectedOrderInfo.OrderDestinationLat = address.AddressLat;
+                SelectedOrderInfo.OrderDestinationLng = address.AddressLng;
+            }
+            catch (RestApiException e)
+            {
+                Logger.Error("주소 지역 조회 오류 Code : {0}, Message : {1}", e.Code, e.Message);
+                RequestMainWindowVM.RequestShowMessageBox(this, e.Message, "주소 지역 조회 오류");
+                return;
+            }
+            catch (Exception e)
+            {
+                Logger.Error("주소 지역 조회 오류 Message : {0}", e.ToString());
+                RequestMainWindowVM.RequestShowMessageBox(this, Resources.SystemErrorMessage, "주소 지역 조회 오류");
+                return;
+            }
+
+            OnPropertyChanged(nameof(ShowAddress));
+            GetDeliveryCharge(SelectedOrderInfo);
+            SetMapMarker(SelectedOrderInfo);
+        }
 
         /// <summary>
         /// 매장 주소 표시 갱신

@@ -54,6 +54,39 @@ namespace QualaTix.Tests.ViewModels
             Assert.Empty(vm.OrderReceiveList);
         }
 
+        [Fact]
+        public void SearchAddress_PutsThePickedAddressWithItsRegionAndChargeOnTheOrder()
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = vm.CreateNewOrderInfo(1);
+            order.OrderWorkType = OrderWorkType.Delivery;
+            vm.SelectedOrderInfo = order;
+            // App opens the address search as a dialog, where the operator searches and picks.
+            ShowWindowEventHandler searchWindow = (type, owner, isDialog) =>
+            {
+                var searchVM = (OrderAddressSearchWindowVM)System.Activator.CreateInstance(type);
+                searchVM.SearchText = "논현";
+                searchVM.ButtonCommand.Execute("Search");
+                searchVM.SelectedAddressInfo = searchVM.AddressInfos[2];
+                searchVM.ButtonCommand.Execute("Select");
+            };
+            WindowManager.OnShowWindowEvent += searchWindow;
+            try
+            {
+                vm.ButtonCommand.Execute("SearchAddress");
+            }
+            finally
+            {
+                WindowManager.OnShowWindowEvent -= searchWindow;
+            }
+
+            var picked = Core.GetAddressList("논현")[2];
+            Assert.Equal(picked.AddressName, order.OrderDestinationJibunAddress);
+            Assert.Equal(picked.AddressLat, order.OrderDestinationLat);
+            Assert.Equal("1168010800", order.OrderDestinationAddressCode);
+            Assert.True(order.OrderDeliveryCharge > 0);
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
