@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Input;
 using QualaTix.Assist;
 using QualaTix.Common;
 using QualaTix.Core;
@@ -34,6 +35,8 @@ namespace QualaTix.ViewModels
         MenuInfo _SelectedOrderMenuInfo;
 
         ObservableCollection<ShopPickupRequestTimeItem> _ShopPickupRequestTimeItemList;
+
+        ICommand _TextBoxCommand;
 
         #endregion
 
@@ -318,6 +321,11 @@ namespace QualaTix.ViewModels
             }
         }
 
+        /// <summary>
+        /// 입력창 Enter: "SearchCustomer" (the phone number) looks the customer up.
+        /// </summary>
+        public ICommand TextBoxCommand => _TextBoxCommand ?? (_TextBoxCommand = new RelayCommand<string>(TextBoxCommandAction));
+
         public bool IsOrderFoodCostFocus { get; set; }
 
         public bool IsOrderDeliveryMemoFocus { get; set; }
@@ -375,6 +383,53 @@ namespace QualaTix.ViewModels
         #endregion
 
         #region Order
+
+        private void TextBoxCommandAction(string obj)
+        {
+            if (obj == "SearchCustomer" && SelectedOrderInfo != null)
+            {
+                SetCustomerForTelNo();
+            }
+        }
+
+        /// <summary>
+        /// 고객 조회: a customer saved under the order's phone number gives the order its address,
+        /// and the delivery charge is asked for again.
+        /// </summary>
+        protected void SetCustomerForTelNo()
+        {
+            Customer customer;
+            try
+            {
+                customer = BrideVexCore.Instance.GetCustomerForTelNo(SelectedOrderInfo.OrderDestinationTelNo);
+            }
+            catch (RestApiException e)
+            {
+                Logger.Error("고객 조회 오류 Code : {0}, Message : {1}", e.Code, e.Message);
+                RequestMainWindowVM.RequestShowMessageBox(this, e.Message, "고객 조회 오류");
+                return;
+            }
+            catch (Exception e)
+            {
+                Logger.Error("고객 조회 오류 Message : {0}", e.ToString());
+                RequestMainWindowVM.RequestShowMessageBox(this, Resources.SystemErrorMessage, "고객 조회 오류");
+                return;
+            }
+            if (customer == null) return;
+
+            SelectedOrderInfo.OrderDestinationJibunAddress = customer.CustomerJibunAddress;
+            SelectedOrderInfo.OrderDestinationJibunAddressSub = customer.CustomerJibunAddressSub;
+            SelectedOrderInfo.OrderDestinationRoadAddress = customer.CustomerRoadAddress;
+            SelectedOrderInfo.OrderDestinationRoadAddressSub = customer.CustomerRoadAddressSub;
+            SelectedOrderInfo.OrderDestinationAddressType = customer.CustomerAddressType;
+            SelectedOrderInfo.OrderDestinationAddressCode = customer.CustomerAddressCode;
+            SelectedOrderInfo.OrderDestinationLat = customer.CustomerLat;
+            SelectedOrderInfo.OrderDestinationLng = customer.CustomerLng;
+
+            OnPropertyChanged(nameof(ShowAddress));
+            GetDeliveryCharge(SelectedOrderInfo);
+            SetMapMarker(SelectedOrderInfo);
+        }
 
         /// <summary>
         /// 도착지 주소 검색: the address picked in the search window, with its region code, becomes

@@ -87,6 +87,24 @@ namespace QualaTix.Tests.ViewModels
             Assert.True(order.OrderDeliveryCharge > 0);
         }
 
+        [Fact]
+        public void SearchCustomer_TakesTheAddressSavedUnderThePhoneNumber()
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = vm.CreateNewOrderInfo(1);
+            order.OrderWorkType = OrderWorkType.Delivery;
+            order.OrderDestinationTelNo = "01044445555";
+            vm.SelectedOrderInfo = order;
+
+            vm.TextBoxCommand.Execute("SearchCustomer");
+
+            var customer = Core.GetCustomerForTelNo("01044445555");
+            Assert.Equal(customer.CustomerJibunAddress, order.OrderDestinationJibunAddress);
+            Assert.Equal(customer.CustomerLat, order.OrderDestinationLat);
+            Assert.Equal(customer.CustomerAddressCode, order.OrderDestinationAddressCode);
+            Assert.True(order.OrderDeliveryCharge > 0);
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
