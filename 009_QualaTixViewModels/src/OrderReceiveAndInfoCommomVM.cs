@@ -393,8 +393,8 @@ namespace QualaTix.ViewModels
         }
 
         /// <summary>
-        /// 고객 조회: a customer saved under the order's phone number gives the order its address,
-        /// and the delivery charge is asked for again.
+        /// 고객 조회: a customer saved under the order's phone number gives the order its address
+        /// and memo (as Core does for a phone order), and the delivery charge is asked for again.
         /// </summary>
         protected void SetCustomerForTelNo()
         {
@@ -425,6 +425,7 @@ namespace QualaTix.ViewModels
             SelectedOrderInfo.OrderDestinationAddressCode = customer.CustomerAddressCode;
             SelectedOrderInfo.OrderDestinationLat = customer.CustomerLat;
             SelectedOrderInfo.OrderDestinationLng = customer.CustomerLng;
+            SelectedOrderInfo.OrderDeliveryMemo = customer.CustomerMemo;
 
             OnPropertyChanged(nameof(ShowAddress));
             GetDeliveryCharge(SelectedOrderInfo);
