@@ -378,6 +378,20 @@ namespace QualaTix.ViewModels
             {
                 SearchDestinationAddress();
             }
+
+            if (obj == "OrderMemo" && SelectedOrderInfo != null)
+            {
+                // The memo window lists the delivery or the takeout memos and hands the pick back
+                // through DeliveryMemo; closing it hands back nothing.
+                BrideVexCore.Instance.IsDeliveryMemo = SelectedOrderInfo.OrderWorkType != OrderWorkType.Takeout;
+                BrideVexCore.Instance.DeliveryMemo = null;
+                WindowManager.RequestShowWindow(typeof(OrderMemoWindowVM), typeof(MainWindowVM), true);
+                if (!string.IsNullOrEmpty(BrideVexCore.Instance.DeliveryMemo))
+                {
+                    SelectedOrderInfo.OrderDeliveryMemo = BrideVexCore.Instance.DeliveryMemo;
+                    OnPropertyChanged(nameof(SelectedOrderInfo));
+                }
+            }
         }
 
         #endregion

@@ -105,6 +105,38 @@ namespace QualaTix.Tests.ViewModels
             Assert.True(order.OrderDeliveryCharge > 0);
         }
 
+        [Fact]
+        public void OrderMemo_PutsThePickedTakeoutMemoOnTheOrder()
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = vm.CreateNewOrderInfo(1);
+            order.OrderWorkType = OrderWorkType.Takeout;
+            vm.SelectedOrderInfo = order;
+            var listed = new System.Collections.Generic.List<bool>();
+            // App opens the memo window as a dialog, where the operator adds a memo and picks it.
+            ShowWindowEventHandler memoWindow = (type, owner, isDialog) =>
+            {
+                listed.Add(Core.IsDeliveryMemo);
+                var memoVM = (OrderMemoWindowVM)System.Activator.CreateInstance(type);
+                memoVM.ButtonCommand.Execute("AddMemo");
+                memoVM.SelectedMemo = memoVM.ShowMemoList.Last();
+                memoVM.SelectedMemo.Content = "수저 빼주세요";
+                memoVM.ButtonCommand.Execute("SetMemo");
+            };
+            WindowManager.OnShowWindowEvent += memoWindow;
+            try
+            {
+                vm.ButtonCommand.Execute("OrderMemo");
+            }
+            finally
+            {
+                WindowManager.OnShowWindowEvent -= memoWindow;
+            }
+
+            Assert.Equal(new[] { false }, listed);
+            Assert.Equal("수저 빼주세요", order.OrderDeliveryMemo);
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
