@@ -191,6 +191,42 @@ namespace QualaTix.Tests.ViewModels
         }
 
         [Fact]
+        public void GroupOrderReceive_GroupsTheCheckedOrdersAtThePickedTime()
+        {
+            var main = Deliver();
+            var other = Deliver(nonhyeon: false);
+            var vm = new OrderReceiveListMainVM();
+            // App opens the group window and, from it, the pickup time window, both as dialogs.
+            ShowWindowEventHandler dialogs = (type, owner, isDialog) =>
+            {
+                if (type == typeof(OrderGroupReceiveWindowVM))
+                {
+                    var groupVM = new OrderGroupReceiveWindowVM();
+                    groupVM.AcyncInitializeData();
+                    var toJoin = groupVM.GroupOrderList.Single(item => item.OrderIdx == other.OrderIdx);
+                    toJoin.IsChecked = true;
+                    groupVM.OrderInfoCommand.Execute(toJoin);
+                    groupVM.ButtonCommand.Execute("ReceiveGroupOrder");
+                }
+                else if (type == typeof(OrderGroupDeliveryTimeWindowVM))
+                {
+                    new OrderGroupDeliveryTimeWindowVM().ButtonCommand.Execute("OK");
+                }
+            };
+            WindowManager.OnShowWindowEvent += dialogs;
+            try
+            {
+                vm.OrderReceiveListCommand.Execute(new OrderListCommand { Type = OrderReceiveListCommandType.GroupOrderReceive, Order = main });
+            }
+            finally
+            {
+                WindowManager.OnShowWindowEvent -= dialogs;
+            }
+
+            Assert.Equal(main.OrderGroupIdx, vm.ShowOrderInfoList.Single(item => item.OrderIdx == other.OrderIdx).OrderGroupIdx);
+        }
+
+        [Fact]
         public void ContentCopy_SkipsHiddenColumns()
         {
             var order = Deliver();
