@@ -227,6 +227,21 @@ namespace QualaTix.Tests.ViewModels
         }
 
         [Fact]
+        public void EditOrder_SavesTheChangedDetailOfALiveOrder()
+        {
+            var order = Deliver();
+            Core.EditingOrderInfo = new OrderInfo(order);
+            var vm = new OrderReceiveListInfoVM();
+            vm.AcyncInitializeData();
+            vm.SelectedOrderInfo.OrderDestinationJibunAddressSub = "202호";
+
+            // After saving, the main window goes back to the list, which needs WPF.
+            Record.Exception(() => vm.ButtonCommand.Execute("EditOrder"));
+
+            Assert.Equal("202호", Core.GetOrderDetail(new OrderInfo { OrderIdx = order.OrderIdx }).OrderDestinationJibunAddressSub);
+        }
+
+        [Fact]
         public void ContentCopy_SkipsHiddenColumns()
         {
             var order = Deliver();
