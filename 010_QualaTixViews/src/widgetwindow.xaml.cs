@@ -70,6 +70,8 @@ namespace QualaTix.Views
         {
             Console.WriteLine("WidgetWindow_Closing!");
             ShowOwner();
+            // The view model listens to Core until it is disposed.
+            (DataContext as IDisposable)?.Dispose();
         }
 
         protected override void OnClosing(CancelEventArgs e)
