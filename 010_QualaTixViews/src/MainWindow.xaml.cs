@@ -42,17 +42,14 @@ namespace QualaTix.Views
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // A window that would not be on any screen is centred on the primary one, e.g. 1920
+            Left = Settings.Default.MainWindowLeft;
+            Top = Settings.Default.MainWindowTop;
+            // A saved place that is on no screen now is centred on the primary one, e.g. 1920
             // wide minus 1280 over 2 gives Left 320.
             if (!ViewHelper.CheckOnScreen(this))
             {
                 Left = (System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width - Width) / 2;
                 Top = (System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height - Height) / 2;
-            }
-            else
-            {
-                Left = Settings.Default.MainWindowLeft;
-                Top = Settings.Default.MainWindowTop;
             }
             WindowState = Settings.Default.IsMainWindowMaximized ? WindowState.Maximized : WindowState.Normal;
 
