@@ -1,6 +1,8 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Input;
+using QualaTix.Assist;
 using QualaTix.Common;
 using QualaTix.Core;
 using QualaTix.Models;
@@ -33,6 +35,8 @@ namespace QualaTix.ViewModels
         MenuInfo _SelectedOrderMenuInfo;
 
         ObservableCollection<ShopPickupRequestTimeItem> _ShopPickupRequestTimeItemList;
+
+        ICommand _TextBoxCommand;
 
         #endregion
 
@@ -317,6 +321,11 @@ namespace QualaTix.ViewModels
             }
         }
 
+        /// <summary>
+        /// 입력창 Enter: "SearchCustomer" (the phone number) looks the customer up.
+        /// </summary>
+        public ICommand TextBoxCommand => _TextBoxCommand ?? (_TextBoxCommand = new RelayCommand<string>(TextBoxCommandAction));
+
         public bool IsOrderFoodCostFocus { get; set; }
 
         public bool IsOrderDeliveryMemoFocus { get; set; }
@@ -361,9 +370,124 @@ namespace QualaTix.ViewModels
             ShopPickupRequestTimeItemList = new ObservableCollection<ShopPickupRequestTimeItem>(DeliveryCallTrafficData.ShopPickupRequestTimeItemList);
         }
 
+        protected override void ButtonAction(string obj)
+        {
+            base.ButtonAction(obj);
+
+            if (obj == "SearchAddress" && SelectedOrderInfo != null)
+            {
+                SearchDestinationAddress();
+            }
+
+            if (obj == "OrderMemo" && SelectedOrderInfo != null)
+            {
+                // The memo window lists the delivery or the takeout memos and hands the pick back
+                // through DeliveryMemo; closing it hands back nothing.
+                BrideVexCore.Instance.IsDeliveryMemo = SelectedOrderInfo.OrderWorkType != OrderWorkType.Takeout;
+                BrideVexCore.Instance.DeliveryMemo = null;
+                WindowManager.RequestShowWindow(typeof(OrderMemoWindowVM), typeof(MainWindowVM), true);
+                if (!string.IsNullOrEmpty(BrideVexCore.Instance.DeliveryMemo))
+                {
+                    SelectedOrderInfo.OrderDeliveryMemo = BrideVexCore.Instance.DeliveryMemo;
+                    OnPropertyChanged(nameof(SelectedOrderInfo));
+                }
+            }
+        }
+
         #endregion
 
         #region Order
+
+        private void TextBoxCommandAction(string obj)
+        {
+            if (obj == "SearchCustomer" && SelectedOrderInfo != null)
+            {
+                SetCustomerForTelNo();
+            }
+        }
+
+        /// <summary>
+        /// 고객 조회: a customer saved under the order's phone number gives the order its address
+        /// and memo (as Core does for a phone order), and the delivery charge is asked for again.
+        /// </summary>
+        protected void SetCustomerForTelNo()
+        {
+            Customer customer;
+            try
+            {
+                customer = BrideVexCore.Instance.GetCustomerForTelNo(SelectedOrderInfo.OrderDestinationTelNo);
+            }
+            catch (RestApiException e)
+            {
+                Logger.Error("고객 조회 오류 Code : {0}, Message : {1}", e.Code, e.Message);
+                RequestMainWindowVM.RequestShowMessageBox(this, e.Message, "고객 조회 오류");
+                return;
+            }
+            catch (Exception e)
+            {
+                Logger.Error("고객 조회 오류 Message : {0}", e.ToString());
+                RequestMainWindowVM.RequestShowMessageBox(this, Resources.SystemErrorMessage, "고객 조회 오류");
+                return;
+            }
+            if (customer == null) return;
+
+            SelectedOrderInfo.OrderDestinationJibunAddress = customer.CustomerJibunAddress;
+            SelectedOrderInfo.OrderDestinationJibunAddressSub = customer.CustomerJibunAddressSub;
+            SelectedOrderInfo.OrderDestinationRoadAddress = customer.CustomerRoadAddress;
+            SelectedOrderInfo.OrderDestinationRoadAddressSub = customer.CustomerRoadAddressSub;
+            SelectedOrderInfo.OrderDestinationAddressType = customer.CustomerAddressType;
+            SelectedOrderInfo.OrderDestinationAddressCode = customer.CustomerAddressCode;
+            SelectedOrderInfo.OrderDestinationLat = customer.CustomerLat;
+            SelectedOrderInfo.OrderDestinationLng = customer.CustomerLng;
+            SelectedOrderInfo.OrderDeliveryMemo = customer.CustomerMemo;
+
+            OnPropertyChanged(nameof(ShowAddress));
+            GetDeliveryCharge(SelectedOrderInfo);
+            SetMapMarker(SelectedOrderInfo);
+        }
+
+        /// <summary>
+        /// 도착지 주소 검색: the address picked in the search window, with its region code, becomes
+        /// the order's destination, and the delivery charge is asked for again.
+        /// </summary>
+        protected void SearchDestinationAddress()
+        {
+            var core = BrideVexCore.Instance;
+            core.SearchAddressString = string.Empty;
+            core.SelectedAddressInfo = null;
+
+            // The search window is a dialog, so the choice is in place when this returns.
+            WindowManager.RequestShowWindow(typeof(OrderAddressSearchWindowVM), typeof(MainWindowVM), true);
+            if (core.SelectedAddressInfo == null) return;
+
+            try
+            {
+                var address = core.GetAddressCode(core.SelectedAddressInfo);
+                SelectedOrderInfo.OrderDestinationJibunAddress = address.AddressName;
+                SelectedOrderInfo.OrderDestinationJibunAddressSub = string.Format("{0}{1} ", address.PlaceName, address.BuildingName);
+                SelectedOrderInfo.OrderDestinationRoadAddress = address.RoadAddressName;
+                SelectedOrderInfo.OrderDestinationAddressType = address.AddressType;
+                SelectedOrderInfo.OrderDestinationAddressCode = address.AddressCode;
+                SelectedOrderInfo.OrderDestinationLat = address.AddressLat;
+                SelectedOrderInfo.OrderDestinationLng = address.AddressLng;
+            }
+            catch (RestApiException e)
+            {
+                Logger.Error("주소 지역 조회 오류 Code : {0}, Message : {1}", e.Code, e.Message);
+                RequestMainWindowVM.RequestShowMessageBox(this, e.Message, "주소 지역 조회 오류");
+                return;
+            }
+            catch (Exception e)
+            {
+                Logger.Error("주소 지역 조회 오류 Message : {0}", e.ToString());
+                RequestMainWindowVM.RequestShowMessageBox(this, Resources.SystemErrorMessage, "주소 지역 조회 오류");
+                return;
+            }
+
+            OnPropertyChanged(nameof(ShowAddress));
+            GetDeliveryCharge(SelectedOrderInfo);
+            SetMapMarker(SelectedOrderInfo);
+        }
 
         /// <summary>
         /// 매장 주소 표시 갱신

@@ -38,6 +38,13 @@ namespace QualaTix.Views
             }
         }
 
+        private DateTime buttonPressedDatetime;
+
+        private void Window_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            buttonPressedDatetime = DateTime.Now;
+        }
+
         private void Window_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             ShowOwner();
@@ -47,7 +54,6 @@ namespace QualaTix.Views
         {
             if (e.LeftButton == MouseButtonState.Pressed)
             {
-                var buttonPressedDatetime = DateTime.Now;
                 if (System.DateTime.Compare(System.DateTime.Now, buttonPressedDatetime.AddMilliseconds(300)) >= 0)
                 {
                     DragMove();
@@ -64,6 +70,8 @@ namespace QualaTix.Views
         {
             Console.WriteLine("WidgetWindow_Closing!");
             ShowOwner();
+            // The view model listens to Core until it is disposed.
+            (DataContext as IDisposable)?.Dispose();
         }
 
         protected override void OnClosing(CancelEventArgs e)

@@ -1,4 +1,6 @@
+using System.Collections.ObjectModel;
 using System.Linq;
+using QualaTix.Assist;
 using QualaTix.Common;
 using QualaTix.Models;
 using QualaTix.Tests.Api;
@@ -20,10 +22,9 @@ namespace QualaTix.Tests.ViewModels
             protected override void SetClipboardText(string text) => Copied = text;
         }
 
-        [Fact]
-        public void RegisterByReceive_TakesTheNewOrderAsReceived()
+        /// <summary>A delivery order typed in on the order screen, ready to send.</summary>
+        private static OrderInfo TypeInOrder(OrderReceiveMainVM vm)
         {
-            var vm = new OrderReceiveMainVM();
             var order = vm.CreateNewOrderInfo(1);
             order.OrderWorkType = OrderWorkType.Delivery;
             order.OrderDestinationJibunAddress = "서울 강남구 논현동 202-1";
@@ -34,12 +35,143 @@ namespace QualaTix.Tests.ViewModels
             order.OrderDestinationTelNo = "01099990000";
             order.OrderFoodCost = 15000;
             vm.SelectedOrderInfo = order;
+            vm.OrderReceiveList = new ObservableCollection<OrderInfo> { order };
+            return order;
+        }
 
-            vm.ButtonCommand.Execute("RegisterByReceive");
+        [Fact]
+        public void RegisterByReceive_TakesTheNewOrderAsReceived()
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = TypeInOrder(vm);
+
+            // After the last pending order the main window switches pages, which needs WPF.
+            Record.Exception(() => vm.ButtonCommand.Execute("RegisterByReceive"));
 
             var taken = Core.GetOrderList().Single(item => item.OrderIdx == order.OrderIdx);
             Assert.Equal(OrderState.Receive, taken.OrderState);
             Assert.Equal(15000, taken.OrderFoodCost);
+            Assert.Empty(vm.OrderReceiveList);
+        }
+
+        [Fact]
+        public void SearchAddress_PutsThePickedAddressWithItsRegionAndChargeOnTheOrder()
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = vm.CreateNewOrderInfo(1);
+            order.OrderWorkType = OrderWorkType.Delivery;
+            vm.SelectedOrderInfo = order;
+            // App opens the address search as a dialog, where the operator searches and picks.
+            ShowWindowEventHandler searchWindow = (type, owner, isDialog) =>
+            {
+                var searchVM = (OrderAddressSearchWindowVM)System.Activator.CreateInstance(type);
+                searchVM.SearchText = "논현";
+                searchVM.ButtonCommand.Execute("Search");
+                searchVM.SelectedAddressInfo = searchVM.AddressInfos[2];
+                searchVM.ButtonCommand.Execute("Select");
+            };
+            WindowManager.OnShowWindowEvent += searchWindow;
+            try
+            {
+                vm.ButtonCommand.Execute("SearchAddress");
+            }
+            finally
+            {
+                WindowManager.OnShowWindowEvent -= searchWindow;
+            }
+
+            var picked = Core.GetAddressList("논현")[2];
+            Assert.Equal(picked.AddressName, order.OrderDestinationJibunAddress);
+            Assert.Equal(picked.AddressLat, order.OrderDestinationLat);
+            Assert.Equal("1168010800", order.OrderDestinationAddressCode);
+            Assert.True(order.OrderDeliveryCharge > 0);
+        }
+
+        [Fact]
+        public void SearchCustomer_TakesTheAddressSavedUnderThePhoneNumber()
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = vm.CreateNewOrderInfo(1);
+            order.OrderWorkType = OrderWorkType.Delivery;
+            order.OrderDestinationTelNo = "01044445555";
+            vm.SelectedOrderInfo = order;
+
+            vm.TextBoxCommand.Execute("SearchCustomer");
+
+            var customer = Core.GetCustomerForTelNo("01044445555");
+            Assert.Equal(customer.CustomerJibunAddress, order.OrderDestinationJibunAddress);
+            Assert.Equal(customer.CustomerLat, order.OrderDestinationLat);
+            Assert.Equal(customer.CustomerAddressCode, order.OrderDestinationAddressCode);
+            Assert.True(order.OrderDeliveryCharge > 0);
+        }
+
+        [Fact]
+        public void OrderMemo_PutsThePickedTakeoutMemoOnTheOrder()
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = vm.CreateNewOrderInfo(1);
+            order.OrderWorkType = OrderWorkType.Takeout;
+            vm.SelectedOrderInfo = order;
+            var listed = new System.Collections.Generic.List<bool>();
+            // App opens the memo window as a dialog, where the operator adds a memo and picks it.
+            ShowWindowEventHandler memoWindow = (type, owner, isDialog) =>
+            {
+                listed.Add(Core.IsDeliveryMemo);
+                var memoVM = (OrderMemoWindowVM)System.Activator.CreateInstance(type);
+                memoVM.ButtonCommand.Execute("AddMemo");
+                memoVM.SelectedMemo = memoVM.ShowMemoList.Last();
+                memoVM.SelectedMemo.Content = "수저 빼주세요";
+                memoVM.ButtonCommand.Execute("SetMemo");
+            };
+            WindowManager.OnShowWindowEvent += memoWindow;
+            try
+            {
+                vm.ButtonCommand.Execute("OrderMemo");
+            }
+            finally
+            {
+                WindowManager.OnShowWindowEvent -= memoWindow;
+            }
+
+            Assert.Equal(new[] { false }, listed);
+            Assert.Equal("수저 빼주세요", order.OrderDeliveryMemo);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void RegisterByReserve_SendsTheOrderOnlyWhenTheReserveWindowReserves(bool reserve)
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = TypeInOrder(vm);
+            var reserveAt = default(System.DateTime);
+            // App opens the reserve window as a dialog; without Reserve it is closed.
+            ShowWindowEventHandler reserveWindow = (type, owner, isDialog) =>
+            {
+                var reserveVM = (OrderReserveWindowVM)System.Activator.CreateInstance(type);
+                reserveVM.ButtonCommand.Execute("15Min");
+                reserveAt = reserveVM.ReserveDateTime;
+                if (reserve) reserveVM.ButtonCommand.Execute("Reserve");
+            };
+            WindowManager.OnShowWindowEvent += reserveWindow;
+            try
+            {
+                Record.Exception(() => vm.ButtonCommand.Execute("RegisterByReserve"));
+            }
+            finally
+            {
+                WindowManager.OnShowWindowEvent -= reserveWindow;
+            }
+
+            if (!reserve)
+            {
+                Assert.Null(order.OrderIdx);
+                Assert.Single(vm.OrderReceiveList);
+                return;
+            }
+            var taken = Core.GetOrderList().Single(item => item.OrderIdx == order.OrderIdx);
+            Assert.Equal(OrderState.Reserve, taken.OrderState);
+            Assert.Equal(reserveAt, taken.OrderReserveDatetime);
         }
 
         [Theory]
@@ -56,6 +188,57 @@ namespace QualaTix.Tests.ViewModels
             Assert.Equal(to, shown.OrderState);
             if (to == OrderState.Cancel)
                 Assert.Equal("고객 요청", Core.GetOrderDetail(new OrderInfo { OrderIdx = order.OrderIdx }).OrderCancelReason);
+        }
+
+        [Fact]
+        public void GroupOrderReceive_GroupsTheCheckedOrdersAtThePickedTime()
+        {
+            var main = Deliver();
+            var other = Deliver(nonhyeon: false);
+            var vm = new OrderReceiveListMainVM();
+            // App opens the group window and, from it, the pickup time window, both as dialogs.
+            ShowWindowEventHandler dialogs = (type, owner, isDialog) =>
+            {
+                if (type == typeof(OrderGroupReceiveWindowVM))
+                {
+                    var groupVM = new OrderGroupReceiveWindowVM();
+                    groupVM.AcyncInitializeData();
+                    var toJoin = groupVM.GroupOrderList.Single(item => item.OrderIdx == other.OrderIdx);
+                    toJoin.IsChecked = true;
+                    groupVM.OrderInfoCommand.Execute(toJoin);
+                    groupVM.ButtonCommand.Execute("ReceiveGroupOrder");
+                }
+                else if (type == typeof(OrderGroupDeliveryTimeWindowVM))
+                {
+                    new OrderGroupDeliveryTimeWindowVM().ButtonCommand.Execute("OK");
+                }
+            };
+            WindowManager.OnShowWindowEvent += dialogs;
+            try
+            {
+                vm.OrderReceiveListCommand.Execute(new OrderListCommand { Type = OrderReceiveListCommandType.GroupOrderReceive, Order = main });
+            }
+            finally
+            {
+                WindowManager.OnShowWindowEvent -= dialogs;
+            }
+
+            Assert.Equal(main.OrderGroupIdx, vm.ShowOrderInfoList.Single(item => item.OrderIdx == other.OrderIdx).OrderGroupIdx);
+        }
+
+        [Fact]
+        public void EditOrder_SavesTheChangedDetailOfALiveOrder()
+        {
+            var order = Deliver();
+            Core.EditingOrderInfo = new OrderInfo(order);
+            var vm = new OrderReceiveListInfoVM();
+            vm.AcyncInitializeData();
+            vm.SelectedOrderInfo.OrderDestinationJibunAddressSub = "202호";
+
+            // After saving, the main window goes back to the list, which needs WPF.
+            Record.Exception(() => vm.ButtonCommand.Execute("EditOrder"));
+
+            Assert.Equal("202호", Core.GetOrderDetail(new OrderInfo { OrderIdx = order.OrderIdx }).OrderDestinationJibunAddressSub);
         }
 
         [Fact]
