@@ -36,7 +36,14 @@ namespace QualaTix.ViewModels
 
         ObservableCollection<ShopPickupRequestTimeItem> _ShopPickupRequestTimeItemList;
 
+        MenuCategory _SelectedCategory;
+        MenuInfo _SelectedMenuInfo;
+        ObservableCollection<MenuCategory> _MenuCategoryList;
+        ObservableCollection<MenuInfo> _MenuInfoList;
+
         ICommand _TextBoxCommand;
+        ICommand _CategoryClickCommand;
+        ICommand _MenuClickCommand;
 
         #endregion
 
@@ -343,6 +350,59 @@ namespace QualaTix.ViewModels
             }
         }
 
+        /// <summary>
+        /// 메뉴 입력: the shop's categories, the dishes of the chosen one, and the dish last clicked.
+        /// </summary>
+        public ObservableCollection<MenuCategory> MenuCategoryList
+        {
+            get { return _MenuCategoryList; }
+            set
+            {
+                _MenuCategoryList = value;
+                OnPropertyChanged("MenuCategoryList");
+            }
+        }
+
+        public MenuCategory SelectedCategory
+        {
+            get { return _SelectedCategory; }
+            set
+            {
+                _SelectedCategory = value;
+                OnPropertyChanged("SelectedCategory");
+            }
+        }
+
+        public ObservableCollection<MenuInfo> MenuInfoList
+        {
+            get { return _MenuInfoList; }
+            set
+            {
+                _MenuInfoList = value;
+                OnPropertyChanged("MenuInfoList");
+            }
+        }
+
+        public MenuInfo SelectedMenuInfo
+        {
+            get { return _SelectedMenuInfo; }
+            set
+            {
+                _SelectedMenuInfo = value;
+                OnPropertyChanged("SelectedMenuInfo");
+            }
+        }
+
+        /// <summary>
+        /// 카테고리 클릭: lists that category's dishes.
+        /// </summary>
+        public ICommand CategoryClickCommand => _CategoryClickCommand ?? (_CategoryClickCommand = new RelayCommand<MenuCategory>(GetMenuList));
+
+        /// <summary>
+        /// 메뉴 클릭: puts the dish on the order (through the option window when it has option groups).
+        /// </summary>
+        public ICommand MenuClickCommand => _MenuClickCommand ?? (_MenuClickCommand = new RelayCommand<MenuInfo>(AddOrderMenu));
+
         #endregion
 
         #region Constructor
@@ -368,6 +428,8 @@ namespace QualaTix.ViewModels
             // may add to this list; it is a copy, so adding the order's time does not alter the
             // shared traffic data list.
             ShopPickupRequestTimeItemList = new ObservableCollection<ShopPickupRequestTimeItem>(DeliveryCallTrafficData.ShopPickupRequestTimeItemList);
+
+            GetMenuCategory();
         }
 
         protected override void ButtonAction(string obj)
@@ -392,6 +454,117 @@ namespace QualaTix.ViewModels
                     OnPropertyChanged(nameof(SelectedOrderInfo));
                 }
             }
+
+            if (obj == "AddCustomMenu" && SelectedOrderInfo != null)
+            {
+                // The dialog hands its line back through AddedMenuInfo, left null on Cancel.
+                WindowManager.RequestShowWindow(typeof(AddCustomMenuWindowVM), typeof(MainWindowVM), true);
+                if (BrideVexCore.Instance.AddedMenuInfo != null)
+                {
+                    SelectedOrderInfo.OrderMenu.Add(BrideVexCore.Instance.AddedMenuInfo);
+                    OrderMenuChanged();
+                }
+            }
+
+            if ((obj == "MenuCount" || obj == "MenuDiscount") && SelectedOrderInfo != null && SelectedOrderMenuInfo != null)
+            {
+                // Both dialogs edit a copy of EditingMenuInfo and put the copy back there on Edit only.
+                BrideVexCore.Instance.EditingMenuInfo = SelectedOrderMenuInfo;
+                WindowManager.RequestShowWindow(obj == "MenuCount" ? typeof(MenuCountSettingWindowVM) : typeof(MenuDiscountWindowVM), typeof(MainWindowVM), true);
+                var index = SelectedOrderInfo.OrderMenu.IndexOf(SelectedOrderMenuInfo);
+                if (BrideVexCore.Instance.EditingMenuInfo != null && index >= 0)
+                {
+                    SelectedOrderInfo.OrderMenu[index] = BrideVexCore.Instance.EditingMenuInfo;
+                    SelectedOrderMenuInfo = BrideVexCore.Instance.EditingMenuInfo;
+                    OrderMenuChanged();
+                }
+            }
+
+            if (obj == "ShopSupportFund" && SelectedOrderInfo != null)
+            {
+                // The dialog writes the amount on EditingOrderInfo on Edit; the setter then asks
+                // for the delivery charge again.
+                BrideVexCore.Instance.EditingOrderInfo = SelectedOrderInfo;
+                WindowManager.RequestShowWindow(typeof(ShopSupportFundWindowVM), typeof(MainWindowVM), true);
+                OrderShopSupportFund = SelectedOrderInfo.OrderShopSupportFund;
+            }
+        }
+
+        #endregion
+
+        #region Menu
+
+        /// <summary>
+        /// 메뉴 카테고리 조회: the first category is chosen and its dishes listed.
+        /// </summary>
+        private void GetMenuCategory()
+        {
+            try
+            {
+                MenuCategoryList = BrideVexCore.Instance.GetMenuCategory();
+                SelectedCategory = MenuCategoryList.FirstOrDefault();
+                MenuInfoList = SelectedCategory == null ? null : BrideVexCore.Instance.GetMenuList(SelectedCategory);
+            }
+            catch (RestApiException e)
+            {
+                Logger.Error("메뉴 카테고리 조회 오류 Code : {0}, Message : {1}", e.Code, e.Message);
+                RequestMainWindowVM.RequestShowMessageBox(this, e.Message, "메뉴 카테고리 조회 오류");
+            }
+            catch (Exception e)
+            {
+                Logger.Error("메뉴 카테고리 조회 오류 Message : {0}", e.ToString());
+                RequestMainWindowVM.RequestShowMessageBox(this, Resources.SystemErrorMessage, "메뉴 카테고리 조회 오류");
+            }
+        }
+
+        private void GetMenuList(MenuCategory menuCategory)
+        {
+            try
+            {
+                MenuInfoList = BrideVexCore.Instance.GetMenuList(menuCategory);
+            }
+            catch (RestApiException e)
+            {
+                Logger.Error("메뉴 리스트 조회 오류 Code : {0}, Message : {1}", e.Code, e.Message);
+                RequestMainWindowVM.RequestShowMessageBox(this, e.Message, "메뉴 리스트 조회 오류");
+            }
+            catch (Exception e)
+            {
+                Logger.Error("메뉴 리스트 조회 오류 Message : {0}", e.ToString());
+                RequestMainWindowVM.RequestShowMessageBox(this, Resources.SystemErrorMessage, "메뉴 리스트 조회 오류");
+            }
+        }
+
+        /// <summary>
+        /// 주문 메뉴 추가: a dish with option groups goes through the option window, which hands back
+        /// the chosen options in EditingMenuInfo (null when closed without adding).
+        /// </summary>
+        private void AddOrderMenu(MenuInfo menuInfo)
+        {
+            if (SelectedOrderInfo == null || menuInfo == null) return;
+
+            var orderMenu = new MenuInfo(menuInfo);
+            if (0 < menuInfo.ShopMenuOptionGroup.Count)
+            {
+                BrideVexCore.Instance.EditingMenuInfo = menuInfo;
+                WindowManager.RequestShowWindow(typeof(MenuOptionSelectWindowVM), typeof(MainWindowVM), true);
+                orderMenu = BrideVexCore.Instance.EditingMenuInfo;
+                if (orderMenu == null) return;
+            }
+
+            SelectedOrderInfo.OrderMenu.Add(orderMenu);
+            OrderMenuChanged();
+        }
+
+        /// <summary>
+        /// 주문 메뉴 변경 후: lines renumbered and, with menus in use, the food cost taken from the menu total.
+        /// </summary>
+        private void OrderMenuChanged()
+        {
+            SetMenuNo();
+            if (Settings.Default.IsUseMenu) OrderFoodCost = TotalMenuPrice;
+            OnPropertyChanged(nameof(TotalMenuPrice));
+            OnPropertyChanged(nameof(SelectedOrderInfo));
         }
 
         #endregion
