@@ -106,6 +106,41 @@ namespace QualaTix.Tests.ViewModels
         }
 
         [Fact]
+        public void MenuClick_PutsTheDishWithItsPickedOptionOnTheOrderAndItsPriceInTheFoodCost()
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = TypeInOrder(vm);
+            order.OrderWorkType = OrderWorkType.Takeout;
+            vm.CategoryClickCommand.Execute(Core.GetMenuCategory().First());
+            // App opens the option window as a dialog for a dish with option groups, where the operator ticks an option.
+            ShowWindowEventHandler optionWindow = (type, owner, isDialog) =>
+            {
+                var optionVM = (MenuOptionSelectWindowVM)System.Activator.CreateInstance(type);
+                optionVM.EditingMenuInfo.ShopMenuOptionGroup[0].MenuOption.First(option => option.MenuOptionName == "순살").IsSeleted = true;
+                optionVM.ButtonCommand.Execute("AddOption");
+            };
+            WindowManager.OnShowWindowEvent += optionWindow;
+            QualaTix.ViewModels.Properties.Settings.Default.IsUseMenu = true;
+            try
+            {
+                vm.MenuClickCommand.Execute(vm.MenuInfoList.Single(menu => menu.MenuName == "후라이드치킨"));
+            }
+            finally
+            {
+                WindowManager.OnShowWindowEvent -= optionWindow;
+                QualaTix.ViewModels.Properties.Settings.Default.IsUseMenu = false;
+            }
+
+            var line = Assert.Single(order.OrderMenu);
+            Assert.Equal("후라이드치킨(순살)", line.MenuNameAndOption);
+            Assert.Equal(20000, order.OrderFoodCost);
+
+            // Core sends the menu lines with every order but a delivery one.
+            Record.Exception(() => vm.ButtonCommand.Execute("RegisterByTakeout"));
+            Assert.Equal("순살", Core.GetOrderDetail(order).OrderMenu.Single().SelectedMenuOption.Single().MenuOptionName);
+        }
+
+        [Fact]
         public void OrderMemo_PutsThePickedTakeoutMemoOnTheOrder()
         {
             var vm = new OrderReceiveMainVM();
