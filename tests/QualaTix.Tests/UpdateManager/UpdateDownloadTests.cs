@@ -11,6 +11,14 @@ using Xunit;
 
 namespace QualaTix.Tests.UpdateManager
 {
+    /// <summary>
+    /// Runs alone: the download's events go through the thread pool, which the other test
+    /// classes' blocking waits could starve.
+    /// </summary>
+    [CollectionDefinition("UpdateManager", DisableParallelization = true)]
+    public class UpdateManagerCollection { }
+
+    [Collection("UpdateManager")]
     public class UpdateDownloadTests
     {
         /// <summary>
