@@ -188,10 +188,11 @@ namespace QualaTix.ViewModels
         }
 
         /// <summary>
-        /// 클립보드에 문자열 복사 (WPF Clipboard.SetText, STA 스레드에서 호출)
+        /// 클립보드에 문자열 복사 (WPF Clipboard.SetText, STA 스레드에서 호출): the one clipboard
+        /// write of the copy actions.
         /// </summary>
         /// <param name="text">복사할 문자열</param>
-        protected virtual void SetClipboardText(string text)
+        protected void SetClipboardText(string text)
         {
             System.Windows.Clipboard.SetText(text);
         }

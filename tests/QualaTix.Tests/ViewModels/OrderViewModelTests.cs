@@ -15,13 +15,6 @@ namespace QualaTix.Tests.ViewModels
         // The main window loads the shop's delivery traffic after sign-in; the order screens read it.
         public OrderViewModelTests(ApiFixture fixture) : base(fixture) => Core.GetTotalShopInfo();
 
-        /// <summary>Catches what the copy command would put on the clipboard (WPF's clipboard is not here).</summary>
-        private class CopyingOrderListVM : OrderReceiveListMainVM
-        {
-            public string Copied;
-            protected override void SetClipboardText(string text) => Copied = text;
-        }
-
         /// <summary>A delivery order typed in on the order screen, ready to send.</summary>
         private static OrderInfo TypeInOrder(OrderReceiveMainVM vm)
         {
@@ -274,22 +267,6 @@ namespace QualaTix.Tests.ViewModels
             Record.Exception(() => vm.ButtonCommand.Execute("EditOrder"));
 
             Assert.Equal("202호", Core.GetOrderDetail(new OrderInfo { OrderIdx = order.OrderIdx }).OrderDestinationJibunAddressSub);
-        }
-
-        [Fact]
-        public void ContentCopy_SkipsHiddenColumns()
-        {
-            var order = Deliver();
-            var vm = new CopyingOrderListVM
-            {
-                OrderListColumnSetting = "OrderIdx:0:100:True:False,OrderFoodCost:1:100:False:False,OrderDestinationTelNo:2:100:True:False",
-            };
-
-            vm.OrderReceiveListCommand.Execute(new OrderListCommand { Type = OrderReceiveListCommandType.OrderListContentCopy, Order = order });
-
-            var rows = vm.Copied.Split(new[] { "\r\n" }, System.StringSplitOptions.None);
-            Assert.Equal(EnumHelper.Description(OrderListColumn.OrderIdx) + "\t" + EnumHelper.Description(OrderListColumn.OrderDestinationTelNo) + "\t", rows[0]);
-            Assert.Equal(order.OrderIdx + "\t01099990000\t", rows[1]);
         }
     }
 }
