@@ -471,13 +471,7 @@ namespace QualaTix.ViewModels
                 catch (Exception e) { Logger.Error("{0} 연결 오류 : {1}", name, e.Message); }
             }
 
-            core.PrinterInfoLists.Clear();
-            var printerInfos = new[] { settings.PrinterInfo01, settings.PrinterInfo02, settings.PrinterInfo03, settings.PrinterInfo04 };
-            for (int i = 0; i < printerInfos.Length; i++)
-            {
-                if (printerInfos[i].Model != PrinterModelType.NotUse)
-                    core.PrinterInfoLists.Add(i + 1, new PrinterInfo(printerInfos[i]));
-            }
+            PrintSettingVM.SetPrinterInfoLists();
 
             orderInterwork.SetVirtualPortInterworks(new List<InterworkPrinterInfo> { settings.VirtualPrinterInfo01, settings.VirtualPrinterInfo02, settings.VirtualPrinterInfo03, settings.VirtualPrinterInfo04 });
             orderInterwork.SetSerialMonitoringInterwork(InterworkType.HHD, new List<InterworkPrinterInfo> { settings.HhdPrinterInfo01, settings.HhdPrinterInfo02, settings.HhdPrinterInfo03, settings.HhdPrinterInfo04 });

@@ -149,13 +149,22 @@ namespace QualaTix.ViewModels
 
             // The core printer table is rebuilt from saved settings, not from the screen
             // properties, so it matches exactly what was stored.
+            SetPrinterInfoLists();
+        }
+
+        /// <summary>
+        /// Rebuilds Core's printer table from the saved printer settings; the main window does it
+        /// too when it starts.
+        /// </summary>
+        internal static void SetPrinterInfoLists()
+        {
             if (QualaTix.Core.BrideVexCore.Instance.PrinterInfoLists != null)
             {
                 // Clearing first prevents a duplicate-key failure when Add reuses keys 1 to 4 on a
                 // later command.
                 QualaTix.Core.BrideVexCore.Instance.PrinterInfoLists.Clear();
 
-                // Slots whose Model is Invalid are left out, so the table holds only configured
+                // Slots whose Model is NotUse are left out, so the table holds only configured
                 // printers, keyed 1 to 4 by slot.
                 if (QualaTix.ViewModels.Properties.Settings.Default.PrinterInfo01.Model != Models.PrinterModelType.NotUse)
                 {
