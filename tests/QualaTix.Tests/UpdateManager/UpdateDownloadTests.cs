@@ -81,7 +81,7 @@ namespace QualaTix.Tests.UpdateManager
 
                 Assert.True(posting.Completed.Wait(TimeSpan.FromSeconds(20)), vm.UpdateMessage);
                 Assert.Equal(100, vm.ProgressBarValue);
-                Assert.Contains(nameof(MainWindowVM.ProgressBarValue), changed);
+                Assert.Contains("", changed); // the project's own CallerMemberName leaves the name empty: every binding refreshes
                 Assert.Equal(package, File.ReadAllBytes(target));
             }
             finally

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Net;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using Microsoft.Deployment.WindowsInstaller;
 
 using QualaTix.UpdateManager.Properties;

@@ -1,0 +1,9 @@
+using System;
+
+namespace QualaTix.UpdateManager
+{
+    [AttributeUsage(AttributeTargets.Parameter, AllowMultiple = false, Inherited = false)]
+    public class CallerMemberNameAttribute : Attribute
+    {
+    }
+}
