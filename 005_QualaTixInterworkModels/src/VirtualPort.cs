@@ -9,6 +9,7 @@ namespace QualaTix.Interwork
 {
     /// <summary>
     /// POS가 출력하는 가상포트를 읽어 영수증 단위(CutCommand)로 잘라 전달합니다.
+    /// As SerialMonitoring does, what is held without a cut is sent after 5 seconds with no data.
     /// Each receipt is queued for GetPortData and then raised with its bytes on the reading thread,
     /// so a handler that drains GetPortData during the event takes exactly that receipt.
     /// </summary>
@@ -19,10 +20,12 @@ namespace QualaTix.Interwork
         private volatile bool _isReading;
         private int _receiveLength;
         private readonly Queue<byte[]> _pendingData = new Queue<byte[]>();
+        private readonly System.Timers.Timer _timer = new System.Timers.Timer(5000) { AutoReset = false };
 
         public VirtualPort(InterworkPrinterInfo printerInfo) : base(printerInfo)
         {
             InterworkType = InterworkType.VirtualPort;
+            _timer.Elapsed += OnTimerElapsed;
         }
 
         public override void Connect()
@@ -95,6 +98,8 @@ namespace QualaTix.Interwork
 
                 Array.Copy(data, 0, _receiveArry, _receiveLength, count);
                 _receiveLength += count;
+                _timer.Stop();
+                _timer.Start();
 
                 // Only the received bytes are scanned, so the zeros after them cannot complete a
                 // cut command.
@@ -105,21 +110,40 @@ namespace QualaTix.Interwork
                     Array.Copy(_receiveArry, 0, serialData, 0, cutCommandIndex);
                     Array.Copy(_receiveArry, cutCommandIndex, _receiveArry, 0, _receiveLength - cutCommandIndex);
                     _receiveLength -= cutCommandIndex;
-
-                    lock (_pendingData)
-                    {
-                        _pendingData.Enqueue(serialData);
-                    }
-
-                    try
-                    {
-                        FireOnInterworkReceiptOrderReceive(OrderAccessPathList, ConvertSerialData(serialData), serialData);
-                    }
-                    catch (Exception ex)
-                    {
-                        FireOnInterworkLog(LogLevel.Error, "가상포트 영수증 처리 오류 Port : {0}, Message : {1}", PrinterInfo.VirtualPort, ex.Message);
-                    }
+                    SendReceipt(serialData);
                 }
+            }
+        }
+
+        private void OnTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            lock (_receiveLocker)
+            {
+                // A chunk that came while this waited for the lock has started the timer again.
+                if (_timer.Enabled || _receiveLength == 0)
+                {
+                    return;
+                }
+                byte[] serialData = Received();
+                _receiveLength = 0;
+                SendReceipt(serialData);
+            }
+        }
+
+        private void SendReceipt(byte[] serialData)
+        {
+            lock (_pendingData)
+            {
+                _pendingData.Enqueue(serialData);
+            }
+
+            try
+            {
+                FireOnInterworkReceiptOrderReceive(OrderAccessPathList, ConvertSerialData(serialData), serialData);
+            }
+            catch (Exception ex)
+            {
+                FireOnInterworkLog(LogLevel.Error, "가상포트 영수증 처리 오류 Port : {0}, Message : {1}", PrinterInfo.VirtualPort, ex.Message);
             }
         }
 
@@ -133,6 +157,7 @@ namespace QualaTix.Interwork
         public override void Dispose()
         {
             _isReading = false;
+            _timer.Dispose();
             base.Dispose();
             if (_serialPort != null)
             {

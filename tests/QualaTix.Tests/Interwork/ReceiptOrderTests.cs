@@ -75,6 +75,16 @@ namespace QualaTix.Tests.Interwork
         }
 
         [Fact]
+        public void ReceiptWithoutACutBecomesAReceiptOrderAfterAQuietSpell()
+        {
+            byte[] receipt = Receipt("서울 강남구 테헤란로 201 5층", "010-2323-4545");
+            _pty.Write(receipt.Take(receipt.Length - 4).ToArray());
+
+            Thread.Sleep(4000);
+            Assert.NotNull(WaitForOrder("010-2323-4545"));
+        }
+
+        [Fact]
         public void ReceiptPrintedToTheVirtualPortIsPassedOnToItsOutputPrinter()
         {
             using (var printer = new PtyPair("COM7"))
