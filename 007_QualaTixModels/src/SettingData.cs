@@ -30,7 +30,16 @@ namespace QualaTix.Models
         }
         public string Title { get; set; }
         public double Width { get; set; }
-        public AlarmSoundType AlarmSoundType { get; set; }
+        private AlarmSoundType _AlarmSoundType;
+        public AlarmSoundType AlarmSoundType
+        {
+            get { return _AlarmSoundType; }
+            set
+            {
+                _AlarmSoundType = value;
+                OnPropertyChanged("AlarmSoundType");
+            }
+        }
         public string NarrationText { get; set; } = string.Empty;
 
         public int CompareTo(object obj)

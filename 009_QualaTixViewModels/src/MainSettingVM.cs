@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using QualaTix.Core;
 using QualaTix.Models;
 using QualaTix.ViewModels.Properties;
 
@@ -5,10 +10,18 @@ namespace QualaTix.ViewModels
 {
     /// <summary>
     /// General settings page: the order-entry and order-list options the other screens read from
-    /// the settings. Each change is saved at once.
+    /// the settings, and the alarm sounds and voice guidance Core plays. Each change is saved at once.
     /// </summary>
     public class MainSettingVM : BaseViewModel
     {
+        public MainSettingVM()
+        {
+            SetSoundSettings();
+            // Core holds these same rows, so a row's change only needs saving.
+            foreach (var alarm in AlarmSoundList) alarm.PropertyChanged += SoundSetting_PropertyChanged;
+            foreach (var tts in TtsSoundList) tts.PropertyChanged += SoundSetting_PropertyChanged;
+        }
+
         /// <summary>
         /// 메뉴 사용 여부
         /// </summary>
@@ -81,9 +94,85 @@ namespace QualaTix.ViewModels
             set { Settings.Default.SoundVolumeType = value; Save(); }
         }
 
+        /// <summary>
+        /// 알림음 목록 (SoundType마다 한 줄, No는 SoundType 값)
+        /// </summary>
+        public List<SettingData> AlarmSoundList => Settings.Default.AlarmSoundList;
+
+        /// <summary>
+        /// 음성 안내 목록 (SoundType마다 한 줄)
+        /// </summary>
+        public List<TtsSetting> TtsSoundList => Settings.Default.TtsSoundList;
+
+        /// <summary>
+        /// 알림음 음량
+        /// </summary>
+        public int AlarmVolumeValue
+        {
+            get => Settings.Default.AlarmVolumeValue;
+            set { Settings.Default.AlarmVolumeValue = value; Save(); }
+        }
+
+        /// <summary>
+        /// 음성 안내 음량
+        /// </summary>
+        public int TtsVolumeValue
+        {
+            get => Settings.Default.TtsVolumeValue;
+            set { Settings.Default.TtsVolumeValue = value; Save(); }
+        }
+
+        /// <summary>
+        /// 음성 안내 속도
+        /// </summary>
+        public int TtsSpeedValue
+        {
+            get => Settings.Default.TtsSpeedValue;
+            set { Settings.Default.TtsSpeedValue = value; Save(); }
+        }
+
+        /// <summary>
+        /// Hands the saved alarm and voice choices to Core, which PlaySound reads; the main window
+        /// does it too when it starts. An event with no saved row gets one: its alarm on with the
+        /// first AlarmSoundType, its voice guidance off.
+        /// </summary>
+        internal static void SetSoundSettings()
+        {
+            var settings = Settings.Default;
+            var core = BrideVexCore.Instance;
+            foreach (SoundType soundType in Enum.GetValues(typeof(SoundType)))
+            {
+                if (soundType == SoundType.None) continue;
+                if (!settings.AlarmSoundList.Any(a => a.No == (int)soundType))
+                    settings.AlarmSoundList.Add(new SettingData { No = (int)soundType, Title = soundType.Description(), IsChecked = true });
+                if (!settings.TtsSoundList.Any(t => t.SoundType == soundType))
+                    settings.TtsSoundList.Add(new TtsSetting { SoundType = soundType });
+            }
+
+            core.SoundSettingDic = settings.AlarmSoundList.ToDictionary(a => (SoundType)a.No);
+            core.TtsSettingList = settings.TtsSoundList;
+            core.AlarmVolumeValue = settings.AlarmVolumeValue;
+            core.TtsVolumeValue = settings.TtsVolumeValue;
+            core.TtsSpeedValue = settings.TtsSpeedValue;
+            core.IsTtsVolumeSystemSound = settings.SoundVolumeType == SoundVolumeType.SystemVolume;
+        }
+
+        private void SoundSetting_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            Settings.Default.Save();
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            foreach (var alarm in AlarmSoundList) alarm.PropertyChanged -= SoundSetting_PropertyChanged;
+            foreach (var tts in TtsSoundList) tts.PropertyChanged -= SoundSetting_PropertyChanged;
+        }
+
         private void Save([System.Runtime.CompilerServices.CallerMemberName] string propertyName = "")
         {
             Settings.Default.Save();
+            SetSoundSettings();
             OnPropertyChanged(propertyName);
         }
     }

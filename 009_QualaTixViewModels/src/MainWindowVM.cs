@@ -251,6 +251,8 @@ namespace QualaTix.ViewModels
             BrideVexCore.Instance.InitializationInterwork();
             StartInterwork();
 
+            // The saved alarm and voice choices, which PlaySound reads for pushes and messages.
+            MainSettingVM.SetSoundSettings();
             StartMqtt();
 
             SelectShowViewModel(typeof(OrderReceiveListMainVM), null);

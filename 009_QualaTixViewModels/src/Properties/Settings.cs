@@ -374,6 +374,48 @@ namespace QualaTix.ViewModels.Properties
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsSerializeAs(global::System.Configuration.SettingsSerializeAs.Xml)]
+        [global::System.Configuration.DefaultSettingValueAttribute(@"<ArrayOfSettingData />")]
+        public global::System.Collections.Generic.List<global::QualaTix.Models.SettingData> AlarmSoundList
+        {
+            get { return (global::System.Collections.Generic.List<global::QualaTix.Models.SettingData>)this["AlarmSoundList"]; }
+            set { this["AlarmSoundList"] = value; }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.SettingsSerializeAs(global::System.Configuration.SettingsSerializeAs.Xml)]
+        [global::System.Configuration.DefaultSettingValueAttribute(@"<ArrayOfTtsSetting />")]
+        public global::System.Collections.Generic.List<global::QualaTix.Models.TtsSetting> TtsSoundList
+        {
+            get { return (global::System.Collections.Generic.List<global::QualaTix.Models.TtsSetting>)this["TtsSoundList"]; }
+            set { this["TtsSoundList"] = value; }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute(@"100")]
+        public int AlarmVolumeValue
+        {
+            get { return (int)this["AlarmVolumeValue"]; }
+            set { this["AlarmVolumeValue"] = value; }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute(@"100")]
+        public int TtsVolumeValue
+        {
+            get { return (int)this["TtsVolumeValue"]; }
+            set { this["TtsVolumeValue"] = value; }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute(@"0")]
+        public int TtsSpeedValue
+        {
+            get { return (int)this["TtsSpeedValue"]; }
+            set { this["TtsSpeedValue"] = value; }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute(@"NoticeReadInfo.txt")]
         public string NoticeReadInfoFileName
         {
