@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -19,6 +20,8 @@ namespace QualaTix.Tests.ViewModels
         private readonly bool _isUseInterworkPrint = Settings.Default.IsUseInterworkPrint;
         private readonly InterworkPrinterInfo _virtualPrinterInfo01 = Settings.Default.VirtualPrinterInfo01;
         private readonly PrinterInfo _printerInfo02 = Settings.Default.PrinterInfo02;
+        private readonly List<SettingData> _alarmSoundList = Settings.Default.AlarmSoundList;
+        private readonly int _alarmVolumeValue = Settings.Default.AlarmVolumeValue;
         private MainWindowVM _mainWindow;
 
         public MainWindowStartTests(ApiFixture fixture) : base(fixture) { }
@@ -29,6 +32,8 @@ namespace QualaTix.Tests.ViewModels
             Settings.Default.IsUseInterworkPrint = _isUseInterworkPrint;
             Settings.Default.VirtualPrinterInfo01 = _virtualPrinterInfo01;
             Settings.Default.PrinterInfo02 = _printerInfo02;
+            Settings.Default.AlarmSoundList = _alarmSoundList;
+            Settings.Default.AlarmVolumeValue = _alarmVolumeValue;
             _pty.Dispose();
         }
 
@@ -46,6 +51,19 @@ namespace QualaTix.Tests.ViewModels
             for (int i = 0; i < 100 && !Server.Store["orders"].Any(o => (string)o["order_destination_tel_no"] == "010-4545-1212"); i++) Thread.Sleep(50);
             Assert.Contains(Server.Store["orders"], o => (string)o["order_destination_tel_no"] == "010-4545-1212" && (string)o["port_name"] == _pty.Port);
             Assert.Equal("COM9", Assert.Single(Core.PrinterInfoLists, kv => kv.Key == 2).Value.Port);
+        }
+
+        [Fact]
+        public void SavedAlarmChoice_IsHandedToCore()
+        {
+            Settings.Default.AlarmSoundList = new List<SettingData> { new SettingData { No = (int)SoundType.OrderReceive, Title = "주문 접수", IsChecked = false, AlarmSoundType = AlarmSoundType.Bell } };
+            Settings.Default.AlarmVolumeValue = 30;
+
+            _mainWindow = new MainWindowVM();
+
+            Assert.False(Core.SoundSettingDic[SoundType.OrderReceive].IsChecked);
+            Assert.Equal(AlarmSoundType.Bell, Core.SoundSettingDic[SoundType.OrderReceive].AlarmSoundType);
+            Assert.Equal(30, Core.AlarmVolumeValue);
         }
 
         [Fact]
