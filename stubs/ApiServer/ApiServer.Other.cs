@@ -105,8 +105,9 @@ namespace QualaTix.Stubs
                 var orders = OrdersIn(req).ToList();
                 return new JObject
                 {
-                    ["orderWorkType"] = Graph(orders, "order_work_type"), ["orderDelivery"] = Graph(orders, "order_state"),
-                    ["orderFoodPaymentType"] = Graph(orders, "order_food_payment_type"), ["orderRoute"] = Graph(orders, "order_route"),
+                    ["orderWorkType"] = Graph(orders, "order_work_type", "DELIVERY", "TAKEOUT", "SELF"),
+                    ["orderDelivery"] = Graph(orders.Where(o => Norm(o["order_work_type"]) == "DELIVERY"), "order_route", Routes),
+                    ["orderFoodPaymentType"] = Graph(orders, "order_food_payment_type", "CASH", "CARD", "ADVANCE"), ["orderRoute"] = Graph(orders, "order_route", Routes),
                 };
             });
             On("GET", "/pc/order/incomeGraph/today", req =>
@@ -354,9 +355,13 @@ namespace QualaTix.Stubs
 
         static int DeliveryCost(JToken o) => Int(o["order_delivery_charge"]) + Int(o["order_delivery_extra_charge"]);
 
-        JArray Graph(IEnumerable<JToken> orders, string key) => new JArray(orders.GroupBy(o => Norm(o[key])).OrderBy(g => g.Key).Select(g => new JObject
+        static readonly string[] Routes = { "SHOP", "ADMIN", "BAEMIN", "YOGIYO" };
+
+        /// <summary>One entry per criterion the sales-graph window reads (zeros where no order has it), then any other found.</summary>
+        JArray Graph(IEnumerable<JToken> orders, string key, params string[] criteria) => new JArray(criteria.Union(orders.Select(o => Norm(o[key])).OrderBy(k => k))
+            .GroupJoin(orders, c => c, o => Norm(o[key]), (c, g) => new JObject
         {
-            ["criteriaType"] = g.Key, ["criteriaTypeName"] = NameOf(g.Key), ["totalOrderFoodCost"] = g.Sum(o => Int(o["order_food_cost"])),
+            ["criteriaType"] = c, ["criteriaTypeName"] = NameOf(c), ["totalOrderFoodCost"] = g.Sum(o => Int(o["order_food_cost"])),
             ["totalCallCount"] = g.Count(), ["totalDeliveryCost"] = g.Sum(DeliveryCost),
         }));
 

@@ -17,7 +17,7 @@ namespace QualaTix.Tests.Api
             var income = Core.GetIncomeGraphData(March10, March11, true);
             var delivery = income.OrderWorkType.Single(i => i.CriteriaType == "DELIVERY");
             Assert.Equal(new[] { 2, 43000, 8000 }, new[] { delivery.TotalCallCount, delivery.TotalOrderFoodCost, delivery.TotalDeliveryCost });
-            Assert.Equal(new[] { "BAEMIN", "SHOP" }, income.OrderRoute.Select(i => i.CriteriaType));
+            Assert.Equal(new[] { "SHOP", "ADMIN", "BAEMIN", "YOGIYO" }, income.OrderRoute.Select(i => i.CriteriaType));
 
             var sales = Core.GetSalesStat(March10, March11, false);
             Assert.Equal(new[] { 2, 43000, 1, 12000 }, new[] { sales[0].DeliveryCount, sales[0].DeliverySum, sales[1].TakeoutCount, sales[1].TakeoutSum });
