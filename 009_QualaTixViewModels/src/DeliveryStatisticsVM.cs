@@ -222,7 +222,14 @@ namespace QualaTix.ViewModels
             base.ButtonAction(obj);
 
             // Which buttons act depends on the mode: "SaveExcel" and "Chart" are handled only in
-            // table mode, while "Cell", "IsIso" and "IsTax" are handled only in chart mode.
+            // table mode and "Cell" only in chart mode. "IsIso" sets and "IsTax" clears the saved
+            // setting IsStatisticsIso, and both modes then load the rows again under it.
+            if (obj == "IsIso" || obj == "IsTax")
+            {
+                Properties.Settings.Default.IsStatisticsIso = obj == "IsIso";
+                Properties.Settings.Default.Save();
+            }
+
             if (IsChartMode == false)
             {
                 // The presets count today as a day: AddDays(-6) through Now covers 7 days, -29
@@ -250,6 +257,10 @@ namespace QualaTix.ViewModels
                     SaveExcel();
                 }
                 else if(obj == "CalendarSearch")
+                {
+                    GetDeliveryStat();
+                }
+                else if (obj == "IsIso" || obj == "IsTax")
                 {
                     GetDeliveryStat();
                 }
@@ -420,9 +431,8 @@ namespace QualaTix.ViewModels
         {
             try
             {
-                // The third argument comes from the IsStatisticsIso setting, so the "IsIso" and
-                // "IsTax" buttons only change the result if that setting was updated before
-                // ButtonAction runs.
+                // The third argument comes from the IsStatisticsIso setting, which the "IsIso" and
+                // "IsTax" buttons set before they load the rows again.
                 DeliveryStatisticsDataList = BrideVexCore.Instance.GetDeliveryStat(SearchStartDate, SearchEndDate,Properties.Settings.Default.IsStatisticsIso);
 
                 DeliveryStatData deliveryStatData = new DeliveryStatData();

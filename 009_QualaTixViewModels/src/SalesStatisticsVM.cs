@@ -269,11 +269,13 @@ namespace QualaTix.ViewModels
                 case "SaveExcel":
                     SaveExcel();
                     break;
-                // Only the chart is redrawn here, not the data. GetSalesStat reads
-                // Settings.Default.IsStatisticsIso, so rows already loaded are not fetched again
-                // under the new setting.
+                // "IsIso" sets and "IsTax" clears the saved setting Settings.Default.IsStatisticsIso,
+                // which GetSalesStat reads, so the rows are fetched again under it and redrawn.
                 case "IsIso":
                 case "IsTax":
+                    Settings.Default.IsStatisticsIso = obj == "IsIso";
+                    Settings.Default.Save();
+                    GetSalesStat();
                     CreateChartGraph();
                     break;
             }
