@@ -99,7 +99,7 @@ namespace QualaTix.ViewModels
             try
             {
                 // 서버에 고객 정보를 요청
-                CustomersInfo = BrideVexCore.Instance.GetCustomer(0);
+                CustomersInfo = BrideVexCore.Instance.GetCustomer(new CustomersInfo().PerPage);
             }
             catch (RestApiException ex)
             {
