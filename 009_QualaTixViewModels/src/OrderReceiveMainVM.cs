@@ -389,15 +389,15 @@ namespace QualaTix.ViewModels
                     BrideVexCore.Instance.RegisterExternalOrder(orderInfo);
                 }
 
-                // Only an internal registration gives back a result. Either way the order leaves
-                // the pending list.
+                // Only an internal registration gives back a result. A registered or external
+                // order leaves the pending list; one Core did not register (null) stays.
                 if (reOrderInfo != null)
                 {
                     Logger.Info("오더 등록 성공! {0} [{1}]", reOrderInfo.OrderIdx, orderInfo.OrderState);
                 }
                 // When registration throws, the order stays in the list so the operator can
                 // correct it and retry. Only the count check below still runs.
-                OrderReceiveList.Remove(orderInfo);
+                if (reOrderInfo != null || orderInfo.IsExternalOrderInfo) OrderReceiveList.Remove(orderInfo);
             }
             catch (RestApiException ee)
             {

@@ -48,6 +48,20 @@ namespace QualaTix.Tests.ViewModels
         }
 
         [Fact]
+        public void RegisterByReceive_KeepsTheOrderPendingWhileCashIsUnpaid()
+        {
+            Assert.True(Core.EditOrderState(Deliver(), OrderState.Complete));   // overdraws the balance
+            Core.GetTotalShopInfo();
+            var vm = new OrderReceiveMainVM();
+            var order = TypeInOrder(vm);
+
+            Record.Exception(() => vm.ButtonCommand.Execute("RegisterByReceive"));
+
+            Assert.Null(order.OrderIdx);
+            Assert.Same(order, Assert.Single(vm.OrderReceiveList));
+        }
+
+        [Fact]
         public void SearchAddress_PutsThePickedAddressWithItsRegionAndChargeOnTheOrder()
         {
             var vm = new OrderReceiveMainVM();
