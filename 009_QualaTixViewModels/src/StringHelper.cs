@@ -66,10 +66,9 @@ namespace QualaTix.ViewModels
             for (int i = 0; i < str.Length; i++)
             {
                 c = str[i];
-                // 12593 to 12622 is the range of compatibility jamo from ㄱ to ㅎ. The second range
-                // holds only the letter 'z', so other lowercase letters fail the check.
+                // 12593 to 12622 is the range of compatibility jamo from ㄱ to ㅎ. The 'z' range
+                // holds only the letter 'z', so other lowercase letters and digits fail the check.
                 if (c == ' '
-                    || ('0' <= c && c <= '9')
                     || ('z' <= c && c <= 'z')
                     || ('A' <= c && c <= 'Z')
                     || 12593 <= c && c <= 12622

@@ -233,6 +233,19 @@ namespace QualaTix.Tests.ViewModels
         }
 
         [Fact]
+        public void SearchOrderInfoList_FindsTheOrdersWhosePhoneNumberHoldsTheDigits()
+        {
+            var order = Deliver();   // 010-9999-0000
+            var vm = new OrderReceiveListMainVM();
+            vm.AcyncInitializeData();
+
+            vm.FilteringText = "9999";
+            vm.TextBoxCommand.Execute("SearchOrderInfoList");
+
+            Assert.Equal(order.OrderIdx, Assert.Single(vm.ShowOrderInfoList).OrderIdx);
+        }
+
+        [Fact]
         public void GroupOrderReceive_GroupsTheCheckedOrdersAtThePickedTime()
         {
             var main = Deliver();
