@@ -34,6 +34,14 @@ namespace QualaTix.ViewModels
             }
         }
 
+        /// <summary>
+        /// 메뉴표시여부
+        /// </summary>
+        public bool IsUseMenu
+        {
+            get { return Settings.Default.IsUseMenu; }
+        }
+
         public ICommand TextBoxCommand
         {
             get
