@@ -47,8 +47,10 @@ namespace QualaTix.Stubs
             On("GET", "/pc/order/deliveryCharge", req =>
             {
                 if (req.Q("orderIdx") != null) FindOrder(req.Q("orderIdx"));
-                if (string.IsNullOrEmpty(req.Q("orderDestinationAddressCode"))) throw Bad("INVALID_PARAMETER", "도착지 지역 코드가 없습니다.");
-                var charge = Charge(req.Q("orderDestinationAddressCode"));
+                // An order with no destination (takeout, self) has no delivery charge.
+                var charge = string.IsNullOrEmpty(req.Q("orderDestinationAddressCode"))
+                    ? new JObject { ["order_delivery_charge"] = 0, ["order_delivery_extra_charge"] = 0, ["order_vat"] = 0, ["order_delivery_charge_detail"] = new JArray() }
+                    : Charge(req.Q("orderDestinationAddressCode"));
                 charge["order_food_cost"] = Int(req.Q("orderFoodCost"));
                 return charge;
             });
@@ -72,8 +74,10 @@ namespace QualaTix.Stubs
             On("PUT", "/pc/order/{}/orderState", req =>
             {
                 var order = FindOrder(req.Seg[2]);
-                if (IsFinal(order)) throw Bad("ORDER_STATE_FINISHED", "이미 완료되거나 취소된 오더입니다.");
                 string state = State(req.B("orderState"));
+                // A completed takeout or self order can still be cancelled as such (포장취소, 매장취소); cancelled ones stay final.
+                bool cancelsCompleted = Norm(order["order_state"]) == "TAKEOUTCOMPLETE" && state == "TAKEOUT_CANCEL" || Norm(order["order_state"]) == "SELFCOMPLETE" && state == "SELF_CANCEL";
+                if (IsFinal(order) && !cancelsCompleted) throw Bad("ORDER_STATE_FINISHED", "이미 완료되거나 취소된 오더입니다.");
                 if (req.B("orderDeliveryTime") != null) order["order_delivery_time"] = Int(req.B("orderDeliveryTime"));
                 if (req.B("orderCookAfterCallUseYn") != null) order["order_cook_after_call_use_yn"] = req.B("orderCookAfterCallUseYn");
                 if (req.B("orderReserveDatetime") != null) order["order_reserve_datetime"] = req.B("orderReserveDatetime");
