@@ -48,6 +48,20 @@ namespace QualaTix.Tests.ViewModels
         }
 
         [Fact]
+        public void RegisterByReceive_KeepsTheOrderPendingWhileCashIsUnpaid()
+        {
+            Assert.True(Core.EditOrderState(Deliver(), OrderState.Complete));   // overdraws the balance
+            Core.GetTotalShopInfo();
+            var vm = new OrderReceiveMainVM();
+            var order = TypeInOrder(vm);
+
+            Record.Exception(() => vm.ButtonCommand.Execute("RegisterByReceive"));
+
+            Assert.Null(order.OrderIdx);
+            Assert.Same(order, Assert.Single(vm.OrderReceiveList));
+        }
+
+        [Fact]
         public void SearchAddress_PutsThePickedAddressWithItsRegionAndChargeOnTheOrder()
         {
             var vm = new OrderReceiveMainVM();
@@ -216,6 +230,19 @@ namespace QualaTix.Tests.ViewModels
             Assert.Equal(to, shown.OrderState);
             if (to == OrderState.Cancel)
                 Assert.Equal("고객 요청", Core.GetOrderDetail(new OrderInfo { OrderIdx = order.OrderIdx }).OrderCancelReason);
+        }
+
+        [Fact]
+        public void SearchOrderInfoList_FindsTheOrdersWhosePhoneNumberHoldsTheDigits()
+        {
+            var order = Deliver();   // 010-9999-0000
+            var vm = new OrderReceiveListMainVM();
+            vm.AcyncInitializeData();
+
+            vm.FilteringText = "9999";
+            vm.TextBoxCommand.Execute("SearchOrderInfoList");
+
+            Assert.Equal(order.OrderIdx, Assert.Single(vm.ShowOrderInfoList).OrderIdx);
         }
 
         [Fact]
