@@ -256,11 +256,7 @@ namespace QualaTix.ViewModels
                 {
                     SaveExcel();
                 }
-                else if(obj == "CalendarSearch")
-                {
-                    GetDeliveryStat();
-                }
-                else if (obj == "IsIso" || obj == "IsTax")
+                else if(obj == "CalendarSearch" || obj == "IsIso" || obj == "IsTax")
                 {
                     GetDeliveryStat();
                 }
