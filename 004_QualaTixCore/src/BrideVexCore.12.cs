@@ -184,65 +184,73 @@ namespace QualaTix.Core
                 // paths.
                 OnPropertyChanged("TaskBarLogoPath");
 
-                List<string> shortcutDirectoryPaths = new List<string>
+                SetShopShortcutIcon(ShopInfo.LogoImgUrls.LogoIco128Path);
+            }
+        }
+
+        /// <summary>
+        /// Sets icoPath as the icon of this program's "더가치 상점" shortcuts (Login, and the logo download once the .ico is there).
+        /// </summary>
+        private void SetShopShortcutIcon(string icoPath)
+        {
+            List<string> shortcutDirectoryPaths = new List<string>
+            {
+                Environment.GetFolderPath(Environment.SpecialFolder.Desktop),
+                Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory),
+                Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments),
+                Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu) + @"\Programs\TalviRel\Shop"
+            };
+
+            foreach (string shortcutDirectoryPath in shortcutDirectoryPaths)
+            {
+                // Missing folders are skipped, since Directory.GetFiles would throw on them.
+                if (!Directory.Exists(shortcutDirectoryPath))
                 {
-                    Environment.GetFolderPath(Environment.SpecialFolder.Desktop),
-                    Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory),
-                    Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments),
-                    Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu) + @"\Programs\TalviRel\Shop"
-                };
+                    continue;
+                }
 
-                foreach (string shortcutDirectoryPath in shortcutDirectoryPaths)
+                // Only .lnk files whose full path contains this name are considered. The
+                // target check below narrows them further.
+                IEnumerable<string> shortcutPaths = new List<string>(Directory.GetFiles(shortcutDirectoryPath, "*.lnk")).Where(item => item.Contains("더가치 상점"));
+                if (shortcutPaths.Count() <= 0)
                 {
-                    // Missing folders are skipped, since Directory.GetFiles would throw on them.
-                    if (!Directory.Exists(shortcutDirectoryPath))
-                    {
-                        continue;
-                    }
+                    continue;
+                }
 
-                    // Only .lnk files whose full path contains this name are considered. The
-                    // target check below narrows them further.
-                    IEnumerable<string> shortcutPaths = new List<string>(Directory.GetFiles(shortcutDirectoryPath, "*.lnk")).Where(item => item.Contains("더가치 상점"));
-                    if (shortcutPaths.Count() <= 0)
+                foreach (string shortcutPath in shortcutPaths)
+                {
+                    try
                     {
-                        continue;
-                    }
+                        FileInfo shortcutFile = new FileInfo(shortcutPath);
+                        dynamic shell = Activator.CreateInstance(Type.GetTypeFromCLSID(Guid.Parse("13709620-C279-11CE-A49E-444553540000")));
+                        Folder folder = shell.NameSpace(shortcutFile.DirectoryName);
+                        FolderItem folderItem = folder.ParseName(shortcutFile.Name);
 
-                    foreach (string shortcutPath in shortcutPaths)
-                    {
-                        try
+                        if (folderItem != null)
                         {
-                            FileInfo shortcutFile = new FileInfo(shortcutPath);
-                            dynamic shell = Activator.CreateInstance(Type.GetTypeFromCLSID(Guid.Parse("13709620-C279-11CE-A49E-444553540000")));
-                            Folder folder = shell.NameSpace(shortcutFile.DirectoryName);
-                            FolderItem folderItem = folder.ParseName(shortcutFile.Name);
-
-                            if (folderItem != null)
+                            ShellLinkObject shellLink = (ShellLinkObject)folderItem.GetLink;
+                            // The icon is changed only for shortcuts whose target is this
+                            // running executable. Shortcuts to other copies or programs are
+                            // left as they are.
+                            if (shellLink.Target.Path == AppDomain.CurrentDomain.BaseDirectory + AppDomain.CurrentDomain.FriendlyName)
                             {
-                                ShellLinkObject shellLink = (ShellLinkObject)folderItem.GetLink;
-                                // The icon is changed only for shortcuts whose target is this
-                                // running executable. Shortcuts to other copies or programs are
-                                // left as they are.
-                                if (shellLink.Target.Path == AppDomain.CurrentDomain.BaseDirectory + AppDomain.CurrentDomain.FriendlyName)
+                                // The icon is set only once the .ico file exists. On a login
+                                // that started the logo download, the download sets it when
+                                // it is done.
+                                if (File.Exists(icoPath))
                                 {
-                                    // The icon is set only once the .ico file exists. On a login
-                                    // that started the background task, this may skip every
-                                    // shortcut until a later login.
-                                    if (File.Exists(ShopInfo.LogoImgUrls.LogoIco128Path))
-                                    {
-                                        shellLink.SetIconLocation(ShopInfo.LogoImgUrls.LogoIco128Path, 0);
-                                        shellLink.Save();
-                                    }
+                                    shellLink.SetIconLocation(icoPath, 0);
+                                    shellLink.Save();
                                 }
                             }
                         }
-                        catch (UnauthorizedAccessException)
-                        {
-                        }
-                        catch (Exception ex)
-                        {
-                            Logger.Warning("바로가기 아이콘 변경 오류\r\n아이콘 탐색 경로 : {0}\r\n아이콘 변경 경로 : {1}\r\n{2}", shortcutDirectoryPath, shortcutPath, ex);
-                        }
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Warning("바로가기 아이콘 변경 오류\r\n아이콘 탐색 경로 : {0}\r\n아이콘 변경 경로 : {1}\r\n{2}", shortcutDirectoryPath, shortcutPath, ex);
                     }
                 }
             }

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Runtime.InteropServices;
-using Shell32;
 using QualaTix.Common;
 using QualaTix.Models;
 
@@ -110,48 +108,7 @@ namespace QualaTix.Core
                 }
             }
 
-            string icoPath = logoImgDirectoryPath + LogoIco128ImgName;
-            if (!File.Exists(icoPath))
-            {
-                return;
-            }
-
-            string[] shortcutDirectoryPaths =
-            {
-                Environment.GetFolderPath(Environment.SpecialFolder.Desktop),
-                Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory),
-                Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments),
-                Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu) + @"\Programs\TalviRel\Shop"
-            };
-
-            foreach (string shortcutPath in shortcutDirectoryPaths.Where(Directory.Exists).SelectMany(dir => Directory.GetFiles(dir, "*.lnk")).Where(item => item.Contains("더가치 상점")))
-            {
-                try
-                {
-                    FileInfo shortcutFile = new FileInfo(shortcutPath);
-                    dynamic shell = Activator.CreateInstance(Type.GetTypeFromCLSID(Guid.Parse("13709620-C279-11CE-A49E-444553540000")));
-                    Folder folder = shell.NameSpace(shortcutFile.DirectoryName);
-                    FolderItem folderItem = folder.ParseName(shortcutFile.Name);
-                    if (folderItem == null)
-                    {
-                        continue;
-                    }
-
-                    ShellLinkObject shellLink = (ShellLinkObject)folderItem.GetLink;
-                    if (shellLink.Target.Path == AppDomain.CurrentDomain.BaseDirectory + AppDomain.CurrentDomain.FriendlyName)
-                    {
-                        shellLink.SetIconLocation(icoPath, 0);
-                        shellLink.Save();
-                    }
-                }
-                catch (UnauthorizedAccessException)
-                {
-                }
-                catch (Exception ex)
-                {
-                    Logger.Warning("바로가기 아이콘 변경 오류\r\n아이콘 변경 경로 : {0}\r\n{1}", shortcutPath, ex);
-                }
-            }
+            SetShopShortcutIcon(logoImgDirectoryPath + LogoIco128ImgName);
         }
 
         #endregion 상점 로고
