@@ -426,8 +426,6 @@ namespace QualaTix
             }
 
             outsideView.DataContext = Activator.CreateInstance(WindowViewModelType);
-            if (outsideView.DataContext is OrderWindowBaseViewModel orderWindowVM && parameter is OrderInfo)
-                orderWindowVM.NotifyOrderInfo = (OrderInfo)parameter;
 
             if (ownerWindow != null)
             {
