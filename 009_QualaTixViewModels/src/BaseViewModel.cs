@@ -189,7 +189,7 @@ namespace QualaTix.ViewModels
 
         /// <summary>
         /// 클립보드에 문자열 복사 (WPF Clipboard.SetText, STA 스레드에서 호출): the one clipboard
-        /// write of the copy actions.
+        /// write of the order list's column copy.
         /// </summary>
         /// <param name="text">복사할 문자열</param>
         protected void SetClipboardText(string text)

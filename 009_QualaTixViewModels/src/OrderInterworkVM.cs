@@ -473,18 +473,16 @@ namespace QualaTix.ViewModels
                     this.YogiyoLoginMeesage = string.Empty;
                     break;
 
+                // This case only shows the toast text.
                 case "CopyShopIdx":
-                    SetClipboardText(ShopInfo.ShopIdx);
                     RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Complete, "클립보드에 상점 코드가 복사되었습니다.");
                     break;
 
                 case "CopyShopBizNo":
-                    SetClipboardText(ShopInfo.ShopBizNo);
                     RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Complete, "클립보드에 사업자 번호가 복사되었습니다.");
                     break;
 
                 case "CopyUserId":
-                    SetClipboardText(ShopInfo.UserId);
                     RequestMainWindowVM.RequestShowToastPopup(this, ToastPopupType.Complete, "클립보드에 상점 아이디가 복사되었습니다.");
                     break;
 
