@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
@@ -474,6 +475,49 @@ namespace QualaTix.ViewModels
             // branch.
             obj.Order.SelectedOrderState = 0;
         }
+        /// <summary>
+        /// The payment-type and route filters of the order lists, each ANDed onto the given orders.
+        /// </summary>
+        protected IEnumerable<OrderInfo> PaymentAndRouteFiltering(IEnumerable<OrderInfo> orderInfoList)
+        {
+            // When ShowAllFilter reports true, the payment filter is skipped entirely and every
+            // payment type passes.
+            if(!PaymentTypeFilter.ShowAllFilter())
+                orderInfoList = orderInfoList.Where(item =>
+                {
+                    if (PaymentTypeFilter.IsCard && item.OrderFoodPaymentType == OrderFoodPaymentType.Card)
+                        return true;
+
+                    if (PaymentTypeFilter.IsCash && item.OrderFoodPaymentType == OrderFoodPaymentType.Cash)
+                        return true;
+
+                    if (PaymentTypeFilter.IsAdvance && item.OrderFoodPaymentType == OrderFoodPaymentType.Advance)
+                        return true;
+
+                    if (PaymentTypeFilter.IsVariety && item.OrderFoodPaymentType == OrderFoodPaymentType.Variety)
+                        return true;
+
+                    return false;
+                });
+
+            if (!OrderRouteFilter.ShowAllFilter())
+                orderInfoList = orderInfoList.Where(item =>
+                {
+                    if (OrderRouteFilter.IsBaemin && item.OrderRoute == OrderRoute.Baemin)
+                        return true;
+
+                    if (OrderRouteFilter.IsYogiyo && item.OrderRoute == OrderRoute.Yogiyo)
+                        return true;
+
+                    if (OrderRouteFilter.IsOther && (item.OrderRoute == OrderRoute.Shop || item.OrderRoute == OrderRoute.Admin))
+                        return true;
+
+                    return false;
+                });
+
+            return orderInfoList;
+        }
+
         /// <summary>
         /// 보여지는 주문 목록에서 주문 목록을 필터링하기
         /// </summary>

@@ -346,40 +346,7 @@ namespace QualaTix.ViewModels
             // combine with AND.
             IEnumerable<OrderInfo> TempOrderInfoList = StringFiltering(OrderInfoList);
 
-            // When ShowAllFilter reports true, the payment filter is skipped entirely and every
-            // payment type passes.
-            if(!PaymentTypeFilter.ShowAllFilter())
-                TempOrderInfoList = TempOrderInfoList.Where(item =>
-                {
-                    if (PaymentTypeFilter.IsCard && item.OrderFoodPaymentType == OrderFoodPaymentType.Card)
-                        return true;
-
-                    if (PaymentTypeFilter.IsCash && item.OrderFoodPaymentType == OrderFoodPaymentType.Cash)
-                        return true;
-
-                    if (PaymentTypeFilter.IsAdvance && item.OrderFoodPaymentType == OrderFoodPaymentType.Advance)
-                        return true;
-
-                    if (PaymentTypeFilter.IsVariety && item.OrderFoodPaymentType == OrderFoodPaymentType.Variety)
-                        return true;
-
-                    return false;
-                });
-
-            if (!OrderRouteFilter.ShowAllFilter())
-                TempOrderInfoList = TempOrderInfoList.Where(item =>
-                {
-                    if (OrderRouteFilter.IsBaemin && item.OrderRoute == OrderRoute.Baemin)
-                        return true;
-
-                    if (OrderRouteFilter.IsYogiyo && item.OrderRoute == OrderRoute.Yogiyo)
-                        return true;
-
-                    if (OrderRouteFilter.IsOther && (item.OrderRoute == OrderRoute.Shop || item.OrderRoute == OrderRoute.Admin))
-                        return true;
-
-                    return false;
-                });
+            TempOrderInfoList = PaymentAndRouteFiltering(TempOrderInfoList);
 
             // Unlike the payment and route filters, the state filter always runs. States outside
             // the two groups below are never shown, and if both IsComplete and IsCancel are off,

@@ -259,20 +259,7 @@ namespace QualaTix.ViewModels
             OrderStateFilter.CompleteCount = count("Complete");
             OrderStateFilter.CancelCount = count("Cancel");
 
-            IEnumerable<OrderInfo> tempOrderInfoList = StringFiltering(OrderInfoList);
-
-            if (!PaymentTypeFilter.ShowAllFilter())
-                tempOrderInfoList = tempOrderInfoList.Where(item =>
-                    (PaymentTypeFilter.IsCard && item.OrderFoodPaymentType == OrderFoodPaymentType.Card)
-                    || (PaymentTypeFilter.IsCash && item.OrderFoodPaymentType == OrderFoodPaymentType.Cash)
-                    || (PaymentTypeFilter.IsAdvance && item.OrderFoodPaymentType == OrderFoodPaymentType.Advance)
-                    || (PaymentTypeFilter.IsVariety && item.OrderFoodPaymentType == OrderFoodPaymentType.Variety));
-
-            if (!OrderRouteFilter.ShowAllFilter())
-                tempOrderInfoList = tempOrderInfoList.Where(item =>
-                    (OrderRouteFilter.IsBaemin && item.OrderRoute == OrderRoute.Baemin)
-                    || (OrderRouteFilter.IsYogiyo && item.OrderRoute == OrderRoute.Yogiyo)
-                    || (OrderRouteFilter.IsOther && (item.OrderRoute == OrderRoute.Shop || item.OrderRoute == OrderRoute.Admin)));
+            IEnumerable<OrderInfo> tempOrderInfoList = PaymentAndRouteFiltering(StringFiltering(OrderInfoList));
 
             if (!OrderStateFilter.ShowAllFilter())
                 tempOrderInfoList = tempOrderInfoList.Where(item =>
