@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Diagnostics;
-using System.IO;
-using System.Linq;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using QualaTix.Core;
 using QualaTix.Models;
+using QualaTix.Tests.Interwork;
 using Xunit;
 
 namespace QualaTix.Tests.Core
@@ -81,48 +78,27 @@ namespace QualaTix.Tests.Core
         /// </summary>
         private static byte[] PrintThroughSerialPort(PrinterInfo printerInfo, string originText)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "print" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string port = Path.Combine(dir, "COM1"), peer = Path.Combine(dir, "peer");
             BrideVexCore core = BrideVexCore.Instance;
             ShopInfo shopInfo = core.ShopInfo;
             var printers = core.PrinterInfoLists;
-            using (Process socat = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={peer} pty,raw,echo=0,link={port}") { UseShellExecute = false }))
+            using (var pty = new PtyPair("COM1"))
             {
                 try
                 {
-                    for (int i = 0; i < 100 && !(File.Exists(port) && File.Exists(peer)); i++)
+                    List<byte> received = pty.StartReading();
+                    core.ShopInfo = new ShopInfo { ShopName = "테스트 상점", ShopAddress = "서울시 중구", ShopAddressSub = "1층", ShopTelNo = "0212345678" };
+                    printerInfo.Port = pty.Port;
+                    core.PrinterInfoLists = new Dictionary<int, PrinterInfo> { { 0, printerInfo } };
+                    core.PrintOrderReceipt(Order(), originText, true);
+
+                    // The cut command is the last thing written.
+                    for (int i = 0; i < 100; i++)
                     {
-                        Thread.Sleep(50);
-                    }
-
-                    var received = new List<byte>();
-                    using (var reader = new FileStream(peer, FileMode.Open, FileAccess.Read))
-                    {
-                        Task reading = Task.Run(() =>
+                        lock (received)
                         {
-                            byte[] buffer = new byte[4096];
-                            int count;
-                            while ((count = reader.Read(buffer, 0, buffer.Length)) > 0)
-                            {
-                                lock (received) received.AddRange(buffer.Take(count));
-                            }
-                        });
-
-                        core.ShopInfo = new ShopInfo { ShopName = "테스트 상점", ShopAddress = "서울시 중구", ShopAddressSub = "1층", ShopTelNo = "0212345678" };
-                        printerInfo.Port = port;
-                        core.PrinterInfoLists = new Dictionary<int, PrinterInfo> { { 0, printerInfo } };
-                        core.PrintOrderReceipt(Order(), originText, true);
-
-                        // The cut command is the last thing written.
-                        for (int i = 0; i < 100; i++)
-                        {
-                            lock (received)
-                            {
-                                if (received.Count > 2 && (received[received.Count - 1] == 1 || received[received.Count - 1] == (byte)'i')) break;
-                            }
-                            Thread.Sleep(50);
+                            if (received.Count > 2 && (received[received.Count - 1] == 1 || received[received.Count - 1] == (byte)'i')) break;
                         }
+                        Thread.Sleep(50);
                     }
                     lock (received) return received.ToArray();
                 }
@@ -130,9 +106,6 @@ namespace QualaTix.Tests.Core
                 {
                     core.ShopInfo = shopInfo;
                     core.PrinterInfoLists = printers;
-                    if (!socat.HasExited) socat.Kill();
-                    socat.WaitForExit(2000);
-                    Directory.Delete(dir, true);
                 }
             }
         }
