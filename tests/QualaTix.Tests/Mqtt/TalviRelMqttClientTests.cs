@@ -35,6 +35,20 @@ namespace QualaTix.Tests.Mqtt
                 Assert.True(p.WaitForExit(60000) && p.ExitCode == 0, ".ci/broker.sh failed");
             }
         }
+
+        /// <summary>Publishes each payload, in order, at QoS 1 to the topic from outside (mosquitto_pub over TLS).</summary>
+        public static void Publish(string topic, params string[] payloads)
+        {
+            var start = new ProcessStartInfo("mosquitto_pub",
+                $"-h 127.0.0.1 -p {Port} --capath /etc/ssl/certs -u {User} -P {Password} -q 1 -t {topic} -l")
+            { UseShellExecute = false, RedirectStandardInput = true };
+            using (var p = Process.Start(start))
+            {
+                foreach (var payload in payloads) p.StandardInput.WriteLine(payload);
+                p.StandardInput.Close();
+                Assert.True(p.WaitForExit(10000) && p.ExitCode == 0, "mosquitto_pub failed");
+            }
+        }
     }
 
     public class TalviRelMqttClientTests : IClassFixture<MqttBroker>
@@ -55,20 +69,6 @@ namespace QualaTix.Tests.Mqtt
             return client;
         }
 
-        /// <summary>Publishes each payload, in order, at QoS 1 from outside (mosquitto_pub over TLS).</summary>
-        private void Publish(params string[] payloads)
-        {
-            var start = new ProcessStartInfo("mosquitto_pub",
-                $"-h 127.0.0.1 -p {MqttBroker.Port} --capath /etc/ssl/certs -u {MqttBroker.User} -P {MqttBroker.Password} -q 1 -t {_topic} -l")
-            { UseShellExecute = false, RedirectStandardInput = true };
-            using (var p = Process.Start(start))
-            {
-                foreach (var payload in payloads) p.StandardInput.WriteLine(payload);
-                p.StandardInput.Close();
-                Assert.True(p.WaitForExit(10000) && p.ExitCode == 0, "mosquitto_pub failed");
-            }
-        }
-
         private string Next()
         {
             Assert.True(_received.TryTake(out var message, 10000), "no MQTT message arrived");
@@ -86,7 +86,7 @@ namespace QualaTix.Tests.Mqtt
             using (var client = Connected())
             {
                 Assert.True(client.IsConnected);
-                Publish("{\"meta\":{\"action\":\"MESSAGE\"},\"data\":{\"message\":\"안녕\"}}");
+                MqttBroker.Publish(_topic, "{\"meta\":{\"action\":\"MESSAGE\"},\"data\":{\"message\":\"안녕\"}}");
                 Assert.Equal("{\"meta\":{\"action\":\"MESSAGE\"},\"data\":{\"message\":\"안녕\"}}", Next());
             }
         }
@@ -99,7 +99,7 @@ namespace QualaTix.Tests.Mqtt
             using (Connected())
             {
                 // A health check neither arrives nor clears the last payload; only the last one is remembered.
-                Publish(a, a, "{\"meta\":{\"ACTION\":\"HealthCheck\"}}", a, b, a);
+                MqttBroker.Publish(_topic, a, a, "{\"meta\":{\"ACTION\":\"HealthCheck\"}}", a, b, a);
                 Assert.Equal(new[] { a, b, a }, new[] { Next(), Next(), Next() });
                 Assert.Empty(_received);
             }

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -37,20 +36,6 @@ namespace QualaTix.Tests.Push
             return condition();
         }
 
-        /// <summary>Publishes each payload, in order, at QoS 1 to the shop's topic (mosquitto_pub over TLS).</summary>
-        private void Publish(params string[] payloads)
-        {
-            var start = new ProcessStartInfo("mosquitto_pub",
-                $"-h localhost -p {MqttBroker.Port} --cafile /tmp/qualatix-mqtt/ca.crt -u {MqttBroker.User} -P {MqttBroker.Password} -q 1 -t {Core.ShopInfo.ShopIdx} -l")
-            { UseShellExecute = false, RedirectStandardInput = true };
-            using (var p = Process.Start(start))
-            {
-                foreach (var payload in payloads) p.StandardInput.WriteLine(payload);
-                p.StandardInput.Close();
-                Assert.True(p.WaitForExit(10000) && p.ExitCode == 0, "mosquitto_pub failed");
-            }
-        }
-
         private static string Push(string action, string data) => "{\"meta\":{\"action\":\"" + action + "\"},\"data\":" + data + "}";
 
         private static string TodayLog()
@@ -67,7 +52,7 @@ namespace QualaTix.Tests.Push
             Server.Store["orders"].Single(o => (string)o["order_idx"] == order.OrderIdx)["order_food_cost"] = 21000;
             Assert.DoesNotContain(Core.OrderList, item => item.OrderIdx == order.OrderIdx && item.OrderFoodCost == 21000);
 
-            Publish(Push("ORDER_EDIT", "{\"orderIdx\":\"" + order.OrderIdx + "\"}"));
+            MqttBroker.Publish(Core.ShopInfo.ShopIdx, Push("ORDER_EDIT", "{\"orderIdx\":\"" + order.OrderIdx + "\"}"));
 
             Assert.True(WaitFor(() => Core.NotifyOrderInfo?.OrderIdx == order.OrderIdx), "the order push was not handled");
             Assert.Equal(21000, Core.OrderList.Single(item => item.OrderIdx == order.OrderIdx).OrderFoodCost);
@@ -78,7 +63,7 @@ namespace QualaTix.Tests.Push
         [Fact]
         public void CashMovePush_KeepsTheAlarmTheAlarmWindowShows()
         {
-            Publish(Push("CASH_MOVE", "{\"alarmType\":\"CASH_MOVE\",\"orderIdx\":\"1001\",\"fromUserType\":\"RIDER\",\"fromUserName\":\"김기사\","
+            MqttBroker.Publish(Core.ShopInfo.ShopIdx, Push("CASH_MOVE", "{\"alarmType\":\"CASH_MOVE\",\"orderIdx\":\"1001\",\"fromUserType\":\"RIDER\",\"fromUserName\":\"김기사\","
                 + "\"messageUserIdx\":\"R7\",\"cost\":3300,\"cashMoveDatetime\":\"2025-03-10 12:30:00\"}"));
 
             Assert.True(WaitFor(() => Core.ShowMqttAlarm?.Cost == 3300), "the cash-move push was not handled");
@@ -93,7 +78,7 @@ namespace QualaTix.Tests.Push
             string message = Push("MESSAGE", "{\"chattingRoomSeq\":\"1\",\"chattingRoomMessageSeq\":\"" + Guid.NewGuid().ToString("N") + "\"}");
 
             // The alarm after the repeat marks that both messages before it were taken in.
-            Publish(message, message, Push("CASH_MOVE", "{\"alarmType\":\"CASH_MOVE\",\"cost\":4400}"));
+            MqttBroker.Publish(Core.ShopInfo.ShopIdx, message, message, Push("CASH_MOVE", "{\"alarmType\":\"CASH_MOVE\",\"cost\":4400}"));
 
             Assert.True(WaitFor(() => Core.ShowMqttAlarm?.Cost == 4400), "the pushes were not handled");
             Assert.Equal(chats + 1, Core.ChattingCount);
