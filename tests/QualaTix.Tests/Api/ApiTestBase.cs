@@ -1,6 +1,10 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json.Linq;
 using QualaTix.Common;
 using QualaTix.Core;
 using QualaTix.Models;
@@ -56,6 +60,28 @@ namespace QualaTix.Tests.Api
             OrderDestinationLat = nonhyeon ? 37.5105 : 37.5009, OrderDestinationLng = nonhyeon ? 127.0330 : 127.0371,
             OrderDestinationTelNo = "01099990000", OrderFoodCost = 20000, OrderDeliveryTime = 30,
         });
+
+        /// <summary>A receipt as a POS prints it to the virtual port, ended by a cut.</summary>
+        protected static byte[] Receipt(string address, string telNo)
+        {
+            string text = "\u001B@\u001Ba1[배달 주문서]\r\n\u001Ba0주소: " + address + "\r\n연락처: " + telNo + "\r\n후라이드 1 18,000\r\n합계 18,000원\r\n";
+            return Encoding.GetEncoding("euc-kr").GetBytes(text).Concat(new byte[] { 29, 86, 66, 0 }).ToArray();
+        }
+
+        /// <summary>The stored order with this telephone number, waited for up to five seconds; null if none came.</summary>
+        protected JToken WaitForOrder(string telNo)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                var order = Server.Store["orders"].FirstOrDefault(o => (string)o["order_destination_tel_no"] == telNo);
+                if (order != null)
+                {
+                    return order;
+                }
+                Thread.Sleep(50);
+            }
+            return null;
+        }
 
         protected static RestApiException Refused(Action call) => Assert.IsAssignableFrom<RestApiException>(Record.Exception(call));
     }

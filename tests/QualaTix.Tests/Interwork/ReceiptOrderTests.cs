@@ -2,9 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using System.Threading;
-using Newtonsoft.Json.Linq;
 using QualaTix.Core;
 using QualaTix.Interwork.Models;
 using QualaTix.Models;
@@ -38,26 +36,6 @@ namespace QualaTix.Tests.Interwork
             Core.DisposeInterworkAll();
             Core.OnRequestShowInterworkReceiveStatus -= _onStatus;
             _pty.Dispose();
-        }
-
-        private static byte[] Receipt(string address, string telNo)
-        {
-            string text = "\u001B@\u001Ba1[배달 주문서]\r\n\u001Ba0주소: " + address + "\r\n연락처: " + telNo + "\r\n후라이드 1 18,000\r\n합계 18,000원\r\n";
-            return Encoding.GetEncoding("euc-kr").GetBytes(text).Concat(new byte[] { 29, 86, 66, 0 }).ToArray();
-        }
-
-        private JToken WaitForOrder(string telNo)
-        {
-            for (int i = 0; i < 100; i++)
-            {
-                var order = Server.Store["orders"].FirstOrDefault(o => (string)o["order_destination_tel_no"] == telNo);
-                if (order != null)
-                {
-                    return order;
-                }
-                Thread.Sleep(50);
-            }
-            return null;
         }
 
         [Fact]

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Text;
-using System.Threading;
 using QualaTix.Interwork.Models;
 using QualaTix.Models;
 using QualaTix.Tests.Api;
@@ -45,10 +42,9 @@ namespace QualaTix.Tests.ViewModels
             Settings.Default.PrinterInfo02 = new PrinterInfo { Model = PrinterModelType.Sam4s35S, Port = "COM9" };
 
             _mainWindow = new MainWindowVM();
-            string text = "\u001B@[배달 주문서]\r\n주소: 서울 강남구 테헤란로 201 5층\r\n연락처: 010-4545-1212\r\n후라이드 1 18,000\r\n합계 18,000원\r\n";
-            _pty.Write(Encoding.GetEncoding("euc-kr").GetBytes(text).Concat(new byte[] { 29, 86, 66, 0 }).ToArray());
+            _pty.Write(Receipt("서울 강남구 테헤란로 201 5층", "010-4545-1212"));
 
-            for (int i = 0; i < 100 && !Server.Store["orders"].Any(o => (string)o["order_destination_tel_no"] == "010-4545-1212"); i++) Thread.Sleep(50);
+            WaitForOrder("010-4545-1212");
             Assert.Contains(Server.Store["orders"], o => (string)o["order_destination_tel_no"] == "010-4545-1212" && (string)o["port_name"] == _pty.Port);
             Assert.Equal("COM9", Assert.Single(Core.PrinterInfoLists, kv => kv.Key == 2).Value.Port);
         }
