@@ -23,11 +23,17 @@ namespace QualaTix.Tests.Api
 
         public ApiFixture()
         {
+            Server.Start(FreePort());
+        }
+
+        /// <summary>A loopback port no one listens on now.</summary>
+        internal static int FreePort()
+        {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            Server.Start(port);
+            return port;
         }
 
         public void Dispose() => Server.Stop();

@@ -1,23 +1,13 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using QualaTix.KtCallManager.Transport;
+using QualaTix.Tests.Api;
 using Xunit;
 
 namespace QualaTix.Tests.KtCallManager
 {
     public class CidChannelTests
     {
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         /// <summary>
         /// The helper hosts the service, the shop program connects through the client's heartbeat, and a
         /// caller's number crosses to the shop program's event. Mono delivers the callback but its
@@ -27,7 +17,7 @@ namespace QualaTix.Tests.KtCallManager
         [Fact]
         public async Task CidNumberReachesTheShopProgramsClient()
         {
-            int port = FreePort();
+            int port = ApiFixture.FreePort();
             var server = new KtCallManagerServer { WcfServicePort = port, WcfServiceName = "KtCallManagerTest" };
             var client = new KtCallManagerClient { WcfClientAddress = "127.0.0.1", WcfClientPort = port, WcfClientName = "KtCallManagerTest" };
             var received = new TaskCompletionSource<string>();

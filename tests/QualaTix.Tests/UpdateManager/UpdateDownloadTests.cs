@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using QualaTix.Tests.Api;
 using QualaTix.UpdateManager;
 using Xunit;
 
@@ -41,19 +41,10 @@ namespace QualaTix.Tests.UpdateManager
             }
         }
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         [Fact]
         public void UpdateUrlIsDownloadedIntoTheProgramFolderWithProgress()
         {
-            int port = FreePort();
+            int port = ApiFixture.FreePort();
             byte[] package = Enumerable.Range(0, 256 * 1024).Select(i => (byte)i).ToArray();
             string target = AppDomain.CurrentDomain.BaseDirectory + "QualaTixSetupTest.msi";
             var listener = new HttpListener();
