@@ -39,8 +39,7 @@ namespace QualaTix.Stubs
 
             On("GET", "/pc/order/past", req =>
             {
-                DateTime start = QDate(req, "searchStartDate", DateTime.Today), end = QDate(req, "searchEndDate", DateTime.Today);
-                if (start > end) throw Bad("INVALID_DATE_RANGE", "조회 시작일이 종료일보다 늦습니다.");
+                DateRange(req, out var start, out var end);
                 return new JArray(Arr("orders").Where(o => Date(o["order_reg_datetime"]).Date >= start && Date(o["order_reg_datetime"]).Date <= end).Select(o => o.DeepClone()));
             });
 
