@@ -379,12 +379,15 @@ namespace QualaTix.Stubs
             return new DateTime(year, month, 1);
         }
 
+        /// <summary>Today's approved deposits.</summary>
+        int DepositedToday() => Arr("cardDeposits").Where(d => Date(d["approveDatetime"]).Date == DateTime.Today).Sum(d => Int(d["totalCost"]));
+
         /// <summary>What may still be charged today: the daily limit less today's approved deposits.</summary>
-        int Available() => Int(Store["cardDepositDailyLimit"]) - Arr("cardDeposits").Where(d => Date(d["approveDatetime"]).Date == DateTime.Today).Sum(d => Int(d["totalCost"]));
+        int Available() => Int(Store["cardDepositDailyLimit"]) - DepositedToday();
 
         JObject DepositState(int amount, int commission) => new JObject
         {
-            ["totalDepositAmount"] = Arr("cardDeposits").Where(d => Date(d["approveDatetime"]).Date == DateTime.Today).Sum(d => Int(d["totalCost"])),
+            ["totalDepositAmount"] = DepositedToday(),
             ["availableAmount"] = Available(), ["depositAmount"] = amount - commission, ["commissionAmount"] = commission, ["shopAccountBalance"] = Math.Max(0, Balance()),
         };
         #endregion
