@@ -60,22 +60,15 @@ namespace QualaTix.Tests.Interwork
             Server.Store["orders"].Where(o => (string)o["external_order_idx"] == orderNumber).ToList();
 
         [Fact]
-        public void ExternalOrderIsRegisteredInTheApi()
+        public void RepeatedOrderNumberIsRefused()
         {
-            Core.RegisterExternalOrder(AggregatorOrder("AS-1001"));
-
-            var order = Assert.Single(StoredOrders("AS-1001"));
+            Core.RegisterExternalOrder(AggregatorOrder("AS-1002"));
+            var order = Assert.Single(StoredOrders("AS-1002"));
             Assert.Equal("010-2222-3333", (string)order["order_destination_tel_no"]);
             Assert.Equal("BAEMIN", (string)order["order_route"]);
             Assert.Equal("CARD", (string)order["order_food_payment_type"]);
             Assert.Equal("WAIT", (string)order["order_state"]);
             Assert.Equal("후라이드", (string)order["ordered_menu"][0]["menuName"]);
-        }
-
-        [Fact]
-        public void RepeatedOrderNumberIsRefused()
-        {
-            Core.RegisterExternalOrder(AggregatorOrder("AS-1002"));
 
             var refused = Assert.ThrowsAny<RestApiException>(() => Core.RegisterExternalOrder(AggregatorOrder("AS-1002")));
             Assert.Equal("DUPLICATE_ORDER", refused.Code);
