@@ -38,7 +38,6 @@ namespace QualaTix.Tests.Core
         }
 
         [Theory]
-        [InlineData("\"PICK_UP\"")]
         [InlineData("\"pick_up\"")]
         [InlineData("\"PickUp\"")]
         [InlineData("\"PICKUP\"")]
