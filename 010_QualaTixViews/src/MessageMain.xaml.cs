@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using QualaTix.ViewModels;
 
 
 
@@ -17,6 +18,15 @@ namespace QualaTix.Views
         public MessageMain()
         {
             InitializeComponent();
+        }
+
+        //메시지 목록을 맨 위까지 올렸을때 이전 메시지를 불러옴. 목록이 채워질 때는 높이만 변하므로 제외.
+        private void lbMessageList_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            if (e.VerticalChange < 0 && e.VerticalOffset == 0 && e.ExtentHeightChange == 0)
+            {
+                (DataContext as MessageMainVM)?.MessageScrollSetZeroCommand.Execute(null);
+            }
         }
     }
 }

@@ -64,6 +64,26 @@ namespace QualaTix.Tests.Api
             Assert.Equal("DUPLICATE_ROOM", Refused(() => Core.CreateChttingRoom("R502")).Code);
         }
 
+        /// <summary>As the messages page asks when its list is scrolled to the top (MessageMainVM itself needs WPF's Application under Mono).</summary>
+        [Fact]
+        public void A_rooms_older_messages_come_thirty_at_a_time_above_the_shown_ones_until_the_first()
+        {
+            var rider = Core.GetChttingRoomList().Single(r => r.ChattingRoomUserIdx == "R501");
+            Func<string[]> shown = () => rider.MessageList.Where(m => !m.IsDateTimeDate).Select(m => m.ChattingRoomMessage).ToArray();
+            Core.GetChttingRoomMessage(rider, 30);
+            Assert.Equal(30, shown().Length);
+            Assert.Equal("5분 뒤 도착합니다.", shown().Last());
+
+            Core.GetChttingRoomMessage(rider, 30);
+            Assert.Equal(new[] { "픽업 도착했습니다.", "조금만 기다려 주세요.", "네." }, shown().Take(3));
+            Assert.Equal(33, shown().Length);
+            Assert.False(rider.IsBeforeMessageEnd);
+
+            Core.GetChttingRoomMessage(rider, 30);
+            Assert.True(rider.IsBeforeMessageEnd);
+            Assert.Equal(33, shown().Length);
+        }
+
         [Fact]
         public void Update_history_lists_running_shop_versions_and_a_log_upload_is_stored()
         {
