@@ -504,7 +504,16 @@ namespace QualaTix.KtCallManager
             catch (Exception ex)
             {
                 if (_ktCallManagerServer != null)
-                    _ktCallManagerServer.WcfCallback.SetErrorLog(ex.ToString());
+                {
+                    try
+                    {
+                        _ktCallManagerServer.WcfCallback.SetErrorLog(ex.ToString());
+                    }
+                    catch (Exception ex2)
+                    {
+                        SetConsoleLog($@"SetErrorLog : {ex2.Message}");
+                    }
+                }
                 ShowResultMessage(ex.ToString());
             }
         }
