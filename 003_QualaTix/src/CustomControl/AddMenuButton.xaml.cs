@@ -11,6 +11,18 @@ namespace QualaTix.CustomControl
         public AddMenuButton()
         {
             InitializeComponent();
+            Loaded += RestoreClickSubscribers;
+        }
+
+        private RoutedEventHandler _unloadedClick;
+
+        private void RestoreClickSubscribers(object sender, RoutedEventArgs e)
+        {
+            if (Click == null)
+            {
+                Click = _unloadedClick;
+            }
+            _unloadedClick = null;
         }
 
         public event RoutedEventHandler Click;
@@ -25,11 +37,12 @@ namespace QualaTix.CustomControl
         }
 
         /// <summary>
-        /// Drops every subscriber on unload. A reloaded instance raises no Click until the host
-        /// subscribes again.
+        /// Drops every subscriber on unload. A reloaded instance gets its previous subscribers
+        /// back unless the host has subscribed again.
         /// </summary>
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
+            _unloadedClick = Click;
             Click = null;
         }
     }
