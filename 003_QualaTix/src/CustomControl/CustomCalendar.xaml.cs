@@ -125,14 +125,13 @@ namespace QualaTix.CustomControl
         {
             CustomCalendar obj = d as CustomCalendar;
             // Year 1 is the unset sentinel: DateTime(1,1,1) is the default of every date property
-            // here. A range end already held in _calendarData is kept, and only an unset one is
-            // filled from the bound property.
-            if (obj._calendarData.StartDate.Year == 1)
+            // here. Only the range end whose bound property changed is copied into _calendarData.
+            if (e.Property == StartDateTimeProperty)
             {
                 obj._calendarData.StartDate = obj.StartDateTime;
             }
 
-            if (obj._calendarData.EndDate.Year == 1)
+            if (e.Property == EndDateTimeProperty)
             {
                 obj._calendarData.EndDate = obj.EndDateTime;
             }
@@ -157,7 +156,7 @@ namespace QualaTix.CustomControl
 
             if (obj.CalendarSelectionMode == CalendarSelectionMode.Month)
             {
-                obj.txtStartDate.Text = obj._calendarData.SelectDate.Year == 1 ? "YYYY/MM/DD" : string.Format("{0:" + @"yyyy\/MM" + "}", obj._calendarData.SelectDate);
+                obj.txtStartDate.Text = obj._calendarData.SelectDate.Year == 1 || obj._calendarData.SelectDate.Year == 1001 ? "YYYY/MM/DD" : string.Format("{0:" + @"yyyy\/MM" + "}", obj._calendarData.SelectDate);
                 return;
             }
 
@@ -202,11 +201,12 @@ namespace QualaTix.CustomControl
             CustomCalendarDateSelectionWindow datePickerWindow = new CustomCalendarDateSelectionWindow(_calendarData, IsMultiSelectMode, this.CalendarStartDate,
                 this.CalendarSelectionMode);
 
-            // Owner ends up as the last window in Application.Current.Windows, so CenterOwner
-            // centres the dialog over that window.
+            // Owner ends up as the last visible window in Application.Current.Windows other than
+            // the dialog, so CenterOwner centres the dialog over that window.
             foreach (Window win in Application.Current.Windows)
             {
-                datePickerWindow.Owner = win;
+                if (win != datePickerWindow && win.IsVisible)
+                    datePickerWindow.Owner = win;
             }
 
 
