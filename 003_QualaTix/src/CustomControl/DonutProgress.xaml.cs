@@ -163,6 +163,7 @@ namespace QualaTix.CustomControl
         {
             var progress = d as DonutProgress;
             progress.DrawValue = progress.Value;
+            progress.MainEllipse.Stroke = progress.ProgressCircleStroke;
             if (progress.Maximum < progress.Value)
             {
                 progress.DrawValue = progress.Maximum;
