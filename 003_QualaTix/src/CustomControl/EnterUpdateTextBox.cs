@@ -120,8 +120,6 @@ namespace QualaTix.CustomControl
             {
                 Regex regex = new Regex("[^0-9]+");
                 e.Handled = regex.IsMatch(e.Text);
-
-                ((TextBox)sender).Text = Regex.Replace(((TextBox)sender).Text, @"\D", "");
             }
         }
 
