@@ -24,7 +24,12 @@ namespace QualaTix.CustomControl
         }
         public static readonly DependencyProperty IsEditModeProperty =
             DependencyProperty.Register("IsEditMode", typeof(bool), typeof(MenuCategoryControl),
-                new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+                new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, IsEditModeChanged));
+
+        private static void IsEditModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((MenuCategoryControl)d).MenuCategoryControl_CollectionChanged(null, null);
+        }
 
 
         public object SelectedCategory
@@ -104,11 +109,14 @@ namespace QualaTix.CustomControl
         void MenuCategoryControl_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             MenuCategoryControlItem menuCategoryControlItem;
-            // The add button is only ever collapsed here, never shown again, so turning IsEditMode
-            // on later does not bring it back.
+            // The add button follows IsEditMode on every rebuild, including when IsEditMode changes.
             if (!IsEditMode)
             {
                 btnCategoryAdd.Visibility = Visibility.Collapsed;
+            }
+            else
+            {
+                btnCategoryAdd.Visibility = Visibility.Visible;
             }
 
             // A null list leaves the existing items in place, because this return comes before
