@@ -15,11 +15,16 @@ namespace QualaTix.CustomControl
     /// </summary>
     public partial class MenuControl : UserControl
     {
-        public static readonly DependencyProperty IsEditModeProperty = DependencyProperty.Register("IsEditMode", typeof(bool), typeof(MenuControl), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        public static readonly DependencyProperty IsEditModeProperty = DependencyProperty.Register("IsEditMode", typeof(bool), typeof(MenuControl), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, IsEditModeChanged));
         public bool IsEditMode
         {
             get => (bool)GetValue(IsEditModeProperty);
             set => SetValue(IsEditModeProperty, value);
+        }
+
+        private static void IsEditModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((MenuControl)d).MenuInfoList_CollectionChanged(null, null);
         }
 
 
