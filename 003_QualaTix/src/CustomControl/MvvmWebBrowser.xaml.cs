@@ -185,7 +185,7 @@ namespace QualaTix.CustomControl
             int intIEVersion = 0;
             try
             {
-                using (RegistryKey oBrowserKeys = Registry.CurrentUser.OpenSubKey(srtKeyPath, true))
+                using (RegistryKey oBrowserKeys = Registry.CurrentUser.CreateSubKey(srtKeyPath))
                 {
                     using (RegistryKey oIEKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer"))
                     {
