@@ -156,6 +156,10 @@ namespace QualaTix.CustomControl
                     {
                         newItem.IsChecked = true;
                         isFind = true;
+                        if (SelectedOrderInfo == null)
+                        {
+                            SelectedOrderInfo = item;
+                        }
                     }
 
                     spOrderInfoList.Children.Add(newItem);
