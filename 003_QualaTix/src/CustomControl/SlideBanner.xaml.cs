@@ -37,6 +37,7 @@ namespace QualaTix.CustomControl
         List<LocalBanner> _localBannerList;
         LocalBanner _oldLocalBanner;
         LocalBanner _newLocalBanner;
+        int _cycle;
 
         public CornerRadius CornerRadius
         {
@@ -77,6 +78,8 @@ namespace QualaTix.CustomControl
 
 
             var context = d as SlideBanner;
+            context._cycle++;
+            context._newLocalBanner = null;
             // Both the list and the Grid are cleared so banners from the previous list never stay
             // on screen.
             if (context._localBannerList != null)
@@ -275,7 +278,12 @@ namespace QualaTix.CustomControl
             var nextStoryboard = new Storyboard();
             Storyboard.SetTargetProperty(newStoryboard, new PropertyPath(MarginProperty));
             nextStoryboard.Children.Add(newStoryboard);
-            nextStoryboard.Completed += Storyboard_Completed;
+            var cycle = _cycle;
+            nextStoryboard.Completed += (s, args) =>
+            {
+                if (cycle == _cycle)
+                    Storyboard_Completed(s, args);
+            };
             // Both animations wait for ShowTime seconds of the outgoing banner, e.g. ShowTime 5
             // keeps it on screen 5 seconds before the 800 ms slide.
             nextStoryboard.BeginTime = new TimeSpan(0, 0, 0, _oldLocalBanner.ShowTime, 0);
