@@ -71,6 +71,11 @@ namespace QualaTix.Core
                 chattingRoom.NowCurPage++;
             }
 
+            if (0 < messageList.Count && messageList[0].IsDateTimeDate)
+            {
+                messageList.RemoveAt(0);
+            }
+
             // Each item goes in at index 0, so the list is built upward and its first element is
             // always the oldest entry.
             foreach (var item in addList)
@@ -99,8 +104,8 @@ namespace QualaTix.Core
                 messageList.Insert(0, item);
             }
 
-            // The final separator heads the oldest day on the list. On the next load its date
-            // equals that day, so the comparison above still works against it.
+            // The final separator heads the oldest day on the list. On the next load it is
+            // removed before new items go in, so the comparison above works against a message.
             var month = new ChatItem();
             month.IsDateTimeDate = true;
             month.ChattingRoomSeq = messageList[0].ChattingRoomSeq;
