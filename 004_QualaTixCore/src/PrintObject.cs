@@ -379,10 +379,17 @@ namespace QualaTix.Core
                         // below.
                         lock (_serialLocker)
                         {
-                            serialPort.Open();
-                            serialPort.Write(serialData, 0, serialData.Length);
+                            try
+                            {
+                                serialPort.Open();
+                                serialPort.Write(serialData, 0, serialData.Length);
 
-                            serialPort.Close();
+                                serialPort.Close();
+                            }
+                            finally
+                            {
+                                serialPort.Dispose();
+                            }
                             break;
                         }
                     }
