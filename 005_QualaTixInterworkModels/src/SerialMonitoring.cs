@@ -99,7 +99,7 @@ namespace QualaTix.Interwork.Models
                 // A single chunk can hold several receipts, so the loop emits each cut-terminated
                 // prefix in turn. For example, if a cut ends at index 43 of 60 bytes, 43 bytes are
                 // emitted and 17 remain at the front.
-                while ((cutCommandIndex = CheckCutCommandIndex(_receiveArry, 0)) >= 0)
+                while ((cutCommandIndex = CheckCutCommandIndex(_receiveArry, 0)) >= 0 && cutCommandIndex <= _copyStartIndex)
                 {
                     byte[] serialData = new byte[cutCommandIndex];
                     byte[] remainData = new byte[READ_BUFFER_MAX_SIZE];
