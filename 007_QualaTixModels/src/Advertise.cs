@@ -291,15 +291,15 @@ namespace QualaTix.Models
 
             pBytes = System.Runtime.InteropServices.Marshal.StringToCoTaskMemAnsi(szString);
             // Send the converted ANSI string to the printer.
-            SendBytesToPrinter(szPrinterName, pBytes, dwCount);
+            bool bSuccess = SendBytesToPrinter(szPrinterName, pBytes, dwCount);
             System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pBytes);
-            // Always returns true, whatever SendBytesToPrinter reports.
-            return true;
+            // Returns whatever SendBytesToPrinter reports.
+            return bSuccess;
         }
 
 
         /// <summary>
-        /// Copies the array into HGlobal memory, sends it, then frees the memory. Returns true even
+        /// Copies the array into HGlobal memory, sends it, then frees the memory. Returns false
         /// if printing failed, and a null array throws.
         /// </summary>
         public static bool SendByteArrayToPrinter(string printerName, byte[] byteArray)
@@ -309,9 +309,9 @@ namespace QualaTix.Models
             pUnmanagedBytes = System.Runtime.InteropServices.Marshal.AllocHGlobal(byteArray.Length);
             // Copy the managed byte array into the unmanaged array.
             System.Runtime.InteropServices.Marshal.Copy(byteArray, 0, pUnmanagedBytes, byteArray.Length);
-            SendBytesToPrinter(printerName, pUnmanagedBytes, length);
+            bool bSuccess = SendBytesToPrinter(printerName, pUnmanagedBytes, length);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(pUnmanagedBytes);
-            return true;
+            return bSuccess;
         }
         #endregion
 
