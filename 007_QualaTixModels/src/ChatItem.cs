@@ -184,15 +184,17 @@ namespace QualaTix.Models
         }
 
         /// <summary>
-        /// 부모에서 HashCode를 불러옴
+        /// 시퀀스로 HashCode를 계산
         /// </summary>
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // This hash comes from object identity and ignores the sequences, so two items that
-            // are equal by Equals usually hash differently; hash-based lookups will not find them
-            // as duplicates.
-            return base.GetHashCode();
+            // This hash is built from the room and message sequences, the same fields Equals
+            // compares, so items that are equal by Equals hash the same.
+            unchecked
+            {
+                return (ChattingRoomSeq.GetHashCode() * 397) ^ ChattingRoomMessageSeq.GetHashCode();
+            }
         }
     }
 }
