@@ -194,18 +194,20 @@ namespace QualaTix.Models
             get
             {
                 ObservableCollection<ShopPickupRequestTimeItem> obsList = new ObservableCollection<ShopPickupRequestTimeItem>();
-                // Throws if ShopPickupRequestTimeList is null. A new collection is built on every
-                // read, so check marks set on an earlier result are lost.
-                foreach (var Item in ShopPickupRequestTimeList)
+                // A null ShopPickupRequestTimeList gives an empty collection. A new collection is
+                // built on every read, so check marks set on an earlier result are lost.
+                foreach (var Item in ShopPickupRequestTimeList ?? new List<int>())
                 {
                     obsList.Add(new ShopPickupRequestTimeItem()
                     {
                         ShopPickupRequestTime = Item,
                     });
                 }
-                // Throws on an empty list; when it isn't empty, the first time is always
-                // preselected.
-                obsList[0].IsChecked = true;
+                // When the list isn't empty, the first time is always preselected.
+                if (0 < obsList.Count)
+                {
+                    obsList[0].IsChecked = true;
+                }
                 return obsList;
             }
         }
