@@ -225,6 +225,7 @@ namespace QualaTix.Models
             this.NoticeAction = notice.NoticeAction;
             this.NoticeLinkUrl = notice.NoticeLinkUrl;
             this.NoticeLinkTitle = notice.NoticeLinkTitle;
+            this.NoticeTopFixedYn = notice.NoticeTopFixedYn;
 
             // Raises the IsEdited notification so the view compares the read time with the new
             // NoticeUptDatetime.
