@@ -264,6 +264,7 @@ namespace QualaTix.Mqtt {
             if(_mqttClient != null && _mqttClient.IsConnected) {
                 FireMqttLogEvent(LogLevel.Debug, "Disconnect Mqtt Server!");
 
+                _mqttClient.ConnectionClosed -= MqttClient_ConnectionClosed;
                 _mqttClient.MqttMsgPublishReceived -= MqttClient_MqttMsgPublishReceived;
                 try {
                     _mqttClient.Disconnect();
