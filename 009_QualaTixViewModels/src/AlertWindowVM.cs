@@ -83,7 +83,7 @@ namespace QualaTix.ViewModels
             {
                 // Strips the '\r' left over from splitting CRLF text on '\n' alone.
                 FirstRedLine = alertMessages[0].Replace("\r", "");
-                SecondLine = alertMessages[1];
+                SecondLine = 1 < alertMessages.Length ? alertMessages[1] : null;
             }
             else if(1 < alertMessages.Length && alertMessages[1].Contains("접수금지"))
             {
