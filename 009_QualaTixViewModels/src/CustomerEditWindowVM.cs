@@ -116,7 +116,7 @@ namespace QualaTix.ViewModels
         case "Edit":
         case "Add":
           // The window closes only when the server call returns without an exception; on failure
-          // it stays open and the error is only logged.
+          // it stays open, and the error is logged and shown.
           bool shouldClose = false;
           string message = string.Empty;
           try
@@ -149,10 +149,12 @@ namespace QualaTix.ViewModels
           catch (RestApiException rex)
           {
             Logger.Error("고객정보 {0} 오류 Code : {1}, Message : {2}", message, rex.Code, rex.Message);
+            this.ErrorMessage = rex.Message;
           }
           catch (Exception ex)
           {
             Logger.Error("고객정보 {0} 오류 Message : {1}", message, ex.ToString());
+            this.ErrorMessage = QualaTix.ViewModels.Properties.Resources.SystemErrorMessage;
           }
 
           if (shouldClose)
