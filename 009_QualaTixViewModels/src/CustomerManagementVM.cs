@@ -136,7 +136,7 @@ namespace QualaTix.ViewModels
                     // requested.
                     System.Threading.Thread.Sleep(1000);
                     // 이후 완성된 고객 전체 리스트를 다시 서버에 요청하여 현재 표시하고 있는 페이지를 갱신
-                    GetCustomer(string.IsNullOrWhiteSpace(CustomerFilteringText) ? string.Empty : CustomerFilteringText, CustomersInfo.CurPage);
+                    GetCustomer(string.IsNullOrWhiteSpace(CustomerFilteringText) ? string.Empty : CustomerFilteringText, CustomersInfo?.CurPage ?? 1);
                     break;
                 case "SearchCustomer":
                     // 텍스트 창이 비워진 채로 검색을 하면 빈 것으로 검색한다. 아니면 그대로 검색한다.
@@ -144,23 +144,23 @@ namespace QualaTix.ViewModels
                     break;
                 case "CustomerPageDownEnd":
                     // 현재 페이지가 처음 페이지인 경우에는 동작하지 않는다.
-                    if (1 >= CustomersInfo.CurPage) return;
+                    if (CustomersInfo == null || 1 >= CustomersInfo.CurPage) return;
                     GetCustomer(string.IsNullOrWhiteSpace(CustomerFilteringText) ? string.Empty : CustomerFilteringText, 1);
                     break;
                 case "CustomerPageDown":
                     // 현재 페이지가 처음 페이지인 경우에는 동작하지 않는다.
-                    if (1 >= CustomersInfo.CurPage) return;
+                    if (CustomersInfo == null || 1 >= CustomersInfo.CurPage) return;
                     // For example, going down from page 3 requests page 2.
                     GetCustomer(string.IsNullOrWhiteSpace(CustomerFilteringText) ? string.Empty : CustomerFilteringText, CustomersInfo.CurPage - 1);
                     break;
                 case "CustomerPageUpEnd":
                     // 현재 페이지가 마지막 페이지인 경우에는 동작하지 않는다.
-                    if (CustomersInfo.CurPage >= CustomersInfo.TotalPage) return;
+                    if (CustomersInfo == null || CustomersInfo.CurPage >= CustomersInfo.TotalPage) return;
                     GetCustomer(string.IsNullOrWhiteSpace(CustomerFilteringText) ? string.Empty : CustomerFilteringText, CustomersInfo.TotalPage);
                     break;
                 case "CustomerPageUp":
                     // 현재 페이지가 마지막 페이지인 경우에는 동작하지 않는다.
-                    if (CustomersInfo.CurPage >= CustomersInfo.TotalPage) return;
+                    if (CustomersInfo == null || CustomersInfo.CurPage >= CustomersInfo.TotalPage) return;
                     GetCustomer(string.IsNullOrWhiteSpace(CustomerFilteringText) ? string.Empty : CustomerFilteringText, CustomersInfo.CurPage + 1);
                     break;
             }
