@@ -132,9 +132,8 @@ namespace QualaTix.ViewModels
             // gets the base logging.
             if(obj == "Change")
             {
-                // InputPassword must be non-null here, or Equals throws before any message is
-                // shown; a null confirmation simply counts as a mismatch.
-                if(!this.InputPassword.Equals(this.InputRePassword))
+                // A null InputPassword or a null confirmation simply counts as a mismatch.
+                if(this.InputPassword == null || !this.InputPassword.Equals(this.InputRePassword))
                 {
                     this.Message = "비밀번호 확인이 일치하지 않습니다.";
                     return;
