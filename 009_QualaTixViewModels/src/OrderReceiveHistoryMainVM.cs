@@ -289,16 +289,9 @@ namespace QualaTix.ViewModels
             Logger.Debug("TextBoxCommand {0} 동작을 감지했습니다.", obj);
             if (obj == "SearchOrderInfoList")
             {
-                // Only the text filter is applied here, to the full loaded list. The payment,
-                // route and state filters are not reapplied on this path.
-                ShowOrderInfoList = StringFiltering(OrderInfoList);
-
-                // Totals are recomputed from whatever is now visible, so they always match the
-                // shown rows.
-                TotalOrderSumInfo.OrderFoodCost = ShowOrderInfoList.Sum(item => item.OrderFoodCost);
-                TotalOrderSumInfo.OrderDeliveryCharge = ShowOrderInfoList.Sum(item => item.OrderDeliveryCharge);
-                TotalOrderSumInfo.OrderVat = ShowOrderInfoList.Sum(item => item.OrderVat);
-                OnPropertyChanged("TotalOrderSumInfo");
+                // The text filter is applied together with the payment, route and state filters,
+                // to the full loaded list, and the totals follow the shown rows.
+                UpdateFilter();
             }
 
         }
