@@ -257,8 +257,12 @@ namespace QualaTix.ViewModels
                         break;
                 }
 
-                // For digits and letters e stays 0, so the range 44032 to 44620 is tested; a
-                // chosung not found in the list also falls back to 'ㄱ'.
+                // Digits and letters match only the same character; a chosung not found in the
+                // list falls back to 'ㄱ'.
+                if (f == 0)
+                {
+                    return target == chosung;
+                }
                 if (_chosungList[e].Code <= target)
                 {
                     return target < _chosungList[e + f].Code;
