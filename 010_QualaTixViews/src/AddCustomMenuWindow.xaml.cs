@@ -37,8 +37,9 @@ namespace QualaTix.Views
                 if (myProcess != null)
                 {
                     // Blocks until the keyboard accepts input and has a main window to move.
-                    myProcess.WaitForInputIdle();
-                    while (myProcess.MainWindowHandle == IntPtr.Zero) { }
+                    try { myProcess.WaitForInputIdle(); } catch (InvalidOperationException) { }
+                    while (myProcess.MainWindowHandle == IntPtr.Zero && !myProcess.HasExited) { }
+                    if (myProcess.MainWindowHandle == IntPtr.Zero) { myProcess = null; return; }
 
                     // Docks it at this window's right edge, top aligned: Left 100, ActualWidth 400
                     // gives x 500.
