@@ -71,7 +71,7 @@ namespace QualaTix.Views
         }
         private void Window_Closed(object sender, EventArgs e)
         {
-            if (_virtualKeyboardProc != null)
+            if (_virtualKeyboardProc != null && !_virtualKeyboardProc.HasExited)
             {
                 if (_virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
                 {
