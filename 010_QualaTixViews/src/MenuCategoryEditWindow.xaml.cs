@@ -72,9 +72,9 @@ namespace QualaTix.Views
         {
             if (_virtualKeyboardProc != null)
             {
-                if (_virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
+                if (!_virtualKeyboardProc.HasExited && _virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
                 {
-                    // Kill is reached only while the keyboard has a main window.
+                    // Kill is reached only while the keyboard is running and has a main window.
                     _virtualKeyboardProc.Kill();
                 }
             }
