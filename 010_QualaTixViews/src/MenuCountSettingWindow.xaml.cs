@@ -67,13 +67,14 @@ namespace QualaTix.Views
             {
                 return;
             }
-            // WaitForInputIdle returns once the keyboard's message loop is idle. The loop below
-            // then spins on the UI thread until a main window handle appears, so this handler does
-            // not return until the keyboard shows a window.
-            _virtualKeyboardProc.WaitForInputIdle();
-            // ウィンドウハンドルが取得できるまで待機する
-            while (_virtualKeyboardProc.MainWindowHandle == IntPtr.Zero)
+            // WaitForInputIdle returns once the keyboard's message loop is idle, and throws if the
+            // keyboard has already exited. If no main window handle exists yet, this handler
+            // returns and the keyboard is placed on a later location change.
+            try { _virtualKeyboardProc.WaitForInputIdle(); } catch (InvalidOperationException) { }
+            // ウィンドウハンドルが取得できない場合は、画面位置変更時に配置する
+            if (_virtualKeyboardProc.MainWindowHandle == IntPtr.Zero)
             {
+                return;
             }
             // 仮想キーボードの表示位置 及び ウィンドウサイズを変更する
             MoveWindow(
