@@ -74,7 +74,7 @@ namespace QualaTix.Views
         {
             if (_virtualKeyboardProc != null)
             {
-                if (_virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
+                if (!_virtualKeyboardProc.HasExited && _virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
                 {
                     // Ends the keyboard together with this window, but only when it has a main
                     // window.
