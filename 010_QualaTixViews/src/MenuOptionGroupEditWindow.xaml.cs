@@ -97,7 +97,13 @@ namespace QualaTix.Views
 
             // No count may exceed the number of options. Example: with 3 options, typing 5 becomes
             // "3", which is checked again against max.
-            if (this.lbMenuOption.Items.Count < Convert.ToInt32(((TextBox)sender).Text))
+            int count;
+            if (!int.TryParse(((TextBox)sender).Text, out count))
+            {
+                return;
+            }
+
+            if (this.lbMenuOption.Items.Count < count)
             {
                 ((TextBox)sender).Text = this.lbMenuOption.Items.Count.ToString();
                 return;
@@ -105,7 +111,8 @@ namespace QualaTix.Views
 
             // Keeps min at or below max. For the max box this compares the value with itself and
             // never changes it.
-            if (Convert.ToInt32(((TextBox)this.txtMaxCount).Text) < Convert.ToInt32(((TextBox)sender).Text))
+            int maxCount;
+            if (int.TryParse(((TextBox)this.txtMaxCount).Text, out maxCount) && maxCount < count)
             {
                 ((TextBox)sender).Text = ((TextBox)this.txtMaxCount).Text;
                 return;
@@ -127,10 +134,11 @@ namespace QualaTix.Views
             if (this._virtualKeyboardProc != null)
             {
                 // Waits until the keyboard is ready for input, so its main window can be moved.
-                this._virtualKeyboardProc.WaitForInputIdle();
+                try { this._virtualKeyboardProc.WaitForInputIdle(); } catch (InvalidOperationException) { }
 
-                while (this._virtualKeyboardProc.MainWindowHandle == IntPtr.Zero)
+                if (this._virtualKeyboardProc.MainWindowHandle == IntPtr.Zero)
                 {
+                    return;
                 }
 
                 // Places the keyboard against the right edge of this window, with the tops
@@ -149,8 +157,9 @@ namespace QualaTix.Views
             // The keyboard is moved again on every move of this window so it stays docked.
             if (this._virtualKeyboardProc != null)
             {
-                while (this._virtualKeyboardProc.MainWindowHandle == IntPtr.Zero)
+                if (this._virtualKeyboardProc.MainWindowHandle == IntPtr.Zero)
                 {
+                    return;
                 }
 
                 MoveWindow(this._virtualKeyboardProc.MainWindowHandle, (int)(this.Left + this.ActualWidth), (int)this.Top, QualaTix.Views.Properties.Settings.Default.VirtualKeyboardWidth, QualaTix.Views.Properties.Settings.Default.VirtualKeyboardHeight, true);
@@ -166,8 +175,9 @@ namespace QualaTix.Views
         {
             if (this._virtualKeyboardProc != null)
             {
-                while (this._virtualKeyboardProc.MainWindowHandle == IntPtr.Zero)
+                if (this._virtualKeyboardProc.MainWindowHandle == IntPtr.Zero)
                 {
+                    return;
                 }
 
                 // Killing a process that has already exited throws, so the process is checked
