@@ -114,6 +114,13 @@ namespace QualaTix.Views
                 // A null or empty Tag means the text isn't a link, so nothing happens.
                 if (textBlock.Tag != null && !string.IsNullOrEmpty(textBlock.Tag.ToString()))
                 {
+                    Uri link;
+                    if (!Uri.TryCreate(textBlock.Tag.ToString(), UriKind.Absolute, out link)
+                        || (link.Scheme != Uri.UriSchemeHttp && link.Scheme != Uri.UriSchemeHttps))
+                    {
+                        return;
+                    }
+
                     try
                     {
                         // Tag holds the link target; a URL opens in the default browser.
