@@ -225,6 +225,10 @@ namespace QualaTix.Views
                             //주문 버튼 부터 동적생성.
                             Task.Factory.StartNew(() => Application.Current.Dispatcher.Invoke(() =>
                             {
+                                // Another queued pass may have added the tile already.
+                                if (0 < gdListItem.Children.Count)
+                                    return;
+
                                 OrderListBoxItem orderListBoxItem = new OrderListBoxItem(portty.lbOrderList);
                                 // An empty path binds the tile to the whole order item, which is
                                 // the container's DataContext.
