@@ -109,7 +109,7 @@ namespace QualaTix.Views
                         columnSetting = new OrderListColumnSetting { Title = orderListColumn, IsChecked = true };
                     var dataGridColumn = dgOrderListDetail.Columns.FirstOrDefault(item => (item.Header != null) && (item.Header.ToString() == orderListColumn.ToString()));
                     if (dataGridColumn != null)
-                        dataGridColumn.Visibility = ShouldShowColumn(columnSetting) ? Visibility.Visible : Visibility.Collapsed;
+                        dataGridColumn.Visibility = ShouldShowColumn(columnSetting) && columnSetting.IsChecked ? Visibility.Visible : Visibility.Collapsed;
                 }
 
                 // The 순번 column is moved to the first position after the saved display indexes
