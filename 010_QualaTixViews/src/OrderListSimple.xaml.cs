@@ -225,6 +225,10 @@ namespace QualaTix.Views
                     {
                         Application.Current.Dispatcher.Invoke(delegate
                         {
+                            if (gdListItem.Children.Count > 0)
+                            {
+                                return;
+                            }
                             OrderListSimpleItem o = new OrderListSimpleItem(lbOrderList);
 
                             // A binding with no path gives the whole row item, the order itself,
