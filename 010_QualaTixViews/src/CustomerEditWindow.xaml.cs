@@ -48,7 +48,7 @@ namespace QualaTix.Views
             if (_virtualKeyboardProc != null)
             {
                 //プロセスIDが存在するまで待機する。
-                _virtualKeyboardProc.WaitForInputIdle();
+                try { _virtualKeyboardProc.WaitForInputIdle(); } catch (InvalidOperationException) { }
 
                 if (_virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
                 {

@@ -45,7 +45,7 @@ namespace QualaTix.Views
             if (_virtualKeyboardProc != null)
             {
                 //プロセスIDが存在するまで待機する。
-                _virtualKeyboardProc.WaitForInputIdle();
+                try { _virtualKeyboardProc.WaitForInputIdle(); } catch (InvalidOperationException) { }
 
                 // WaitForInputIdle gives the keyboard time to make its window; a zero handle means
                 // none exists, so no move.

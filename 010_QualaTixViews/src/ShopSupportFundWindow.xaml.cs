@@ -73,7 +73,7 @@ namespace QualaTix.Views
                 if (this._virtualKeyboardProc != null)
                 {
                     // 仮想キーボードの起動完了まで待機
-                    this._virtualKeyboardProc.WaitForInputIdle();
+                    try { this._virtualKeyboardProc.WaitForInputIdle(); } catch (InvalidOperationException) { }
 
                     // 仮想キーボードのウィンドウハンドルが取得できているか
                     if (this._virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
