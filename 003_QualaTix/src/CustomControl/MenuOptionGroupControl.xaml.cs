@@ -14,7 +14,7 @@ namespace QualaTix.CustomControl
         // IsEditMode
         public static readonly DependencyProperty IsEditModeProperty =
             DependencyProperty.Register("IsEditMode", typeof(bool), typeof(MenuOptionGroupControl),
-            new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, MenuInfoChanged));
 
         public bool IsEditMode
         {
@@ -31,9 +31,8 @@ namespace QualaTix.CustomControl
 
             // 메뉴 옵션 그룹 목록 초기화 및 추가 버튼 표시
             control.spMenuOptionGroupList.Children.Clear();
-            // The add button shows only when a menu is set and edit mode is on. Edit mode is read
-            // at this moment, so set IsEditMode before MenuInfo for it to apply to the button and
-            // to every group item.
+            // The add button shows only when a menu is set and edit mode is on. A change of
+            // IsEditMode rebuilds the list too, so the button and every group item follow it.
             control.btnOptionGroupAdd.Visibility = control.MenuInfo == null || !control.IsEditMode ? Visibility.Collapsed : Visibility.Visible;
 
             // 메뉴 옵션 데이터 바인딩 생성
