@@ -78,6 +78,10 @@ namespace QualaTix.Tests.Api
             Assert.Equal(new[] { "픽업 도착했습니다.", "조금만 기다려 주세요.", "네." }, shown().Take(3));
             Assert.Equal(33, shown().Length);
             Assert.False(rider.IsBeforeMessageEnd);
+            // One date header a day, above that day's first message.
+            Assert.Equal(rider.MessageList.Where(m => !m.IsDateTimeDate).Select(m => m.ChattingRoomMessageRegDatetime.Date).Distinct(),
+                rider.MessageList.Where(m => m.IsDateTimeDate).Select(m => m.ChattingRoomMessageRegDatetime.Date));
+            Assert.True(rider.MessageList[0].IsDateTimeDate);
 
             Core.GetChttingRoomMessage(rider, 30);
             Assert.True(rider.IsBeforeMessageEnd);

@@ -41,6 +41,12 @@ namespace QualaTix.Tests.Interwork
                 monitor.Feed(Bytes(" 주문\r\n").Concat(new byte[] { 27, 105 }).ToArray());
                 Assert.Equal(2, monitor.Receipts.Count);
                 Assert.Equal("다음 주문\n", monitor.Texts[1]);
+
+                // A cut whose mode byte comes in the next chunk ends the receipt once it arrives.
+                monitor.Feed(Bytes("셋째\r\n").Concat(new byte[] { 29, 86 }).ToArray());
+                Assert.Equal(2, monitor.Receipts.Count);
+                monitor.Feed(new byte[] { 66, 65 });
+                Assert.Equal(Bytes("셋째\r\n").Concat(new byte[] { 29, 86, 66, 65 }), monitor.Receipts[2]);
             }
         }
 

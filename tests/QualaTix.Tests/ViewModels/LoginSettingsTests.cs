@@ -1,4 +1,5 @@
 using QualaTix.Common;
+using QualaTix.ViewModels;
 using QualaTix.ViewModels.Properties;
 using Xunit;
 
@@ -29,6 +30,16 @@ namespace QualaTix.Tests.ViewModels
             {
                 settings.Reset();
             }
+        }
+
+        /// <summary>The first-login window's change button pressed before a new password is typed.</summary>
+        [Fact]
+        public void FirstLoginChange_WithNothingTypedAsksForMatchingPasswords()
+        {
+            var vm = new FirstLoginWindowVM();
+            vm.ButtonCommand.Execute("Change");
+
+            Assert.Equal("비밀번호 확인이 일치하지 않습니다.", vm.Message);
         }
     }
 }

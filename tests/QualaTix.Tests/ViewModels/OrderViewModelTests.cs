@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using QualaTix.Assist;
 using QualaTix.Common;
 using QualaTix.Models;
@@ -294,6 +295,15 @@ namespace QualaTix.Tests.ViewModels
             Record.Exception(() => vm.ButtonCommand.Execute("EditOrder"));
 
             Assert.Equal("202호", Core.GetOrderDetail(new OrderInfo { OrderIdx = order.OrderIdx }).OrderDestinationJibunAddressSub);
+        }
+
+        [Fact]
+        public void OrderScreen_OpensForAShopWithoutPickupTimes()
+        {
+            Server.Store["deliveryCallTraffic"]["shopPickupRequestTimeList"] = new JArray();
+            Core.GetTotalShopInfo();
+
+            Assert.Empty(new OrderReceiveMainVM().ShopPickupRequestTimeItemList);
         }
     }
 }
