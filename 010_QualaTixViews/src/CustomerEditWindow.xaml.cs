@@ -48,7 +48,7 @@ namespace QualaTix.Views
             if (_virtualKeyboardProc != null)
             {
                 //プロセスIDが存在するまで待機する。
-                _virtualKeyboardProc.WaitForInputIdle();
+                try { _virtualKeyboardProc.WaitForInputIdle(); } catch (InvalidOperationException) { }
 
                 if (_virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
                 {
@@ -71,7 +71,7 @@ namespace QualaTix.Views
         }
         private void Window_Closed(object sender, EventArgs e)
         {
-            if (_virtualKeyboardProc != null)
+            if (_virtualKeyboardProc != null && !_virtualKeyboardProc.HasExited)
             {
                 if (_virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
                 {

@@ -45,7 +45,7 @@ namespace QualaTix.Views
             if (_virtualKeyboardProc != null)
             {
                 //プロセスIDが存在するまで待機する。
-                _virtualKeyboardProc.WaitForInputIdle();
+                try { _virtualKeyboardProc.WaitForInputIdle(); } catch (InvalidOperationException) { }
 
                 // WaitForInputIdle gives the keyboard time to make its window; a zero handle means
                 // none exists, so no move.
@@ -72,9 +72,9 @@ namespace QualaTix.Views
         {
             if (_virtualKeyboardProc != null)
             {
-                if (_virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
+                if (!_virtualKeyboardProc.HasExited && _virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
                 {
-                    // Kill is reached only while the keyboard has a main window.
+                    // Kill is reached only while the keyboard is running and has a main window.
                     _virtualKeyboardProc.Kill();
                 }
             }

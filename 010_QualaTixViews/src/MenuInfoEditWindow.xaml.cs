@@ -49,7 +49,7 @@ namespace QualaTix.Views
             if (_virtualKeyboardProc != null)
             {
                 //プロセスIDが存在するまで待機する。
-                _virtualKeyboardProc.WaitForInputIdle();
+                try { _virtualKeyboardProc.WaitForInputIdle(); } catch (InvalidOperationException) { }
 
                 if (_virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
                 {
@@ -74,7 +74,7 @@ namespace QualaTix.Views
         {
             if (_virtualKeyboardProc != null)
             {
-                if (_virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
+                if (!_virtualKeyboardProc.HasExited && _virtualKeyboardProc.MainWindowHandle != IntPtr.Zero)
                 {
                     // Ends the keyboard together with this window, but only when it has a main
                     // window.
