@@ -181,11 +181,10 @@ namespace QualaTix.Core
 
         public ObservableCollection<OrderInfo> GetGroupAbleOrderList(string orderGroupIdx)
         {
-            JObject jobject = Get(string.Format("{0}/pc/order/group/able-list/{1}", ApiAddress, orderGroupIdx), null);
-            _ = jobject["meta"];
+            JObject response = Get(string.Format("{0}/pc/order/group/able-list/{1}", ApiAddress, orderGroupIdx), null);
             ObservableCollection<OrderInfo> list = new ObservableCollection<OrderInfo>();
 
-            foreach (JToken item in jobject["data"])
+            foreach (JToken item in response["data"])
             {
                 list.Add(JTokenConverter<OrderInfo>.Convert(item));
             }
@@ -195,15 +194,15 @@ namespace QualaTix.Core
 
         public ObservableCollection<OrderInfo> GetOrderHistoryList(DateTime startDate, DateTime endDate)
         {
-            JObject jObject = new JObject();
+            JObject query = new JObject();
             // Only the date part is sent, so the time of day on startDate and endDate is ignored.
-            jObject.Add("searchStartDate", startDate.ToString("yyyy-MM-dd"));
-            jObject.Add("searchEndDate", endDate.ToString("yyyy-MM-dd"));
+            query.Add("searchStartDate", startDate.ToString("yyyy-MM-dd"));
+            query.Add("searchEndDate", endDate.ToString("yyyy-MM-dd"));
 
-            JObject jobject = Get(string.Format("{0}/pc/order/past", ApiAddress), jObject);
+            JObject response = Get(string.Format("{0}/pc/order/past", ApiAddress), query);
             ObservableCollection<OrderInfo> list = new ObservableCollection<OrderInfo>();
 
-            foreach (JToken item in jobject["data"])
+            foreach (JToken item in response["data"])
             {
                 list.Add(JTokenConverter<OrderInfo>.Convert(item));
             }

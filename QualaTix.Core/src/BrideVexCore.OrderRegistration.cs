@@ -18,45 +18,45 @@ namespace QualaTix.Core
           // A Receive or Reserve order is refused, with null returned, while an unpaid cash charge
           // exists. Callers must treat null as "not registered". Other states skip this check.
           if (this.CheckExistUnpayCash())
-            return (OrderInfo) null;
+            return null;
           break;
       }
       JObject body = new JObject();
       // Enum values are sent as their upper-cased names, for example Delivery becomes "DELIVERY".
       // OrderState is the exception and goes through ConvertEnum.
-      body.Add("orderWorkType", (JToken) orderInfo.OrderWorkType.ToString().ToUpper());
-      body.Add("orderState", (JToken) BrideVexCore.ConvertEnum<OrderState>(orderInfo.OrderState));
-      body.Add("orderRoute", (JToken) orderInfo.OrderRoute.ToString().ToUpper());
+      body.Add("orderWorkType", orderInfo.OrderWorkType.ToString().ToUpper());
+      body.Add("orderState", ConvertEnum(orderInfo.OrderState));
+      body.Add("orderRoute", orderInfo.OrderRoute.ToString().ToUpper());
       // The external index and the delivery memo are left out when empty. The road address pair is
       // sent only when a road address exists.
       if (!string.IsNullOrEmpty(orderInfo.ExternalOrderIdx))
-        body.Add("externalOrderIdx", (JToken) orderInfo.ExternalOrderIdx);
-      body.Add("orderDestinationJibunAddress", (JToken) orderInfo.OrderDestinationJibunAddress);
-      body.Add("orderDestinationJibunAddressSub", (JToken) orderInfo.OrderDestinationJibunAddressSub);
+        body.Add("externalOrderIdx", orderInfo.ExternalOrderIdx);
+      body.Add("orderDestinationJibunAddress", orderInfo.OrderDestinationJibunAddress);
+      body.Add("orderDestinationJibunAddressSub", orderInfo.OrderDestinationJibunAddressSub);
       if (!string.IsNullOrEmpty(orderInfo.OrderDestinationRoadAddress))
       {
-        body.Add("orderDestinationRoadAddress", (JToken) orderInfo.OrderDestinationRoadAddress);
-        body.Add("orderDestinationRoadAddressSub", (JToken) orderInfo.OrderDestinationJibunAddressSub);
+        body.Add("orderDestinationRoadAddress", orderInfo.OrderDestinationRoadAddress);
+        body.Add("orderDestinationRoadAddressSub", orderInfo.OrderDestinationJibunAddressSub);
       }
-      body.Add("orderDestinationLat", (JToken) orderInfo.OrderDestinationLat);
-      body.Add("orderDestinationLng", (JToken) orderInfo.OrderDestinationLng);
-      body.Add("orderDestinationAddressCode", (JToken) orderInfo.OrderDestinationAddressCode);
-      body.Add("orderDestinationAddressType", (JToken) orderInfo.OrderDestinationAddressType);
-      body.Add("orderDestinationTelNo", (JToken) orderInfo.OrderDestinationTelNo);
-      body.Add("orderShopSupportFund", (JToken) orderInfo.OrderShopSupportFund);
-      body.Add("orderFoodCost", (JToken) orderInfo.OrderFoodCost);
-      body.Add("orderFoodPaymentType", (JToken) orderInfo.OrderFoodPaymentType.ToString().ToUpper());
+      body.Add("orderDestinationLat", orderInfo.OrderDestinationLat);
+      body.Add("orderDestinationLng", orderInfo.OrderDestinationLng);
+      body.Add("orderDestinationAddressCode", orderInfo.OrderDestinationAddressCode);
+      body.Add("orderDestinationAddressType", orderInfo.OrderDestinationAddressType);
+      body.Add("orderDestinationTelNo", orderInfo.OrderDestinationTelNo);
+      body.Add("orderShopSupportFund", orderInfo.OrderShopSupportFund);
+      body.Add("orderFoodCost", orderInfo.OrderFoodCost);
+      body.Add("orderFoodPaymentType", orderInfo.OrderFoodPaymentType.ToString().ToUpper());
       if (!string.IsNullOrEmpty(orderInfo.OrderDeliveryMemo))
-        body.Add("orderDeliveryMemo", (JToken) orderInfo.OrderDeliveryMemo);
-      body.Add("orderDeliveryTime", (JToken) orderInfo.TotalDeliveryTime);
+        body.Add("orderDeliveryMemo", orderInfo.OrderDeliveryMemo);
+      body.Add("orderDeliveryTime", orderInfo.TotalDeliveryTime);
       // The cook-after-call flag is sent only when the shop has that authority, as "Y" or "N".
       if (this.ShopInfo.Authorities.ManageCookAfterCallUseYn)
-        body.Add("orderCookAfterCallUseYn", (JToken) (orderInfo.OrderCookAfterCallUseYn ? "Y" : "N"));
-      body.Add("orderDelayTime", (JToken) orderInfo.OrderDelayTime);
+        body.Add("orderCookAfterCallUseYn", orderInfo.OrderCookAfterCallUseYn ? "Y" : "N");
+      body.Add("orderDelayTime", orderInfo.OrderDelayTime);
       // A reservation time is sent only for Reserve orders, as local time in "yyyy-MM-dd
       // HH:mm:ss", for example "2024-01-05 18:30:00".
       if (orderInfo.OrderState == OrderState.Reserve)
-        body.Add("orderReserveDatetime", (JToken) orderInfo.OrderReserveDatetime.ToString("yyyy-MM-dd HH:mm:ss"));
+        body.Add("orderReserveDatetime", orderInfo.OrderReserveDatetime.ToString("yyyy-MM-dd HH:mm:ss"));
       // A Delivery order sends the shop's departure details and coordinates instead of the menu.
       // Every other work type sends the menu.
       if (orderInfo.OrderWorkType != OrderWorkType.Delivery)
@@ -65,18 +65,18 @@ namespace QualaTix.Core
       }
       else
       {
-        body.Add("shopDepartureName", (JToken) orderInfo.ShopDepartureName);
-        body.Add("shopTelNo", (JToken) orderInfo.ShopTelNo);
-        body.Add("shopAddress", (JToken) orderInfo.ShopAddress);
-        body.Add("shopAddressSub", (JToken) orderInfo.ShopAddressSub);
-        body.Add("shopAddressCode", (JToken) orderInfo.ShopAddressCode);
-        body.Add("shopAddressType", (JToken) orderInfo.ShopAddressType);
-        body.Add("orderDestinationName", (JToken) orderInfo.OrderDestinationName);
-        body.Add("shopAddressLng", (JToken) orderInfo.ShopAddressLng);
-        body.Add("shopAddressLat", (JToken) orderInfo.ShopAddressLat);
+        body.Add("shopDepartureName", orderInfo.ShopDepartureName);
+        body.Add("shopTelNo", orderInfo.ShopTelNo);
+        body.Add("shopAddress", orderInfo.ShopAddress);
+        body.Add("shopAddressSub", orderInfo.ShopAddressSub);
+        body.Add("shopAddressCode", orderInfo.ShopAddressCode);
+        body.Add("shopAddressType", orderInfo.ShopAddressType);
+        body.Add("orderDestinationName", orderInfo.OrderDestinationName);
+        body.Add("shopAddressLng", orderInfo.ShopAddressLng);
+        body.Add("shopAddressLat", orderInfo.ShopAddressLat);
       }
       // The response "data" is merged into the orderInfo passed in, and the result is returned.
-      return JTokenConverter<OrderInfo>.Convert(this.Post(string.Format("{0}/pc/order", (object) this.ApiAddress), (JToken) body, (string) null)["data"], orderInfo);
+      return JTokenConverter<OrderInfo>.Convert(this.Post(string.Format("{0}/pc/order", this.ApiAddress), body)["data"], orderInfo);
     }
 
     /// <summary>
@@ -86,15 +86,15 @@ namespace QualaTix.Core
     public void RegisterGroupOrder(OrderInfo mainGroupOrder, List<OrderInfo> orderInfoList)
     {
       JObject body = new JObject();
-      body.Add("orderGroupIdx", (JToken) mainGroupOrder.OrderGroupIdx);
-      body.Add("orderDeliveryTime", (JToken) mainGroupOrder.OrderDeliveryTime);
+      body.Add("orderGroupIdx", mainGroupOrder.OrderGroupIdx);
+      body.Add("orderDeliveryTime", mainGroupOrder.OrderDeliveryTime);
       if (this.ShopInfo.Authorities.ManageCookAfterCallUseYn)
-        body.Add("orderCookAfterCallUseYn", (JToken) (mainGroupOrder.OrderCookAfterCallUseYn ? "Y" : "N"));
-      JArray jarray = new JArray();
-      foreach (string str in orderInfoList.Select<OrderInfo, string>((Func<OrderInfo, string>) (item => item.OrderIdx)))
-        jarray.Add((JToken) str);
-      body.Add("groupedOrderList", (JToken) jarray);
-      this.Post(string.Format("{0}/pc/order/group", (object) this.ApiAddress), (JToken) body, (string) null);
+        body.Add("orderCookAfterCallUseYn", mainGroupOrder.OrderCookAfterCallUseYn ? "Y" : "N");
+      JArray groupedOrderList = new JArray();
+      foreach (string orderIdx in orderInfoList.Select(item => item.OrderIdx))
+        groupedOrderList.Add(orderIdx);
+      body.Add("groupedOrderList", groupedOrderList);
+      this.Post(string.Format("{0}/pc/order/group", this.ApiAddress), body);
     }
 
     /// <summary>
@@ -103,28 +103,27 @@ namespace QualaTix.Core
     /// </summary>
     public OrderInfo GetDeliveryCharge(OrderInfo orderInfo)
     {
-      OrderInfo orderInfo1 = (OrderInfo) null;
       JObject body = new JObject();
       if (!string.IsNullOrEmpty(orderInfo.OrderIdx))
-        body.Add("orderIdx", (JToken) orderInfo.OrderIdx);
-      body.Add("orderDestinationLat", (JToken) orderInfo.OrderDestinationLat);
-      body.Add("orderDestinationLng", (JToken) orderInfo.OrderDestinationLng);
-      body.Add("orderDestinationAddressCode", (JToken) orderInfo.OrderDestinationAddressCode);
-      body.Add("orderDestinationAddressType", (JToken) orderInfo.OrderDestinationAddressType);
-      body.Add("orderFoodCost", (JToken) orderInfo.OrderFoodCost);
+        body.Add("orderIdx", orderInfo.OrderIdx);
+      body.Add("orderDestinationLat", orderInfo.OrderDestinationLat);
+      body.Add("orderDestinationLng", orderInfo.OrderDestinationLng);
+      body.Add("orderDestinationAddressCode", orderInfo.OrderDestinationAddressCode);
+      body.Add("orderDestinationAddressType", orderInfo.OrderDestinationAddressType);
+      body.Add("orderFoodCost", orderInfo.OrderFoodCost);
       if (0 < orderInfo.OrderShopSupportFund)
-        body.Add("orderShopSupportFund", (JToken) orderInfo.OrderShopSupportFund);
+        body.Add("orderShopSupportFund", orderInfo.OrderShopSupportFund);
       if (orderInfo.OrderWorkType == OrderWorkType.Delivery)
       {
-        body.Add("shopAddressLng", (JToken) orderInfo.ShopAddressLng);
-        body.Add("shopAddressLat", (JToken) orderInfo.ShopAddressLat);
+        body.Add("shopAddressLng", orderInfo.ShopAddressLng);
+        body.Add("shopAddressLat", orderInfo.ShopAddressLat);
       }
-      orderInfo1 = JTokenConverter<OrderInfo>.Convert(this.Get(string.Format("{0}/pc/order/deliveryCharge", (object) this.ApiAddress), body)["data"], orderInfo);
+      OrderInfo result = JTokenConverter<OrderInfo>.Convert(this.Get(string.Format("{0}/pc/order/deliveryCharge", this.ApiAddress), body)["data"], orderInfo);
       // The quote is asked for with the support fund as an input, and a support-fund line for the
       // same amount is then added to the returned detail list. It is only added when the fund is
       // positive, which is the same condition used for the request body.
       if (0 < orderInfo.OrderShopSupportFund)
-        orderInfo1.OrderDeliveryChargeDetail.Add(new OrderDeliveryChargeDetail()
+        result.OrderDeliveryChargeDetail.Add(new OrderDeliveryChargeDetail()
         {
           DeliveryFieldName = "배달 지원금",
           DeliveryCharge = orderInfo.OrderShopSupportFund
@@ -132,12 +131,12 @@ namespace QualaTix.Core
       // A VAT line is listed only when the shop does not show VAT separately and the VAT is
       // positive.
       if (!this.ShopInfo.Authorities.ManageVatSeparateDisplayYn && 0 < orderInfo.OrderVat)
-        orderInfo1.OrderDeliveryChargeDetail.Add(new OrderDeliveryChargeDetail()
+        result.OrderDeliveryChargeDetail.Add(new OrderDeliveryChargeDetail()
         {
           DeliveryFieldName = "부가세",
           DeliveryCharge = orderInfo.OrderVat
         });
-      return orderInfo1;
+      return result;
     }
 
     /// <summary>
@@ -145,10 +144,10 @@ namespace QualaTix.Core
     /// </summary>
     public ObservableCollection<DeliveryAllowData> GetDeliveryAllowData()
     {
-      ObservableCollection<DeliveryAllowData> observableCollection = new ObservableCollection<DeliveryAllowData>();
-      foreach (JToken token in (IEnumerable<JToken>) this.Get(string.Format("{0}/pc/shop/deliveryAllowSetting", (object) this.ApiAddress), (JObject) null)["data"])
-        observableCollection.Add(JTokenConverter<DeliveryAllowData>.Convert(token));
-      return observableCollection;
+      ObservableCollection<DeliveryAllowData> list = new ObservableCollection<DeliveryAllowData>();
+      foreach (JToken token in this.Get(string.Format("{0}/pc/shop/deliveryAllowSetting", this.ApiAddress))["data"])
+        list.Add(JTokenConverter<DeliveryAllowData>.Convert(token));
+      return list;
     }
 
     /// <summary>
@@ -156,10 +155,10 @@ namespace QualaTix.Core
     /// </summary>
     public ObservableCollection<DeliveryAllowData> GetDeliveryAllowDetailData(DeliveryAllowData deliveryAllowData)
     {
-      ObservableCollection<DeliveryAllowData> observableCollection = new ObservableCollection<DeliveryAllowData>();
-      foreach (JToken token in (IEnumerable<JToken>) this.Get(string.Format("{0}/pc/shop/deliveryAllowSetting/{1}", (object) this.ApiAddress, (object) deliveryAllowData.DeliveryAllowSeq), (JObject) null)["data"])
-        observableCollection.Add(JTokenConverter<DeliveryAllowData>.Convert(token));
-      return observableCollection;
+      ObservableCollection<DeliveryAllowData> list = new ObservableCollection<DeliveryAllowData>();
+      foreach (JToken token in this.Get(string.Format("{0}/pc/shop/deliveryAllowSetting/{1}", this.ApiAddress, deliveryAllowData.DeliveryAllowSeq))["data"])
+        list.Add(JTokenConverter<DeliveryAllowData>.Convert(token));
+      return list;
     }
 
     /// <summary>
@@ -168,36 +167,36 @@ namespace QualaTix.Core
     /// </summary>
     public ObservableCollection<AddressInfo> GetAddressList(string searchQuery)
     {
-      ObservableCollection<AddressInfo> observableCollection = new ObservableCollection<AddressInfo>();
+      ObservableCollection<AddressInfo> list = new ObservableCollection<AddressInfo>();
       JObject queryObject = new JObject();
-      queryObject.Add("query", (JToken) searchQuery);
-      JObject response = this.Get(string.Format("{0}/pc/shop/address-building", (object) this.ApiAddress), queryObject);
-      foreach (JToken token in (IEnumerable<JToken>) response["data"])
+      queryObject.Add("query", searchQuery);
+      JObject response = this.Get(string.Format("{0}/pc/shop/address-building", this.ApiAddress), queryObject);
+      foreach (JToken token in response["data"])
       {
         AddressInfo addressInfo = JTokenConverter<AddressInfo>.Convert(token);
         addressInfo.SearchType = AddressInfoType.Local;
-        observableCollection.Add(addressInfo);
+        list.Add(addressInfo);
       }
       // Building matches always come first in the list, followed by address matches in page order.
       // SearchType records which search produced each entry.
       for (int index = 0; index < 3; ++index)
       {
         queryObject = new JObject();
-        queryObject.Add("query", (JToken) searchQuery);
-        queryObject.Add("page", (JToken) (index + 1));
-        response = this.Get(string.Format("{0}/pc/shop/address-search", (object) this.ApiAddress), queryObject);
-        foreach (JToken token in (IEnumerable<JToken>) response["data"])
+        queryObject.Add("query", searchQuery);
+        queryObject.Add("page", index + 1);
+        response = this.Get(string.Format("{0}/pc/shop/address-search", this.ApiAddress), queryObject);
+        foreach (JToken token in response["data"])
         {
           AddressInfo addressInfo = JTokenConverter<AddressInfo>.Convert(token);
           addressInfo.SearchType = AddressInfoType.Kakao;
-          observableCollection.Add(addressInfo);
+          list.Add(addressInfo);
         }
         // The address search asks for at most three pages. It stops early once the response meta
         // reports "end" as true, compared without regard to case.
-        if (response["meta"][(object) "end"].ToString().ToUpper() == "TRUE")
+        if (response["meta"]["end"].ToString().ToUpper() == "TRUE")
           break;
       }
-      return observableCollection;
+      return list;
     }
 
     /// <summary>
@@ -206,9 +205,9 @@ namespace QualaTix.Core
     public AddressInfo GetAddressCode(AddressInfo addressInfo)
     {
       JObject body = new JObject();
-      body.Add("addressLat", (JToken) addressInfo.AddressLat);
-      body.Add("addressLng", (JToken) addressInfo.AddressLng);
-      return JTokenConverter<AddressInfo>.Convert(this.Get(string.Format("{0}/pc/shop/coords2region", (object) this.ApiAddress), body)["data"], addressInfo);
+      body.Add("addressLat", addressInfo.AddressLat);
+      body.Add("addressLng", addressInfo.AddressLng);
+      return JTokenConverter<AddressInfo>.Convert(this.Get(string.Format("{0}/pc/shop/coords2region", this.ApiAddress), body)["data"], addressInfo);
     }
 
     /// <summary>
@@ -217,10 +216,10 @@ namespace QualaTix.Core
     /// </summary>
     public AddressInfo GetAddressCode(DeliveryAllowData deliveryAllowData)
     {
-      JObject jobject = new JObject();
-      jobject.Add("addressLat", (JToken) deliveryAllowData.DeliveryLocLat);
-      jobject.Add("addressLng", (JToken) deliveryAllowData.DeliveryLocLng);
-      return JTokenConverter<AddressInfo>.Convert(this.Get(string.Format("{0}/pc/shop/coords2region", (object) this.ApiAddress), jobject)["data"]);
+      JObject body = new JObject();
+      body.Add("addressLat", deliveryAllowData.DeliveryLocLat);
+      body.Add("addressLng", deliveryAllowData.DeliveryLocLng);
+      return JTokenConverter<AddressInfo>.Convert(this.Get(string.Format("{0}/pc/shop/coords2region", this.ApiAddress), body)["data"]);
     }
   }
 }
