@@ -219,9 +219,6 @@ namespace QualaTix.Views
                         //이미 생성되어 있으면 패스
                         if (gdListItem.Children.Count <= 0)
                         {
-                            // Captured for use inside the queued lambda.
-                            OrderListBox portty = this;
-
                             //주문 버튼 부터 동적생성.
                             Task.Factory.StartNew(() => Application.Current.Dispatcher.Invoke(() =>
                             {
@@ -229,7 +226,7 @@ namespace QualaTix.Views
                                 if (0 < gdListItem.Children.Count)
                                     return;
 
-                                OrderListBoxItem orderListBoxItem = new OrderListBoxItem(portty.lbOrderList);
+                                OrderListBoxItem orderListBoxItem = new OrderListBoxItem(lbOrderList);
                                 // An empty path binds the tile to the whole order item, which is
                                 // the container's DataContext.
                                 orderListBoxItem.SetBinding(OrderListBoxItem.OrderInfoProperty, new System.Windows.Data.Binding(""));
@@ -272,7 +269,7 @@ namespace QualaTix.Views
 
                                 // Lets an open action drop-down stop scroll handling, so its tile
                                 // is not cleared or rebuilt while it is open.
-                                orderListBoxItem.OrderActionDropDownEvent += portty.OrderListBoxItem_OrderActionDropDown; 
+                                orderListBoxItem.OrderActionDropDownEvent += OrderListBoxItem_OrderActionDropDown; 
 
                                 gdListItem.Children.Add(orderListBoxItem);
                             }));
