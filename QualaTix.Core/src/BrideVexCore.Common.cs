@@ -281,7 +281,6 @@ namespace QualaTix.Core
 		public TodayTotalOrder GetTodayTotalOrderInfo(bool isIso)
 		{
 			Newtonsoft.Json.Linq.JObject result = Get(string.Format("{0}/pc/order/incomeGraph/today?aggregateTimeType={1}", ApiAddress, isIso ? "iso" : "tax"), null);
-			var meta = result["meta"];
 			return JTokenConverter<TodayTotalOrder>.Convert(result["data"]);
 		} //GetTodayTotalOrderInfo
 
@@ -295,9 +294,7 @@ namespace QualaTix.Core
 		/// <returns>당일 주문 내역</returns>
 		public ObservableCollection<OrderInfo> GetOrderList()
 		{
-			string uri = string.Format("/pc/order/list");
-			Newtonsoft.Json.Linq.JObject result = Get(ApiAddress + uri, null);
-			var meta = result["meta"];
+			Newtonsoft.Json.Linq.JObject result = Get(ApiAddress + "/pc/order/list", null);
 
 			ObservableCollection<OrderInfo> items = new ObservableCollection<OrderInfo>();
 			foreach (var data in result["data"])

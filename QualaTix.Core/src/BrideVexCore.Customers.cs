@@ -21,7 +21,6 @@ namespace QualaTix.Core
         {
             ObservableCollection<Customer> listCustomer = null;
             JObject parameter = null;
-            JToken jTokenData = null;
             CustomersInfo customersInfo = new CustomersInfo();
             customersInfo.PerPage = perPage;
 
@@ -48,8 +47,7 @@ namespace QualaTix.Core
             listCustomer = new ObservableCollection<Customer>();
             foreach (var jTokenSource in response["data"])
             {
-                jTokenData = jTokenSource;
-                listCustomer.Add(JTokenConverter<Customer>.Convert(jTokenData));
+                listCustomer.Add(JTokenConverter<Customer>.Convert(jTokenSource));
             }
             customersInfo.CustomerList = listCustomer;
             // The result replaces the shared CustomersInfo property as well as being returned.
@@ -91,8 +89,7 @@ namespace QualaTix.Core
             ObservableCollection<Customer> listCustomer = new ObservableCollection<Customer>();
             foreach (var jTokenSource in response["data"])
             {
-                JToken jTokenData = jTokenSource;
-                listCustomer.Add(JTokenConverter<Customer>.Convert(jTokenData));
+                listCustomer.Add(JTokenConverter<Customer>.Convert(jTokenSource));
             }
             customersInfo.CustomerList = listCustomer;
             return CustomersInfo = customersInfo;
@@ -118,13 +115,11 @@ namespace QualaTix.Core
             parameter.Add("searchValue", telno);
 
             JObject response = Get(ApiAddress + "/pc/customer", parameter);
-            JToken meta = response["meta"];
 
             ObservableCollection<Customer> listCustomer = new ObservableCollection<Customer>();
             foreach (var jTokenSource in response["data"])
             {
-                JToken jTokenData = jTokenSource;
-                listCustomer.Add(JTokenConverter<Customer>.Convert(jTokenData));
+                listCustomer.Add(JTokenConverter<Customer>.Convert(jTokenSource));
             }
 
             // Only the first match is returned, and null when nothing matches.
@@ -249,8 +244,6 @@ namespace QualaTix.Core
         /// <returns></returns>
         public ObservableCollection<ChattingRoom> GetChttingRoomList(int perPage = 0, int curPage = 0, string searchKey = null, string searchValue = null)
         {
-            JToken jToken = null;
-
             JObject parameter = new JObject();
             // Zero or negative paging values are left out, leaving the page size and page number
             // to the server defaults.
@@ -276,8 +269,7 @@ namespace QualaTix.Core
             ObservableCollection<ChattingRoom> listChattingRoom = new ObservableCollection<ChattingRoom>();
             foreach (var jTokenSource in Get(ApiAddress + "/pc/common/chatting/room", parameter)["data"])
             {
-                jToken = jTokenSource;
-                listChattingRoom.Add(JTokenConverter<ChattingRoom>.Convert(jToken));
+                listChattingRoom.Add(JTokenConverter<ChattingRoom>.Convert(jTokenSource));
             }
 
             //배차프로가 검색될 수 있도록 하기 위한 네이밍 작업

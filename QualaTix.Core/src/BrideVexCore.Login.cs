@@ -125,7 +125,6 @@ namespace QualaTix.Core
             //영수증 인쇄 경로 코드 
 
             JToken receiptToken = Get(string.Format("{0}/common/commonCode?codeGroup={1}", ApiAddress, "ORDER_RECEIPT_PATH"), null);
-            JToken meta = receiptToken["meta"];
             var dataToken = receiptToken["data"];
 
             // The list is rebuilt on every login, so codes from an earlier session never remain.
