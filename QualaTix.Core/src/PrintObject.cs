@@ -328,7 +328,7 @@ namespace QualaTix.Core
             }
 
             // This port value is a setting meaning no output; it returns silently.
-            if (printerInfo.Port == "출력 안 함")
+            if (printerInfo.Port == StringDic.NOT_USE_PIRNT)
             {
                 return;
             }

@@ -66,7 +66,7 @@ namespace QualaTix.Interwork.Models
                 // Every chunk restarts a single 5-second one-shot timer, so a timeout flush
                 // happens only after 5 seconds with no data.
                 _timer = new System.Timers.Timer();
-                _timer.Interval = 5000;    // 5초 타임아웃
+                _timer.Interval = SERIAL_TIMEOUT;    // 5초 타임아웃
                 _timer.AutoReset = false;   // 타임 아웃 후 타이머 중지
                 _timer.Elapsed += OnTimerElapsed;   // Elapsed event에 매서드 바인딩 
                 _timer.Start();    // 타임 아웃 Start

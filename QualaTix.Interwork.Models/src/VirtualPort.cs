@@ -20,7 +20,7 @@ namespace QualaTix.Interwork
         private volatile bool _isReading;
         private int _receiveLength;
         private readonly Queue<byte[]> _pendingData = new Queue<byte[]>();
-        private readonly System.Timers.Timer _timer = new System.Timers.Timer(5000) { AutoReset = false };
+        private readonly System.Timers.Timer _timer = new System.Timers.Timer(SERIAL_TIMEOUT) { AutoReset = false };
 
         public VirtualPort(InterworkPrinterInfo printerInfo) : base(printerInfo)
         {

@@ -7,7 +7,7 @@ namespace QualaTix.Models
     public class PrinterInfo
     {
         public int BaudRate { get; set; } = 9600;
-        public string Port { get; set; } = "출력 안 함";
+        public string Port { get; set; } = StringDic.NOT_USE_PIRNT;
 
         public PrinterInfo()
         {

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.IO.Ports;
 using System.Linq;
 using QualaTix.Interwork.Models;
+using QualaTix.Models;
 
 namespace QualaTix.ViewModels
 {
@@ -204,10 +205,10 @@ namespace QualaTix.ViewModels
                 OutPortList.Add(printerName);
             }
             // Fixed choices go at the end of the lists, after all detected ports and printers.
-            OutPortList.Add("연결된 프린터 전체");
+            OutPortList.Add(StringDic.ALL_PRINTER);
 
-            PortList.Add("출력 안 함");
-            OutPortList.Add("출력 안 함");
+            PortList.Add(StringDic.NOT_USE_PIRNT);
+            OutPortList.Add(StringDic.NOT_USE_PIRNT);
         }
         /// <summary>
         /// "Save" checks for duplicate ports, stores all four slots, and reconnects the virtual
