@@ -89,7 +89,7 @@ namespace QualaTix.Views
             // below needs a number.
             if (txtName == "txtMinCount")
             {
-                if (string.IsNullOrEmpty(((TextBox)this.txtMaxCount).Text))
+                if (string.IsNullOrEmpty(this.txtMaxCount.Text))
                 {
                     return;
                 }
@@ -112,9 +112,9 @@ namespace QualaTix.Views
             // Keeps min at or below max. For the max box this compares the value with itself and
             // never changes it.
             int maxCount;
-            if (int.TryParse(((TextBox)this.txtMaxCount).Text, out maxCount) && maxCount < count)
+            if (int.TryParse(this.txtMaxCount.Text, out maxCount) && maxCount < count)
             {
-                ((TextBox)sender).Text = ((TextBox)this.txtMaxCount).Text;
+                ((TextBox)sender).Text = this.txtMaxCount.Text;
                 return;
             }
         }

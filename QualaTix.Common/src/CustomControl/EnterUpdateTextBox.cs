@@ -131,7 +131,7 @@ namespace QualaTix.CustomControl
 				{
 					string pastedText = e.SourceDataObject.GetData(DataFormats.UnicodeText, true) as string ?? "";
 					// For example, "12-34" pastes as "1234", and "abc" cancels the paste.
-					string cleanText = new string((pastedText as IEnumerable<char>).Where(x => char.IsDigit(x)).ToArray());
+					string cleanText = new string(pastedText.Where(x => char.IsDigit(x)).ToArray());
 
 					if (cleanText.Length == 0)
 					{

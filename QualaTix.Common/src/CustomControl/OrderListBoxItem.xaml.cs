@@ -220,7 +220,7 @@ namespace QualaTix.CustomControl
             // Only reserve orders show a remaining time, so updates for other states are ignored.
             if (control.OrderInfo != null && control.OrderInfo.OrderState == OrderState.Reserve)
             {
-                var order = control.OrderInfo as OrderInfo;
+                var order = control.OrderInfo;
                 SetReserveRestTime(control, order);
             }
         }
@@ -261,7 +261,7 @@ namespace QualaTix.CustomControl
         {
             OrderListBoxItem control = d as OrderListBoxItem;
 
-            var order = control.OrderInfo as OrderInfo;
+            var order = control.OrderInfo;
             // A null order leaves every field showing the previous order's values.
             if (order == null)
             {

@@ -1370,11 +1370,11 @@ namespace QualaTix.CustomControl
             ComboBox cb = sender as ComboBox;
             OrderListCommand cmd = new OrderListCommand();
 
-            OrderState selectedState = (OrderState)((ComboBox)sender).SelectedItem;
+            OrderState selectedState = (OrderState)cb.SelectedItem;
 
             Common.Logger.Info(string.Format("cbOrderAction_SelectionChanged, OrderInfo : {0}, Command : {1}", OrderInfo, Command));
 
-            #region 3차 변경
+            #region 같은 동작을 다시 고른 경우 선택 초기화
 
             if (cb != null)
             {
