@@ -106,11 +106,11 @@ namespace QualaTix.Core
 
             // The final separator heads the oldest day on the list. On the next load it is
             // removed before new items go in, so the comparison above works against a message.
-            var month = new ChatItem();
-            month.IsDateTimeDate = true;
-            month.ChattingRoomSeq = messageList[0].ChattingRoomSeq;
-            month.ChattingRoomMessageRegDatetime = messageList[0].ChattingRoomMessageRegDatetime;
-            messageList.Insert(0, month);
+            var dateHeader = new ChatItem();
+            dateHeader.IsDateTimeDate = true;
+            dateHeader.ChattingRoomSeq = messageList[0].ChattingRoomSeq;
+            dateHeader.ChattingRoomMessageRegDatetime = messageList[0].ChattingRoomMessageRegDatetime;
+            messageList.Insert(0, dateHeader);
             // This clears the previous collection instance before the copy replaces it, so
             // anything still holding the old instance sees it empty.
             chattingRoom.MessageList?.Clear();

@@ -88,20 +88,20 @@ namespace QualaTix.Core
                 Put(string.Format("{0}/pc/order/{1}/orderState", ApiAddress, orderInfo.OrderIdx), jObject);
                 return true;
             }
-            catch (RestApiRefreshException ex1)
+            catch (RestApiRefreshException ex)
             {
-                Logger.Error("오더 상태 변경 오류 Code : {0}, Message : {1}", ex1.Code, ex1.Message);
-                OnRequestShowMessage?.Invoke(this, ex1.Message, "오더 상태 변경 오류");
+                Logger.Error("오더 상태 변경 오류 Code : {0}, Message : {1}", ex.Code, ex.Message);
+                OnRequestShowMessage?.Invoke(this, ex.Message, "오더 상태 변경 오류");
                 // RequestRestApi has already raised OnAuthenticationExpired for this refused token.
             }
-            catch (RestApiException ex2)
+            catch (RestApiException ex)
             {
-                Logger.Error("오더 상태 변경 오류 Code : {0}, Message : {1}", ex2.Code, ex2.Message);
-                OnRequestShowMessage?.Invoke(this, ex2.Message, "오더 상태 변경 오류");
+                Logger.Error("오더 상태 변경 오류 Code : {0}, Message : {1}", ex.Code, ex.Message);
+                OnRequestShowMessage?.Invoke(this, ex.Message, "오더 상태 변경 오류");
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
-                Logger.Error("오더 상태 변경 오류 Message : {0}", ex3.ToString());
+                Logger.Error("오더 상태 변경 오류 Message : {0}", ex.ToString());
                 OnRequestShowMessage?.Invoke(this, Resources.SystemErrorMessage, "오더 상태 변경 오류");
             }
             return false;

@@ -79,12 +79,12 @@ namespace QualaTix.KtCallManager.Transport
 
             string baseAddress = $"net.tcp://localhost:{WcfServicePort}/{WcfServiceName}";
 
-            NetTcpBinding tcpSystemSuperSimpleBind = new NetTcpBinding(SecurityMode.None);
+            NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
             // Passing this instance makes the host use it for every session, which
             // InstanceContextMode.Single requires; the empty base list works because the endpoint
             // gets a full address.
             _host = new ServiceHost(this, new Uri[] { });
-            _host.AddServiceEndpoint(typeof(IRequestServerContract), tcpSystemSuperSimpleBind, baseAddress);
+            _host.AddServiceEndpoint(typeof(IRequestServerContract), binding, baseAddress);
 
             // Open blocks for up to ten seconds and throws if the port cannot be bound.
             _host.Open(TimeSpan.FromSeconds(10));

@@ -474,7 +474,7 @@ namespace QualaTix.Models
                 return OrderDeliveryTime + DelayTime;
             }
         }
-        // 134744 : 예약시간 알림 배송소요시간
+        // 예약시간 알림 배송소요시간
         [JsonIgnore]
         public int ReserveRestTimeMinutes
         {

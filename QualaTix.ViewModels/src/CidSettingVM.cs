@@ -199,10 +199,10 @@ namespace QualaTix.ViewModels
         {
             var killName = Settings.Default.CalrevioCallManagerName.Replace(".exe", "");
             // 프로세스 중지 시키기
-            var updateProcess = Process.GetProcessesByName(killName);
-            for (int i = 0; i < updateProcess.Length; i++)
+            var callManagerProcesses = Process.GetProcessesByName(killName);
+            for (int i = 0; i < callManagerProcesses.Length; i++)
             {
-                var p = updateProcess[i];
+                var p = callManagerProcesses[i];
 
                 try
                 {
@@ -269,10 +269,10 @@ namespace QualaTix.ViewModels
 
             // 프로세스 중지 시키기
             var killName = Settings.Default.CalrevioCallManagerName.Replace(".exe", "");
-            Process[] updateProcess = Process.GetProcessesByName(killName);
-            for (int i = 0; i < updateProcess.Length; i++)
+            Process[] callManagerProcesses = Process.GetProcessesByName(killName);
+            for (int i = 0; i < callManagerProcesses.Length; i++)
             {
-                var p = updateProcess[i];
+                var p = callManagerProcesses[i];
 
                 try
                 {
@@ -585,10 +585,10 @@ namespace QualaTix.ViewModels
 
             // 프로세스 중지 시키기
             var killName = Settings.Default.CalrevioCallManagerName.Replace(".exe", "");
-            Process[] updateProcess = Process.GetProcessesByName(killName);
-            for (int i = 0; i < updateProcess.Length; i++)
+            Process[] callManagerProcesses = Process.GetProcessesByName(killName);
+            for (int i = 0; i < callManagerProcesses.Length; i++)
             {
-                updateProcess[i].Kill();
+                callManagerProcesses[i].Kill();
             }
         }
     }

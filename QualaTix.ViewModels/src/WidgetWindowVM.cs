@@ -66,14 +66,14 @@ namespace QualaTix.ViewModels
             QualaTix.Core.BrideVexCore.Instance.ShopReceiveCallForbidEvent += Instance_ShopReceiveCallForbidEvent;
 
             DeliveryCallTrafficData = BrideVexCore.Instance.DeliveryCallTrafficData;
-            asdf();
+            UpdateReceiveForbidCountDown();
             
         }
 
         private void Instance_ShopReceiveCallForbidEvent(object sender, DeliveryCallTrafficData deliveryCallTrafficData)
         {
             DeliveryCallTrafficData = deliveryCallTrafficData;
-            asdf();
+            UpdateReceiveForbidCountDown();
 
            
 
@@ -85,7 +85,7 @@ namespace QualaTix.ViewModels
         /// truncated to whole minutes and shown rounded up. For example, 4.5 minutes left gives 4,
         /// which is displayed as 5.
         /// </summary>
-        private void asdf()
+        private void UpdateReceiveForbidCountDown()
         {
             // This throws if DeliveryCallTrafficData is null, including when it is called from the
             // constructor.

@@ -99,7 +99,7 @@ namespace QualaTix.CustomControl
         public MvvmWebBrowser()
         {
             this.InitializeComponent();
-            SetUserAgent();
+            SetBrowserEmulation();
 
             recevieJavaScriptFuntion = new RecevieJavaScriptFuntion();
             recevieJavaScriptFuntion.OnLoadedEnd += RecevieJavaScriptFuntion_OnLoadedEnd;
@@ -178,7 +178,7 @@ namespace QualaTix.CustomControl
         /// Registers a browser emulation mode for this exe, such as "App.exe", under CurrentUser.
         /// Any failure is only written to the console, and the browser keeps its default mode.
         /// </summary>
-        private void SetUserAgent()
+        private void SetBrowserEmulation()
         {
             string srtKeyPath = @"SOFTWARE\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION";
             string strAppName = System.Diagnostics.Process.GetCurrentProcess().ProcessName + ".exe";

@@ -57,11 +57,11 @@ namespace QualaTix.CustomControl
                     // Shift the caret left by the number of removed characters so it stays after
                     // the last kept digit. For example, typing "a" into "123" at index 2 gives
                     // "12a3" with the caret at 3; this becomes "123" with the caret at 2.
-                    int online = me.CaretIndex - (OldTextBoxText.Length - newText.Length);
+                    int caretIndex = me.CaretIndex - (OldTextBoxText.Length - newText.Length);
                     // Setting Text raises TextChanged again. That second pass sees only digits and
                     // runs the checks below, so returning here avoids acting on the old text.
                     me.Text = newText;
-                    me.CaretIndex = Math.Max(0, Math.Min(online, newText.Length));
+                    me.CaretIndex = Math.Max(0, Math.Min(caretIndex, newText.Length));
                     return;
                 }
             }
