@@ -128,9 +128,8 @@ namespace QualaTix.ViewModels
 
       var viewModel = this.ViewModels.FirstOrDefault(item => item.GetType() == viewModelType);
 
-      // A page created here is added but not marked selected, and the method returns before
-      // setting IsSelected, so the first request for a type only adds it and a later request for
-      // the same type selects it.
+      // A page created here is not marked selected again: BaseViewModel's constructor has already
+      // selected it.
       if (viewModel == null)
       {
         // The type must derive from BaseViewModel and have a public parameterless constructor, or
