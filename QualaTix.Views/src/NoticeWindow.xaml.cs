@@ -21,7 +21,7 @@ namespace QualaTix.Views
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            this.GetdgOrderListDetailScrollViewer();
+            this.GetlbNoticeListScrollViewer();
         }
 
         private void ContentScrollUp_Click(object sender, RoutedEventArgs e)
@@ -41,7 +41,7 @@ namespace QualaTix.Views
         /// </summary>
         private void ListScrollUp_Click(object sender, RoutedEventArgs e)
         {
-            if (this.GetdgOrderListDetailScrollViewer())
+            if (this.GetlbNoticeListScrollViewer())
             {
                 NoticeListScrollViewer.ScrollToVerticalOffset(NoticeListScrollViewer.VerticalOffset - 50);
             }
@@ -49,7 +49,7 @@ namespace QualaTix.Views
 
         private void ListScrollDown_Click(object sender, RoutedEventArgs e)
         {
-            if (this.GetdgOrderListDetailScrollViewer())
+            if (this.GetlbNoticeListScrollViewer())
             {
                 NoticeListScrollViewer.ScrollToVerticalOffset(NoticeListScrollViewer.VerticalOffset + 50);
             }
@@ -60,7 +60,7 @@ namespace QualaTix.Views
         /// the template is applied the ListBox has no visual children, so this returns false and is
         /// retried on the next call.
         /// </summary>
-        private bool GetdgOrderListDetailScrollViewer()
+        private bool GetlbNoticeListScrollViewer()
         {
             if (this.NoticeListScrollViewer == null)
             {

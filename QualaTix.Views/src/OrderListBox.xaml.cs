@@ -41,7 +41,7 @@ namespace QualaTix.Views
             //리스트가 생성이 끝났을때
             lbOrderList.ItemContainerGenerator.StatusChanged += ItemContainerGenerator_StatusChanged;
 
-            GetdgOrderListDetailScrollViewer();
+            GetlbOrderListScrollViewer();
         }
 
         private void ItemContainerGenerator_StatusChanged(object sender, EventArgs e)
@@ -143,7 +143,7 @@ namespace QualaTix.Views
 
             // The ScrollViewer may not exist until the template is applied, so it is looked up
             // lazily on each call.
-            GetdgOrderListDetailScrollViewer();
+            GetlbOrderListScrollViewer();
 
             //줄바꿈이 삭제가 있어서 작아졌다면 체크메뉴 창크기는 줄어듬. 스크롤바 사라지고 viewer높이가 늘어나서 offset 값이 이상해짐. 이경우는 무시.
             if (_beforeVerticalOffset - 350 < OrderListBoxScrollViewer.ScrollableHeight
@@ -354,7 +354,7 @@ namespace QualaTix.Views
         
         private void ScrollUp_Click(object sender, RoutedEventArgs e)
         {
-            if (GetdgOrderListDetailScrollViewer())
+            if (GetlbOrderListScrollViewer())
             {
                 // Scrolls by a fixed 50 per click. RepeatButton repeats this while the button is
                 // held.
@@ -364,13 +364,13 @@ namespace QualaTix.Views
 
         private void ScrollDown_Click(object sender, RoutedEventArgs e)
         {
-            if (GetdgOrderListDetailScrollViewer())
+            if (GetlbOrderListScrollViewer())
             {
                 OrderListBoxScrollViewer.ScrollToVerticalOffset(OrderListBoxScrollViewer.VerticalOffset + 50);
             }
         }
 
-        private bool GetdgOrderListDetailScrollViewer()
+        private bool GetlbOrderListScrollViewer()
         {
             // Cached after it is first found. It stays null until the ListBox template has created
             // its visual children.

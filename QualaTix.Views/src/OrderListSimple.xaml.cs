@@ -46,7 +46,7 @@ namespace QualaTix.Views
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // 스크롤바 변경 이벤트 적용
-            GetdgOrderListDetailScrollViewer();
+            GetlbOrderListScrollViewer();
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace QualaTix.Views
                 return;
             }
 
-            GetdgOrderListDetailScrollViewer();
+            GetlbOrderListScrollViewer();
 
             // Holds each row's top offset, plus one extra slot for the total height, so row i
             // spans itemHeight[i] to itemHeight[i + 1]. Rows with no container or zero height
@@ -356,7 +356,7 @@ namespace QualaTix.Views
         private void ScrollUp_Click(object sender, RoutedEventArgs e)
         {
             // 값이 널이면 화면에 아이템이 아직 추가가되지 않아서 값이 널임...
-            if (this.GetdgOrderListDetailScrollViewer() == true)
+            if (this.GetlbOrderListScrollViewer() == true)
             {
                 // Each RepeatButton click moves 50 offset units and repeats while the button is
                 // held.
@@ -372,7 +372,7 @@ namespace QualaTix.Views
         private void ScrollDown_Click(object sender, RoutedEventArgs e)
         {
             // 값이 널이면 화면에 아이템이 아직 추가가되지 않아서 값이 널임...
-            if (this.GetdgOrderListDetailScrollViewer() == true)
+            if (this.GetlbOrderListScrollViewer() == true)
             {
                 this.OrderListSimpleScrollViewer.ScrollToVerticalOffset(OrderListSimpleScrollViewer.VerticalOffset + 50);
             }
@@ -382,7 +382,7 @@ namespace QualaTix.Views
         /// ListBox 하위 스크롤뷰를 강제로 뽑아주는 메서드
         /// </summary>
         /// <returns></returns>
-        private bool GetdgOrderListDetailScrollViewer()
+        private bool GetlbOrderListScrollViewer()
         {
             // The viewer is looked up once and kept. Before the ListBox template is applied there
             // are no visual children, and this returns false.

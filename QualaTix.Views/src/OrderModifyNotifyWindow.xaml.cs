@@ -40,13 +40,13 @@ namespace QualaTix.Views
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            GetdgOrderListDetailScrollViewer();
+            GetdgOrderModifyInfoListScrollViewer();
         }
 
         private void ScrollUp_Click(object sender, RoutedEventArgs e)
         {
             // A click does nothing until the ScrollViewer is found.
-            if (GetdgOrderListDetailScrollViewer())
+            if (GetdgOrderModifyInfoListScrollViewer())
             {
                 this.OrderModifyInfoListScrollViewer.ScrollToVerticalOffset(
                   this.OrderModifyInfoListScrollViewer.VerticalOffset - 20);
@@ -56,7 +56,7 @@ namespace QualaTix.Views
 
         private void ScrollDown_Click(object sender, RoutedEventArgs e)
         {
-            if (GetdgOrderListDetailScrollViewer())
+            if (GetdgOrderModifyInfoListScrollViewer())
             {
                 this.OrderModifyInfoListScrollViewer.ScrollToVerticalOffset(
                     this.OrderModifyInfoListScrollViewer.VerticalOffset + 20);
@@ -68,7 +68,7 @@ namespace QualaTix.Views
         /// Caches the grid's ScrollViewer on first success; returns false while the grid has no
         /// visual children, so a later call retries.
         /// </summary>
-        private bool GetdgOrderListDetailScrollViewer()
+        private bool GetdgOrderModifyInfoListScrollViewer()
         {
 
             if (this.OrderModifyInfoListScrollViewer == null)
