@@ -171,6 +171,8 @@ namespace QualaTix
                     File.Delete(filepath);
                     Logger.Info("프로그램 설정 파일 삭제!");
 
+                    // The mutex is closed first, so the new copy does not find this one running.
+                    _mutex.Dispose();
                     Process.Start(Assembly.GetExecutingAssembly().Location);
                     Application.Current.Shutdown();
                     return;
