@@ -314,6 +314,7 @@ namespace QualaTix.CustomControl
             }
             else
             {
+                control.txtOrderRoute.Visibility = Visibility.Visible;
                 switch (order.OrderRoute)
                 {
                     case OrderRoute.Baemin: control.txtOrderRoute.Text = "배민"; break;
