@@ -286,8 +286,10 @@ namespace QualaTix.ViewModels
             {
                 _SelectedOrderInfo = value;
                 OnPropertyChanged("SelectedOrderInfo");
+                OnPropertyChanged("ShowShopAddress");
                 OnPropertyChanged("ShowAddress");
                 OnPropertyChanged("OrderFoodCost");
+                OnPropertyChanged("IsShowOrderMenuList");
 
                 if (value != null)
                 {

@@ -149,6 +149,20 @@ namespace QualaTix.Tests.ViewModels
         }
 
         [Fact]
+        public void ClickingAPendingOrder_RefreshesItsShopAddressAndMenuList()
+        {
+            var vm = new OrderReceiveMainVM();
+            var order = TypeInOrder(vm);
+            var changed = new System.Collections.Generic.List<string>();
+            vm.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            vm.ClickOrderReceiveCommand.Execute(order);
+
+            Assert.Contains("ShowShopAddress", changed);
+            Assert.Contains("IsShowOrderMenuList", changed);
+        }
+
+        [Fact]
         public void OrderMemo_PutsThePickedTakeoutMemoOnTheOrder()
         {
             var vm = new OrderReceiveMainVM();
