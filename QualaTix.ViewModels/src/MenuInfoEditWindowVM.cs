@@ -97,9 +97,9 @@ namespace QualaTix.ViewModels
             }
             else
             {
-                // Edit mode works on the shared instance itself, so changes made in the window are
-                // visible on it before any save call succeeds.
-                MenuInfo = BrideVexCore.Instance.EditingMenuInfo;
+                // Edit mode works on a copy, so a cancelled or failed edit leaves the shared dish as
+                // it was; the menu page loads the list again after the window closes.
+                MenuInfo = new MenuInfo(BrideVexCore.Instance.EditingMenuInfo);
             }
 
         }

@@ -23,6 +23,15 @@ namespace QualaTix.Tests.Api
             menu.MenuPrice = 2500;
             Core.EditMenu(menu);
             Assert.Equal(2500, Core.GetMenuList(category).Single().MenuPrice);
+            // The menu page's edit window works on a copy: the dish changes only when saved.
+            Core.IsEditModeWindow = true;
+            Core.EditingMenuInfo = menu;
+            var window = new QualaTix.ViewModels.MenuInfoEditWindowVM();
+            window.MenuInfo.MenuName = "사이다";
+            Assert.Equal("콜라", menu.MenuName);
+            window.ButtonCommand.Execute("Edit");
+            Core.IsEditModeWindow = false;
+            Assert.Equal("사이다", Core.GetMenuList(category).Single().MenuName);
 
             Core.AddMenuOption(new MenuOptionGroup
             {
