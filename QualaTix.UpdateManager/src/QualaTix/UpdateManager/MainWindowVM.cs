@@ -112,7 +112,7 @@ namespace QualaTix.UpdateManager
                 IsShowRunningProgress = true;
 
                 Installer.SetInternalUI(InstallUIOptions.Silent);
-                Installer.InstallProduct(AppDomain.CurrentDomain.BaseDirectory + _updateFileName, string.Format("REINSTALLMODE=omu ACTION=INSTALL ALLUSERS=2 INSTALLFOLDER={0} REBOOT=ReallySuppress MSIRESTARTMANAGERCONTROL=Disable", AppDomain.CurrentDomain.BaseDirectory));
+                Installer.InstallProduct(AppDomain.CurrentDomain.BaseDirectory + _updateFileName, string.Format("REINSTALLMODE=omu ACTION=INSTALL ALLUSERS=2 INSTALLFOLDER=\"{0}\" REBOOT=ReallySuppress MSIRESTARTMANAGERCONTROL=Disable", AppDomain.CurrentDomain.BaseDirectory));
 
                 System.IO.File.Delete(AppDomain.CurrentDomain.BaseDirectory + _updateFileName);
                 Process.Start(AppDomain.CurrentDomain.BaseDirectory + processName);
