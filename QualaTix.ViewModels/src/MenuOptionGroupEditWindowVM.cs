@@ -181,9 +181,10 @@ namespace QualaTix.ViewModels
 
             if (IsEditMode)                                         //수정인 경우
             {
-                // Edit mode takes the group from the core's EditingMenuOptionGroup and loads its
-                // flags and counts into the bound properties.
-                MenuOptionGroup = BrideVexCore.Instance.EditingMenuOptionGroup;
+                // Edit mode takes a copy of the core's EditingMenuOptionGroup, so a cancelled or
+                // failed edit leaves the shown group as it was, and loads its flags and counts into
+                // the bound properties.
+                MenuOptionGroup = new MenuOptionGroup(BrideVexCore.Instance.EditingMenuOptionGroup);
                 IsOptionGroupRequire = MenuOptionGroup.MenuOptionGroupRequireYn;
                 IsNotOptionGroupRequire = !MenuOptionGroup.MenuOptionGroupRequireYn;
                 IsOptionGroupSelectOne = MenuOptionGroup.MenuOptionGroupSelectOneYn;

@@ -41,6 +41,11 @@ namespace QualaTix.Tests.Api
             var group = Core.GetMenuOptionGroupList(menu).ShopMenuOptionGroup.Single();
             Assert.True(group.MenuOptionGroupRequireYn);
             Assert.Equal("1.5L", Core.GetMenuOptionGroupOptionList(group).Single().MenuOptionName);   // the blank option is not sent
+            Core.IsEditModeWindow = true;
+            Core.EditingMenuOptionGroup = group;
+            new QualaTix.ViewModels.MenuOptionGroupEditWindowVM().MenuOptionGroup.MenuOptionGroupName = "크기";
+            Core.IsEditModeWindow = false;
+            Assert.Equal("사이즈", group.MenuOptionGroupName);
             group.MenuOptionGroupName = "용량";
             Core.EditMenuOption(group);
             Assert.Equal("용량", Core.GetMenuList(category).Single().ShopMenuOptionGroup.Single().MenuOptionGroupName);
